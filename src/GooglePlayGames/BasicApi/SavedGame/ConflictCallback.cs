@@ -1,0 +1,9 @@
+namespace GooglePlayGames.BasicApi.SavedGame
+{
+    /// <summary>
+    /// Conflict callback delegate type.
+    /// </summary>
+    public delegate void ConflictCallback(IConflictResolver resolver,
+        ISavedGameMetadata original, byte[] originalData,
+        ISavedGameMetadata unmerged, byte[] unmergedData);
+}

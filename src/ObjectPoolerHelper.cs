@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ObjectPoolerHelper : MonoBehaviour {
+
+	public bool used;
+
+	public ObjectPoolerHelper () {
+		
+	}
+}
