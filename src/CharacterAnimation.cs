@@ -282,7 +282,7 @@ public class CharacterAnimation : MonoBehaviour
 
     private void GameStateChanged(GameEvents.GameState state)
     {
-        if (state == GameEvents.GameState.Play)
+        if (state == GameEvents.GameState.Playing)
             ResetVariationTime();
     }
 

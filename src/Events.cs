@@ -14,7 +14,8 @@ public class GameEvents : MonoBehaviour
 		Cinematic,
 		InResultScreen,
 		EditMode,
-		PuzzleMode
+		PuzzleMode,
+		Solved
 	}
 	public delegate void GameStateEventHandler (GameState gameState);
 	public static event GameStateEventHandler gameStateEvent;

@@ -95,8 +95,8 @@ public class HUDManager : MonoBehaviour{
 
 	void HandleUIStateEvent (UIEvents.UIState state)
 	{ 
-		// The HUD is visible only during the first-time intro or while hints are showing.
-		hudShowing = state == UIEvents.UIState.FirstTimeIntro || state == UIEvents.UIState.hintShowing; 
+		// The HUD is visible only while the HUD state is showing or while hints are showing.
+		hudShowing = state == UIEvents.UIState.hudShowing || state == UIEvents.UIState.hintShowing; 
 		HudHolder.SetActive (hudShowing);
 	}
 

@@ -66,7 +66,7 @@ public class Localization : MonoBehaviour
 		return answer;
 	}
 	
-	public static string GetLocalizedString(string key,object[] parameters)
+	public static string GetLocalizedString(string key,params object[] parameters)
 	{
 		if(parameters == null)
 		{

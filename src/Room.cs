@@ -1352,9 +1352,9 @@ public class Room : MonoBehaviour
         bool show = true;
         // The front wall shows only for an empty room whose walls are all None except a solid
         // bottom.
-        show = (((data.leftWallData.type == WallData.Type.None &&
-            data.rightWallData.type == WallData.Type.None &&
-            data.topWallData.type == WallData.Type.None &&
+        show = (((data.leftWallData.type == WallData.Type.none &&
+            data.rightWallData.type == WallData.Type.none &&
+            data.topWallData.type == WallData.Type.none &&
             data.bottomWallData.type == WallData.Type.Solid)));
 
         return show && data.itemData.Count == 0;

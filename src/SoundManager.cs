@@ -84,7 +84,7 @@ public class SoundManager : MonoBehaviour
 
     void OnLevelLoadEventHandler(SystemEvents.LevelLoadEventType type, string name = "")
     {
-        if (type == SystemEvents.LevelLoadEventType.Starting)
+        if (type == SystemEvents.LevelLoadEventType.Started)
         {
             // Chime clips are loaded only for the current chapter; the previous chapter's clips
             // are unloaded first, except on the first load when currChapter is still -1.

@@ -141,7 +141,7 @@ public class TrackingManager : MonoBehaviour
 
     void HandleLevelLoadEvent(SystemEvents.LevelLoadEventType type, string name)
     {
-        if (type == SystemEvents.LevelLoadEventType.Starting)
+        if (type == SystemEvents.LevelLoadEventType.Started)
         {
             tracker.levelStartTime = Time.time;
             history.Clear();
@@ -153,7 +153,7 @@ public class TrackingManager : MonoBehaviour
         }
         else if (type == SystemEvents.LevelLoadEventType.Completed)
         {
-            // Loading the same level ID again counts as another try; note that Starting first sets
+            // Loading the same level ID again counts as another try; note that Started first sets
             // tries back to 1.
             if (name == currentLevelID)
             {

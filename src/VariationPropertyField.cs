@@ -27,7 +27,7 @@ public class VariationPropertyField : PropertyFieldBase
 
 		UpdateLabel();
 
-		variationData.changeCallback(variationData.variation);
+		variationData.changeCallback.Invoke(variationData.variation);
 	}
 	/// <summary>
 	/// Clamps to min; the callback fires on every press, including at the limit.
@@ -40,7 +40,7 @@ public class VariationPropertyField : PropertyFieldBase
 
 		UpdateLabel();
 
-		variationData.changeCallback(variationData.variation);
+		variationData.changeCallback.Invoke(variationData.variation);
 	}
 
 	void UpdateLabel()

@@ -50,7 +50,7 @@ public class WallProperty : PropertyBase {
         string idString = string.Empty;
 
         // Id Changer
-        if (wallBase.Type != WallData.WallType.solid)
+        if (wallBase.Type != WallData.Type.Solid)
         {
             idChanger = new IDChangerProperty();
             idChanger.ID = wallBase.Id;

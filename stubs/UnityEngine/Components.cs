@@ -1,0 +1,661 @@
+// Engine stand-in (not Unity): camera projection, box-collider ray casts, and plain rendering, audio,
+// animation and particle types that keep the values they are given and log playback. Nothing draws or
+// plays.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	/// <summary>A perspective (or orthographic) camera over a fixed-size screen.</summary>
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f;
+		public float nearClipPlane = 0.3f;
+		public float farClipPlane = 1000f;
+		public bool orthographic;
+		public float orthographicSize = 5f;
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public int cullingMask = -1;
+		public float depth;
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (Camera cam in FindObjectsOfType<Camera>())
+				{
+					if (cam.enabled && cam.CompareTag("MainCamera"))
+					{
+						return cam;
+					}
+				}
+				return null;
+			}
+		}
+
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		float HalfHeightAt (float distance)
+		{
+			return orthographic ? orthographicSize : distance * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+		}
+
+		public Vector3 WorldToScreenPoint (Vector3 world)
+		{
+			Vector3 local = transform.InverseTransformDirection(world - transform.position);
+			float halfH = HalfHeightAt(local.z);
+			float halfW = halfH * aspect;
+			float vx = halfW == 0 ? 0.5f : local.x / (2 * halfW) + 0.5f;
+			float vy = halfH == 0 ? 0.5f : local.y / (2 * halfH) + 0.5f;
+			return new Vector3(vx * Screen.width, vy * Screen.height, local.z);
+		}
+
+		public Vector3 WorldToViewportPoint (Vector3 world)
+		{
+			Vector3 s = WorldToScreenPoint(world);
+			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		}
+
+		public Vector3 ScreenToWorldPoint (Vector3 screen)
+		{
+			float halfH = HalfHeightAt(screen.z);
+			float halfW = halfH * aspect;
+			Vector3 local = new Vector3((screen.x / Screen.width - 0.5f) * 2 * halfW, (screen.y / Screen.height - 0.5f) * 2 * halfH, screen.z);
+			return transform.position + transform.TransformDirection(local);
+		}
+
+		public Vector3 ViewportToWorldPoint (Vector3 viewport)
+		{
+			return ScreenToWorldPoint(new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z));
+		}
+
+		public Ray ScreenPointToRay (Vector3 screen)
+		{
+			if (orthographic)
+			{
+				return new Ray(ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0)), transform.forward);
+			}
+			Vector3 far = ScreenToWorldPoint(new Vector3(screen.x, screen.y, 1f));
+			return new Ray(transform.position, far - transform.position);
+		}
+	}
+
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody>() : null; } }
+	}
+
+	public struct LayerMask
+	{
+		public int value;
+		public static implicit operator int (LayerMask m) { return m.value; }
+		public static implicit operator LayerMask (int v) { return new LayerMask { value = v }; }
+		public static int GetMask (params string[] names) { return -1; }
+		public static int NameToLayer (string name) { return 0; }
+	}
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = -5;
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
+
+		/// <summary>The nearest enabled, active BoxCollider the ray meets, on a layer in the mask.</summary>
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query)
+		{
+			hitInfo = new RaycastHit();
+			float best = maxDistance;
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0 || (box.isTrigger && query == QueryTriggerInteraction.Ignore))
+				{
+					continue;
+				}
+				float d;
+				if (box.Intersect(ray, out d) && d <= best)
+				{
+					best = d;
+					hitInfo = new RaycastHit { collider = box, distance = d, point = ray.GetPoint(d) };
+				}
+			}
+			return hitInfo.collider != null;
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+		public bool isTrigger;
+		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero;
+		public Vector3 size = Vector3.one;
+
+		internal bool Intersect (Ray ray, out float distance)
+		{
+			// The ray in the box's own space, where the box is axis-aligned.
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 p = transform.InverseTransformPoint(ray.origin + ray.direction);
+			Vector3 dir = p - o;
+			Vector3 min = center - size / 2, max = center + size / 2;
+			float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+			distance = 0;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(dir[i]) < 1e-8f)
+				{
+					if (o[i] < min[i] || o[i] > max[i])
+					{
+						return false;
+					}
+					continue;
+				}
+				float t1 = (min[i] - o[i]) / dir[i], t2 = (max[i] - o[i]) / dir[i];
+				tMin = Math.Max(tMin, Math.Min(t1, t2));
+				tMax = Math.Min(tMax, Math.Max(t1, t2));
+			}
+			if (tMax < Math.Max(tMin, 0))
+			{
+				return false;
+			}
+			float t = tMin >= 0 ? tMin : 0;
+			distance = (transform.TransformPoint(o + dir * t) - ray.origin).magnitude;
+			return true;
+		}
+	}
+
+	public class MeshCollider : Collider { public Mesh sharedMesh; }
+
+	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Rigidbody : Component
+	{
+		public bool isKinematic;
+		public bool useGravity = true;
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public float mass = 1;
+		public Vector3 centerOfMass;
+		public RigidbodyConstraints constraints;
+		public void AddForce (Vector3 force, ForceMode mode = ForceMode.Force) { velocity += force / mass; }
+		public void AddTorque (Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += torque / mass; }
+	}
+
+	public class Cloth : Component
+	{
+		public bool enabled = true;
+		public Vector3 externalAcceleration;
+		public Vector3 randomAcceleration;
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find (string name) { return new Shader { name = name }; }
+		public static int PropertyToID (string name) { return name.GetHashCode(); }
+	}
+
+	public class Texture : Object { public int width, height; }
+	public class Texture2D : Texture { }
+
+	public class Sprite : Object
+	{
+		public Texture2D texture;
+		public Rect rect = new Rect(0, 0, 100, 100);
+		public Vector2 pivot = new Vector2(50, 50);
+	}
+
+	/// <summary>Keeps the colours, floats and offsets it is given by name.</summary>
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+		public Shader shader;
+		public int renderQueue = 2000;
+		public Texture mainTexture;
+
+		public Material (Shader shader) { this.shader = shader; }
+		public Material (Material source)
+		{
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			mainTexture = source.mainTexture;
+			properties = new Dictionary<string, object>(source.properties);
+			name = source.name;
+		}
+
+		protected override Object CloneAsset () { return new Material(this); }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+
+		T Get<T> (string name, T fallback) { object v; return properties.TryGetValue(name, out v) && v is T t ? t : fallback; }
+
+		public bool HasProperty (string name) { return properties.ContainsKey(name); }
+		public void SetColor (string name, Color value) { properties[name] = value; }
+		public Color GetColor (string name) { return Get(name, Color.white); }
+		public void SetFloat (string name, float value) { properties[name] = value; }
+		public float GetFloat (string name) { return Get(name, 0f); }
+		public void SetInt (string name, int value) { properties[name] = (float)value; }
+		public void SetVector (string name, Vector4 value) { properties[name] = value; }
+		public void SetTexture (string name, Texture value) { properties[name] = value; }
+		public void SetTextureOffset (string name, Vector2 value) { properties[name + "_ST"] = value; }
+		public void SetTextureScale (string name, Vector2 value) { properties[name + "_Scale"] = value; }
+		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey(keyword); }
+		public Vector2 GetTextureOffset (string name) { return Get(name + "_ST", Vector2.zero); }
+		public void EnableKeyword (string keyword) { properties[keyword] = true; }
+		public void DisableKeyword (string keyword) { properties.Remove(keyword); }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public int[] triangles = new int[0];
+		public Color[] colors = new Color[0];
+		public Vector3[] normals = new Vector3[0];
+		public Bounds bounds;
+		public int subMeshCount = 1;
+		public int vertexCount { get { return vertices.Length; } }
+
+		protected override Object CloneAsset ()
+		{
+			Mesh copy = (Mesh)base.CloneAsset();
+			copy.vertices = (Vector3[])vertices.Clone();
+			copy.uv = (Vector2[])uv.Clone();
+			copy.triangles = (int[])triangles.Clone();
+			copy.colors = (Color[])colors.Clone();
+			copy.normals = (Vector3[])normals.Clone();
+			return copy;
+		}
+
+		public void Clear () { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
+		public void RecalculateBounds () { }
+		public void RecalculateNormals () { }
+		public void MarkDynamic () { }
+
+		/// <summary>Appends the meshes' vertices, moved by their matrices, and their triangles.</summary>
+		public void CombineMeshes (CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		{
+			List<Vector3> verts = new List<Vector3>();
+			List<Vector2> uvs = new List<Vector2>();
+			List<int> tris = new List<int>();
+			foreach (CombineInstance ci in combine)
+			{
+				if (ci.mesh == null)
+				{
+					continue;
+				}
+				int offset = verts.Count;
+				foreach (Vector3 v in ci.mesh.vertices)
+				{
+					verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
+				}
+				uvs.AddRange(ci.mesh.uv);
+				foreach (int t in ci.mesh.triangles)
+				{
+					tris.Add(t + offset);
+				}
+			}
+			vertices = verts.ToArray();
+			uv = uvs.ToArray();
+			triangles = tris.ToArray();
+		}
+	}
+
+	/// <summary>A 4x4 matrix, kept as a transform (position, rotation, scale) for CombineMeshes.</summary>
+	public struct Matrix4x4
+	{
+		Vector3 position, scale;
+		Quaternion rotation;
+		bool set;
+		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { position = pos, rotation = q, scale = s, set = true }; }
+		public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
+		public Vector3 MultiplyPoint (Vector3 v) { return MultiplyPoint3x4(v); }
+		public Vector3 MultiplyPoint3x4 (Vector3 v) { return set ? rotation * Vector3.Scale(scale, v) + position : v; }
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh;
+		public int subMeshIndex;
+		public Matrix4x4 transform;
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
+	}
+
+	public class Renderer : Component
+	{
+		Material[] shared = new Material[0];
+		bool instanced;
+
+		public bool enabled = true;
+		public bool useLightProbes = true;
+		public Rendering.ReflectionProbeUsage reflectionProbeUsage = Rendering.ReflectionProbeUsage.BlendProbes;
+		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
+		public int sortingOrder;
+		public string sortingLayerName = "Default";
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+
+		public Material sharedMaterial
+		{
+			get { return shared.Length > 0 ? shared[0] : null; }
+			set { shared = new[] { value }; instanced = false; }
+		}
+
+		public Material[] sharedMaterials { get { return shared; } set { shared = value; instanced = false; } }
+
+		/// <summary>As in Unity, reading material makes the renderer's own copies of its shared materials.</summary>
+		public Material material
+		{
+			get { Instance(); return sharedMaterial; }
+			set { sharedMaterial = value; instanced = true; }
+		}
+
+		public Material[] materials { get { Instance(); return shared; } set { shared = value; instanced = true; } }
+
+		void Instance ()
+		{
+			if (instanced)
+			{
+				return;
+			}
+			instanced = true;
+			for (int i = 0; i < shared.Length; i++)
+			{
+				shared[i] = shared[i] != null ? new Material(shared[i]) : new Material((Shader)null);
+			}
+			if (shared.Length == 0)
+			{
+				shared = new[] { new Material((Shader)null) };
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+	public class LineRenderer : Renderer { }
+
+	public enum LightType { Spot, Directional, Point }
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1;
+		public float range = 10;
+		public LightType type = LightType.Directional;
+	}
+
+	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+
+	/// <summary>Plays nothing: keeps whether it was told to play, and logs it.</summary>
+	public class ParticleSystem : Component
+	{
+		bool playing;
+		public MainModule main { get { return new MainModule(this); } }
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+		public bool isPlaying { get { return playing; } }
+		public bool isStopped { get { return !playing; } }
+		public int particleCount { get; private set; }
+		internal float simulationSpeedValue = 1;
+		internal Color startColorValue = Color.white;
+		internal bool loopValue = true;
+		internal bool emissionEnabled = true;
+		public float duration = 1f;
+		public float startDelay;
+		public float time;
+
+		public void Play () { Play(true); }
+		public void Play (bool withChildren) { playing = true; }
+		public void Stop () { Stop(true); }
+		public void Stop (bool withChildren) { playing = false; particleCount = 0; }
+		public void Stop (bool withChildren, ParticleSystemStopBehavior behavior) { Stop(withChildren); }
+		public void Pause () { playing = false; }
+		public void Clear () { particleCount = 0; }
+		public void Clear (bool withChildren) { Clear(); }
+		public void Emit (int count) { particleCount += count; }
+		public void Simulate (float t) { }
+		public bool IsAlive () { return IsAlive(true); }
+		public bool IsAlive (bool withChildren) { return playing && loopValue; }
+
+		public struct MainModule
+		{
+			readonly ParticleSystem system;
+			internal MainModule (ParticleSystem system) { this.system = system; }
+			public float simulationSpeed { get { return system.simulationSpeedValue; } set { system.simulationSpeedValue = value; } }
+			public MinMaxGradient startColor { get { return new MinMaxGradient(system.startColorValue); } set { system.startColorValue = value.color; } }
+			public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
+			public float duration { get { return 1f; } }
+		}
+
+		public struct EmissionModule
+		{
+			readonly ParticleSystem system;
+			internal EmissionModule (ParticleSystem system) { this.system = system; }
+			public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
+		}
+
+		public struct MinMaxGradient
+		{
+			public Color color;
+			public MinMaxGradient (Color color) { this.color = color; }
+			public static implicit operator MinMaxGradient (Color c) { return new MinMaxGradient(c); }
+		}
+	}
+
+	public class ParticleSystemRenderer : Renderer { }
+
+	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
+	public struct AnimatorStateInfo
+	{
+		internal string stateName;
+		public int fullPathHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
+		public float normalizedTime { get; internal set; }
+		public float length { get { return 1f; } }
+		public bool IsName (string name) { return stateName == name; }
+	}
+
+	/// <summary>Keeps the parameters it is given; plays no states.</summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public float speed = 1;
+		public bool applyRootMotion;
+		public AnimatorUpdateMode updateMode;
+		string state = string.Empty;
+
+		public void SetTrigger (string name) { parameters[name] = true; }
+		public void ResetTrigger (string name) { parameters.Remove(name); }
+		public bool GetTrigger (string name) { return parameters.ContainsKey(name) && parameters[name] is bool b && b; }
+		public void SetBool (string name, bool value) { parameters[name] = value; }
+		public bool GetBool (string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
+		public void SetInteger (string name, int value) { parameters[name] = value; }
+		public int GetInteger (string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
+		public void SetFloat (string name, float value) { parameters[name] = value; }
+		public float GetFloat (string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0; }
+		public void Play (string stateName) { state = stateName; }
+		public void Play (string stateName, int layer) { state = stateName; }
+		public void Play (string stateName, int layer, float normalizedTime) { state = stateName; }
+		public void Rebind () { parameters.Clear(); }
+		public void CrossFadeInFixedTime (int stateHashName, float transitionDuration, int layer, float fixedTime) { }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return new AnimatorStateInfo { stateName = state, normalizedTime = 1 }; }
+	}
+
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+
+	public class AnimationState
+	{
+		public float speed = 1;
+		public float normalizedSpeed = 1;
+		public float time;
+		public float normalizedTime;
+		public float length = 1;
+		public bool enabled;
+		public float weight;
+		public WrapMode wrapMode;
+		public string name;
+	}
+
+	public class AnimationClip : Object { public float length = 1; }
+
+	/// <summary>The legacy Animation component: keeps states by name and which one was played last.</summary>
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		public string lastPlayed { get; private set; }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState s;
+				if (!states.TryGetValue(name, out s))
+				{
+					s = new AnimationState { name = name };
+					states[name] = s;
+				}
+				return s;
+			}
+		}
+
+		public bool isPlaying { get { return lastPlayed != null; } }
+		public bool Play () { return Play(clip != null ? clip.name : "default"); }
+		public bool Play (string animation) { lastPlayed = animation; this[animation].enabled = true; return true; }
+		public void Stop () { lastPlayed = null; }
+		public void Stop (string name) { if (lastPlayed == name) lastPlayed = null; }
+		public void Sample () { }
+		public void Rewind () { foreach (AnimationState s in states.Values) s.time = 0; }
+		public void Rewind (string name) { this[name].time = 0; }
+		public bool IsPlaying (string name) { return lastPlayed == name; }
+		public void CrossFade (string animation) { Play(animation); }
+		public void CrossFade (string animation, float fadeLength) { Play(animation); }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length = 1;
+		public bool LoadAudioData () { return true; }
+		public bool UnloadAudioData () { return true; }
+	}
+
+	public static class DynamicGI
+	{
+		public static void UpdateEnvironment () { }
+	}
+
+	/// <summary>Plays nothing: keeps its clip, volume and whether it is playing, and logs what it plays.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1;
+		public float pitch = 1;
+		public bool loop;
+		public bool mute;
+		public bool playOnAwake = true;
+		public float time;
+		public float spatialBlend;
+		public Audio.AudioMixerGroup outputAudioMixerGroup;
+		public bool isPlaying { get; private set; }
+
+		public void Play () { isPlaying = clip != null; }
+		public void Play (ulong delay) { Play(); }
+		public void PlayDelayed (float delay) { Play(); }
+		public void Stop () { isPlaying = false; }
+		public void Pause () { isPlaying = false; }
+		public void UnPause () { isPlaying = clip != null; }
+		public void PlayOneShot (AudioClip oneShot) { }
+		public void PlayOneShot (AudioClip oneShot, float volumeScale) { }
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1;
+		public static bool pause;
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T> () where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+	}
+}
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+}
+
+namespace UnityEngine.Audio
+{
+	public class AudioMixerGroup : Object { }
+
+	public class AudioMixerSnapshot : Object
+	{
+		public AudioMixer audioMixer;
+		public void TransitionTo (float timeToReach)
+		{
+			if (audioMixer != null)
+			{
+				audioMixer.currentSnapshot = this;
+			}
+			Debug.Log("AudioMixerSnapshot.TransitionTo: " + name);
+		}
+	}
+
+	/// <summary>Keeps exposed parameter values and snapshots by name.</summary>
+	public class AudioMixer : Object
+	{
+		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+		readonly Dictionary<string, AudioMixerSnapshot> snapshots = new Dictionary<string, AudioMixerSnapshot>();
+		public AudioMixerSnapshot currentSnapshot;
+
+		public bool SetFloat (string name, float value) { parameters[name] = value; return true; }
+		public bool GetFloat (string name, out float value) { return parameters.TryGetValue(name, out value); }
+		public bool ClearFloat (string name) { return parameters.Remove(name); }
+
+		public AudioMixerSnapshot FindSnapshot (string name)
+		{
+			AudioMixerSnapshot s;
+			if (!snapshots.TryGetValue(name, out s))
+			{
+				s = new AudioMixerSnapshot { name = name, audioMixer = this };
+				snapshots[name] = s;
+			}
+			return s;
+		}
+
+		public void TransitionToSnapshots (AudioMixerSnapshot[] snaps, float[] weights, float timeToReach)
+		{
+			if (snaps.Length > 0)
+			{
+				currentSnapshot = snaps[0];
+			}
+		}
+	}
+}

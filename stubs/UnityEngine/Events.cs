@@ -1,0 +1,74 @@
+// Engine stand-in (not Unity): UnityEvent and UnityAction. Listeners are plain delegates; a copied
+// GameObject tree gets copies whose listeners point at the copied components.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction ();
+	public delegate void UnityAction<T0> (T0 arg0);
+	public delegate void UnityAction<T0, T1> (T0 arg0, T1 arg1);
+	public delegate void UnityAction<T0, T1, T2> (T0 arg0, T1 arg1, T2 arg2);
+
+	[Serializable]
+	public abstract class UnityEventBase
+	{
+		internal readonly List<Delegate> listeners = new List<Delegate>();
+
+		public void RemoveAllListeners () { listeners.Clear(); }
+		public int GetPersistentEventCount () { return listeners.Count; }
+
+		protected void Add (Delegate d) { listeners.Add(d); }
+		protected void Remove (Delegate d) { listeners.Remove(d); }
+
+		protected void Raise (params object[] args)
+		{
+			foreach (Delegate d in listeners.ToArray())
+			{
+				d.DynamicInvoke(args);
+			}
+		}
+
+		internal UnityEventBase CloneWith (Dictionary<Object, Object> map)
+		{
+			UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+			foreach (Delegate d in listeners)
+			{
+				Object mapped;
+				if (d.Target is Object target && map.TryGetValue(target, out mapped))
+				{
+					copy.listeners.Add(Delegate.CreateDelegate(d.GetType(), mapped, d.Method));
+				}
+				else
+				{
+					copy.listeners.Add(d);
+				}
+			}
+			return copy;
+		}
+	}
+
+	[Serializable]
+	public class UnityEvent : UnityEventBase
+	{
+		public void AddListener (UnityAction call) { Add(call); }
+		public void RemoveListener (UnityAction call) { Remove(call); }
+		public void Invoke () { Raise(); }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		public void AddListener (UnityAction<T0> call) { Add(call); }
+		public void RemoveListener (UnityAction<T0> call) { Remove(call); }
+		public void Invoke (T0 arg0) { Raise(arg0); }
+	}
+
+	[Serializable]
+	public class UnityEvent<T0, T1> : UnityEventBase
+	{
+		public void AddListener (UnityAction<T0, T1> call) { Add(call); }
+		public void RemoveListener (UnityAction<T0, T1> call) { Remove(call); }
+		public void Invoke (T0 arg0, T1 arg1) { Raise(arg0, arg1); }
+	}
+}

@@ -1,0 +1,164 @@
+// Engine stand-in (not Unity): inspector attributes, web requests, analytics, assertions and the
+// Social (sign-in and achievements) API, which answers plainly and records what is reported.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
+	[AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu (string itemName) { } }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent (Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent (Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+		public void AddField (string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField (string fieldName, int i) { AddField(fieldName, i.ToString()); }
+	}
+
+	/// <summary>A real HTTP request (POST with a form); yield on it waits for the answer. Honours the usual proxy variables.</summary>
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		readonly Task task;
+
+		public string url { get; private set; }
+		public string error { get; private set; }
+		public string text { get; private set; }
+		public bool isDone { get { return task.IsCompleted; } }
+		public override bool keepWaiting { get { return !task.IsCompleted; } }
+
+		public WWW (string url) : this(url, null) { }
+
+		public WWW (string url, WWWForm form)
+		{
+			this.url = url;
+			task = Send(form);
+		}
+
+		async Task Send (WWWForm form)
+		{
+			try
+			{
+				HttpResponseMessage response = form == null
+					? await client.GetAsync(url).ConfigureAwait(false)
+					: await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
+				text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+				if (!response.IsSuccessStatusCode)
+				{
+					error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				error = e.InnerException != null ? e.InnerException.Message : e.Message;
+			}
+		}
+
+		public void Dispose () { }
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
+
+	/// <summary>Logs each custom event with its data.</summary>
+	public static class Analytics
+	{
+		public static readonly List<string> sent = new List<string>();
+
+		public static AnalyticsResult CustomEvent (string customEventName, IDictionary<string, object> eventData)
+		{
+			List<string> parts = new List<string>();
+			if (eventData != null)
+			{
+				foreach (KeyValuePair<string, object> pair in eventData)
+				{
+					parts.Add(pair.Key + "=" + pair.Value);
+				}
+			}
+			sent.Add(customEventName);
+			Debug.Log("Analytics.CustomEvent: " + customEventName + " {" + string.Join(", ", parts) + "}");
+			return AnalyticsResult.Ok;
+		}
+
+		public static AnalyticsResult CustomEvent (string customEventName) { return CustomEvent(customEventName, null); }
+	}
+}
+
+namespace UnityEngine.Assertions
+{
+	public class AssertionException : Exception { public AssertionException (string message) : base(message) { } }
+
+	public static class Assert
+	{
+		public static void IsTrue (bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Assertion failed"); }
+		public static void IsFalse (bool condition, string message = null) { IsTrue(!condition, message); }
+		public static void IsNotNull (object value, string message = null) { IsTrue(value != null && !(value is Object o && !o), message); }
+		public static void AreEqual<T> (T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		bool authenticated { get; }
+		void Authenticate (Action<bool> callback);
+	}
+}
+
+namespace UnityEngine
+{
+	using UnityEngine.SocialPlatforms;
+
+	/// <summary>The platform's social API: signs in at once and records each achievement reported.</summary>
+	public static class Social
+	{
+		class LocalUser : ILocalUser
+		{
+			public bool authenticated { get; set; }
+			public void Authenticate (Action<bool> callback)
+			{
+				authenticated = true;
+				Debug.Log("Social.localUser.Authenticate");
+				callback(true);
+			}
+		}
+
+		static readonly LocalUser user = new LocalUser();
+
+		/// <summary>Achievement ids with the progress reported, in the order reported.</summary>
+		public static readonly Dictionary<string, double> reported = new Dictionary<string, double>();
+
+		public static ILocalUser localUser { get { return user; } }
+
+		public static void ReportProgress (string achievementID, double progress, Action<bool> callback)
+		{
+			reported[achievementID] = progress;
+			Debug.Log("Social.ReportProgress: " + achievementID + " " + progress);
+			callback(true);
+		}
+
+		public static void ShowAchievementsUI ()
+		{
+			Debug.Log("Social.ShowAchievementsUI: " + string.Join(", ", reported.Keys));
+		}
+	}
+}

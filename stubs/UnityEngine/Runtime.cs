@@ -1,0 +1,296 @@
+// Engine stand-in (not Unity): time, logging, input, settings storage, resources and platform
+// values. Time moves by a fixed step each frame, so runs repeat.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public const float step = 1f / 60f;
+		public static float timeScale = 1f;
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+		public static float fixedDeltaTime = 0.02f;
+		public static int frameCount { get; internal set; }
+		internal static float levelLoadTime;
+
+		internal static void Advance ()
+		{
+			frameCount++;
+			unscaledDeltaTime = step;
+			unscaledTime += step;
+			deltaTime = step * timeScale;
+			time += deltaTime;
+		}
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+		public static void Log (object message) { Console.WriteLine(message); }
+		public static void Log (object message, Object context) { Log(message); }
+		public static void LogWarning (object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogWarning (object message, Object context) { LogWarning(message); }
+		public static void LogError (object message) { Console.WriteLine("Error: " + message); }
+		public static void LogError (object message, Object context) { LogError(message); }
+		public static void LogException (Exception e) { Console.WriteLine("Exception: " + e); }
+		public static void DrawLine (Vector3 start, Vector3 end) { }
+		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
+		public static void DrawLine (Vector3 start, Vector3 end, Color color, float duration) { }
+		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
+	}
+
+	public enum KeyCode
+	{
+		None, Backspace, Tab, Return, Escape, Space,
+		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, RightShift, LeftControl, RightControl
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId;
+		public Vector2 position;
+		public Vector2 deltaPosition;
+		public TouchPhase phase;
+	}
+
+	/// <summary>Pointer and key state. The host sets what is held each frame; down and up follow from it.</summary>
+	public static class Input
+	{
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
+		static readonly bool[] buttons = new bool[3];
+		static readonly bool[] buttonsBefore = new bool[3];
+
+		public static Vector3 mousePosition { get; set; }
+		public static int touchCount { get { return 0; } }
+		public static bool multiTouchEnabled { get; set; }
+		public static string inputString { get; set; } = string.Empty;
+
+		public static Touch GetTouch (int index) { throw new ArgumentException("Index out of bounds."); }
+
+		public static void SetMouseButton (int button, bool down) { buttons[button] = down; }
+		public static void SetKey (KeyCode key, bool down)
+		{
+			if (down)
+			{
+				held.Add(key);
+			}
+			else
+			{
+				held.Remove(key);
+			}
+		}
+
+		public static bool GetMouseButton (int button) { return buttons[button]; }
+		public static bool GetMouseButtonDown (int button) { return buttons[button] && !buttonsBefore[button]; }
+		public static bool GetMouseButtonUp (int button) { return !buttons[button] && buttonsBefore[button]; }
+		public static bool GetKey (KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown (KeyCode key) { return held.Contains(key) && !heldBefore.Contains(key); }
+		public static bool GetKeyUp (KeyCode key) { return !held.Contains(key) && heldBefore.Contains(key); }
+
+		internal static void EndFrame ()
+		{
+			heldBefore.Clear();
+			heldBefore.UnionWith(held);
+			Array.Copy(buttons, buttonsBefore, buttons.Length);
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width = 1080;
+		public static int height = 1920;
+		public static float dpi { get { return 326; } }
+		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
+	}
+
+	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
+		Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
+		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
+		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+	}
+
+	public static class Application
+	{
+		public static int targetFrameRate = -1;
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		public static bool isShowingSplashScreen { get { return false; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return false; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static string version { get { return "1.0"; } }
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Path.Combine(Directory.GetCurrentDirectory(), "persistentData");
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
+		public static bool isQuitting { get; private set; }
+
+		public static void OpenURL (string url) { Debug.Log("Application.OpenURL: " + url); }
+
+		public static void Quit ()
+		{
+			Debug.Log("Application.Quit");
+			isQuitting = true;
+		}
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceModel = "PC";
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
+	}
+
+	public static class QualitySettings
+	{
+		static int level = 2;
+		public static string[] names { get { return new[] { "Low", "Medium", "High" }; } }
+		public static int GetQualityLevel () { return level; }
+		public static void SetQualityLevel (int index) { level = index; Debug.Log("QualitySettings.SetQualityLevel: " + index); }
+		public static void SetQualityLevel (int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
+	}
+
+	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+
+	public static class Handheld
+	{
+		public static readonly List<string> moviesPlayed = new List<string>();
+
+		public static bool PlayFullScreenMovie (string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+		{
+			moviesPlayed.Add(path);
+			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+			return true;
+		}
+
+		public static bool PlayFullScreenMovie (string path, Color bgColor, FullScreenMovieControlMode controlMode)
+		{
+			return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
+		}
+
+		public static void Vibrate () { Debug.Log("Handheld.Vibrate"); }
+	}
+
+	/// <summary>Settings kept in a plain file (PlayerPrefs.txt) in the working folder.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
+
+		public static string filePath { get { return Path.Combine(Directory.GetCurrentDirectory(), "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values == null)
+				{
+					values = new Dictionary<string, string>();
+					if (File.Exists(filePath))
+					{
+						foreach (string line in File.ReadAllLines(filePath))
+						{
+							int tab = line.IndexOf('\t');
+							if (tab > 0)
+							{
+								values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
+							}
+						}
+					}
+				}
+				return values;
+			}
+		}
+
+		/// <summary>Forgets what was read, so the next call reads the file again (a restart of the program).</summary>
+		public static void Reload () { values = null; }
+
+		public static bool HasKey (string key) { return Values.ContainsKey(key); }
+		public static int GetInt (string key, int defaultValue = 0)
+		{
+			string v;
+			int i;
+			return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue;
+		}
+		public static float GetFloat (string key, float defaultValue = 0)
+		{
+			string v;
+			float f;
+			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
+		}
+		public static string GetString (string key, string defaultValue = "")
+		{
+			string v;
+			return Values.TryGetValue(key, out v) ? v : defaultValue;
+		}
+		public static void SetInt (string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
+		public static void SetFloat (string key, float value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
+		public static void SetString (string key, string value) { Values[key] = value ?? string.Empty; Save(); }
+		public static void DeleteKey (string key) { Values.Remove(key); Save(); }
+		public static void DeleteAll () { Values.Clear(); Save(); }
+
+		public static void Save ()
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, string> pair in Values)
+			{
+				lines.Add(Uri.EscapeDataString(pair.Key) + "\t" + Uri.EscapeDataString(pair.Value));
+			}
+			File.WriteAllLines(filePath, lines);
+		}
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] data;
+		public TextAsset (byte[] data) { this.data = data; }
+		public TextAsset (string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
+		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
+		public byte[] bytes { get { return data; } }
+	}
+
+	/// <summary>Loads TextAssets from the data folder: a path without extension names a .txt, .csv or .bytes file.</summary>
+	public static class Resources
+	{
+		public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+		public static Object Load (string path)
+		{
+			foreach (string ext in new[] { ".txt", ".csv", ".bytes", ".json", "" })
+			{
+				string file = Path.Combine(folder, path + ext);
+				if (File.Exists(file))
+				{
+					return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+				}
+			}
+			return null;
+		}
+
+		public static T Load<T> (string path) where T : Object { return Load(path) as T; }
+	}
+}

@@ -1,0 +1,331 @@
+// Engine stand-in (not Unity): the UI components the scripts use. They keep their values; a Button
+// runs its onClick when the host clicks it. Nothing is laid out or drawn, except that a Text reports a
+// preferred size from its characters.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public class CanvasGroup : Component
+	{
+		public float alpha = 1;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
+		public bool ignoreParentGroups;
+	}
+
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+	public static class RectTransformUtility
+	{
+		public static Vector2 WorldToScreenPoint (Camera cam, Vector3 worldPoint)
+		{
+			return cam != null ? (Vector2)cam.WorldToScreenPoint(worldPoint) : (Vector2)worldPoint;
+		}
+	}
+
+	public struct TextGenerationSettings
+	{
+		public int fontSize;
+		public Vector2 generationExtents;
+	}
+
+	/// <summary>Measures text as Text does: each character half the font size wide.</summary>
+	public class TextGenerator
+	{
+		public float GetPreferredWidth (string str, TextGenerationSettings settings)
+		{
+			float widest = 0;
+			foreach (string line in (str ?? string.Empty).Split('\n'))
+			{
+				widest = Math.Max(widest, line.Length * settings.fontSize * 0.5f);
+			}
+			return widest;
+		}
+	}
+
+	public class Canvas : Behaviour
+	{
+		public RenderMode renderMode;
+		public Camera worldCamera;
+		public int sortingOrder;
+		public float scaleFactor = 1;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : Behaviour
+	{
+		public Color color = Color.white;
+		public Material material;
+		public bool raycastTarget = true;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
+		public void SetAllDirty () { }
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+		public Sprite sprite;
+		public Sprite overrideSprite;
+		public Type type;
+		public FillMethod fillMethod;
+		public float fillAmount = 1;
+		public bool preserveAspect;
+		public void SetNativeSize () { }
+	}
+
+	public class RawImage : MaskableGraphic { public Texture texture; }
+
+	public enum HorizontalWrapMode { Wrap, Overflow }
+	public enum VerticalWrapMode { Truncate, Overflow }
+
+	public class Font : Object { }
+
+	/// <summary>Keeps its string; its preferred size assumes each character is half the font size wide.</summary>
+	public class Text : MaskableGraphic
+	{
+		public string text = string.Empty;
+		public int fontSize = 14;
+		public Font font;
+		public TextAnchor alignment;
+		public FontStyle fontStyle;
+		public float lineSpacing = 1;
+		public bool supportRichText = true;
+		public bool resizeTextForBestFit;
+		public HorizontalWrapMode horizontalOverflow;
+		public VerticalWrapMode verticalOverflow;
+
+		public TextGenerationSettings GetGenerationSettings (Vector2 extents)
+		{
+			return new TextGenerationSettings { fontSize = fontSize, generationExtents = extents };
+		}
+
+		public float preferredWidth { get { return new TextGenerator().GetPreferredWidth(text, GetGenerationSettings(Vector2.zero)); } }
+
+		float Width { get { RectTransform rt = rectTransform; return rt != null ? rt.sizeDelta.x : 100; } }
+
+		public float preferredHeight
+		{
+			get
+			{
+				int lines = 0;
+				float perLine = Math.Max(1, Width / (fontSize * 0.5f));
+				foreach (string line in (text ?? string.Empty).Split('\n'))
+				{
+					lines += Math.Max(1, (int)Math.Ceiling(line.Length / perLine));
+				}
+				return lines * fontSize * lineSpacing;
+			}
+		}
+	}
+
+	[Serializable]
+	public struct Navigation
+	{
+		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public Mode mode;
+		public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
+	}
+
+	public class Selectable : Behaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public Navigation navigation;
+		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+		public virtual void Select () { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
+		public bool IsInteractable () { return interactable && enabled; }
+	}
+
+	public class Button : Selectable
+	{
+		[Serializable]
+		public class ButtonClickedEvent : UnityEvent { }
+
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		/// <summary>What a tap on the button does: runs onClick when it is active and interactable.</summary>
+		public void Press ()
+		{
+			if (IsInteractable() && gameObject.activeInHierarchy)
+			{
+				onClick.Invoke();
+			}
+		}
+	}
+
+	public class Toggle : Selectable
+	{
+		[Serializable]
+		public class ToggleEvent : UnityEvent<bool> { }
+
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		bool value;
+
+		public bool isOn
+		{
+			get { return value; }
+			set
+			{
+				if (this.value != value)
+				{
+					this.value = value;
+					onValueChanged.Invoke(value);
+				}
+			}
+		}
+	}
+
+	/// <summary>A text field: the host types into it, and end of edit raises onEndEdit.</summary>
+	public class InputField : Selectable
+	{
+		[Serializable]
+		public class SubmitEvent : UnityEvent<string> { }
+		[Serializable]
+		public class OnChangeEvent : UnityEvent<string> { }
+
+		public enum ContentType { Standard, IntegerNumber, DecimalNumber, Alphanumeric, Name }
+
+		public SubmitEvent onEndEdit = new SubmitEvent();
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public ContentType contentType;
+		public int characterLimit;
+		public Text textComponent;
+		public bool isFocused { get; private set; }
+		string value = string.Empty;
+
+		public string text
+		{
+			get { return value; }
+			set
+			{
+				this.value = value ?? string.Empty;
+				if (textComponent != null)
+				{
+					textComponent.text = this.value;
+				}
+				onValueChanged.Invoke(this.value);
+			}
+		}
+
+		public void ActivateInputField () { isFocused = true; }
+		public void DeactivateInputField () { isFocused = false; }
+		public void OnPointerClick (PointerEventData eventData) { isFocused = true; }
+		public override void Select () { base.Select(); isFocused = true; }
+	}
+
+	public class ScrollRect : Behaviour
+	{
+		public RectTransform content;
+		public RectTransform viewport;
+		public bool horizontal = true;
+		public bool vertical = true;
+		public Vector2 velocity;
+		public Vector2 normalizedPosition;
+		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
+		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
+		public void StopMovement () { velocity = Vector2.zero; }
+	}
+
+	public class Mask : Behaviour { public bool showMaskGraphic = true; }
+	public class RectMask2D : Behaviour { }
+
+	public class LayoutElement : Behaviour
+	{
+		public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+		public bool ignoreLayout;
+	}
+
+	public class LayoutGroup : Behaviour
+	{
+		public RectOffset padding = new RectOffset();
+		public TextAnchor childAlignment;
+	}
+
+	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing;
+		public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
+	}
+
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+	public class ContentSizeFitter : Behaviour { }
+
+	public static class LayoutRebuilder
+	{
+		public static void ForceRebuildLayoutImmediate (RectTransform layoutRoot) { }
+	}
+}
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+	}
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class BaseEventData
+	{
+		public BaseEventData (EventSystem eventSystem) { }
+		public GameObject selectedObject { get; set; }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public PointerEventData (EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+	}
+
+	/// <summary>The current UI event system: the selected object, and whether the pointer is over UI (set by the host).</summary>
+	public class EventSystem : Behaviour
+	{
+		static EventSystem fallback;
+		public static EventSystem current
+		{
+			get
+			{
+				EventSystem found = FindObjectOfType<EventSystem>();
+				if (found != null)
+				{
+					return found;
+				}
+				if (!fallback)
+				{
+					GameObject go = new GameObject("EventSystem");
+					DontDestroyOnLoad(go);
+					fallback = go.AddComponent<EventSystem>();
+				}
+				return fallback;
+			}
+		}
+
+		public static bool pointerOverUI;
+
+		public GameObject currentSelectedGameObject { get; private set; }
+
+		public bool IsPointerOverGameObject () { return pointerOverUI; }
+		public bool IsPointerOverGameObject (int pointerId) { return pointerOverUI; }
+		public void SetSelectedGameObject (GameObject selected) { currentSelectedGameObject = selected; }
+		public void SetSelectedGameObject (GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
+	}
+}
