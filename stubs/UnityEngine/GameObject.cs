@@ -107,7 +107,7 @@ namespace UnityEngine
 			{
 				foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
 				{
-					if (needed != null && GetComponent(needed) == null)
+					if (needed != null && typeof(Component).IsAssignableFrom(needed) && GetComponent(needed) == null)
 					{
 						AddComponent(needed);
 					}
