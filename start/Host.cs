@@ -164,11 +164,14 @@ public static class Host
 		EngineLoop.Step();
 	}
 
+	/// <summary>Clicks the visible button with this object name, or with this label.</summary>
 	static void Click (string name)
 	{
 		foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
 		{
-			if (button.name == name && Clickable(button.gameObject) && button.interactable)
+			Text label = button.GetComponentInChildren<Text>();
+			bool named = button.name == name || (label != null && label.text == name);
+			if (named && Clickable(button.gameObject) && button.interactable)
 			{
 				EventSystem.pointerOverUI = true;
 				button.Press();
@@ -237,6 +240,15 @@ public static class Host
 			if (Clickable(button.gameObject))
 			{
 				lines.Add("button " + button.name + (button.interactable ? string.Empty : " (disabled)"));
+			}
+		}
+		UnityEngine.Camera cam = UnityEngine.Camera.main;
+		foreach (BoxCollider box in UnityEngine.Object.FindObjectsOfType<BoxCollider>())
+		{
+			if (cam != null && box.enabled)
+			{
+				Vector3 at = cam.WorldToScreenPoint(box.transform.position);
+				lines.Add("object " + box.name + " at " + Mathf.RoundToInt(at.x) + " " + Mathf.RoundToInt(at.y));
 			}
 		}
 		return lines;
