@@ -25,8 +25,19 @@ public static class Host
 		}
 		SceneManager.Register("LoadingScene", LoadingScene.Build);
 		SceneManager.Register("Level", LevelScene.Build);
+		SceneManager.Register("CutscenePlayer", CutsceneScene);
 		SceneManager.LoadNow(scene);
 		EngineLoop.Step();
+	}
+
+	/// <summary>The CutscenePlayer scene: the player plays the chapter's movie, then returns to the menu.</summary>
+	static void CutsceneScene ()
+	{
+		Kit.Begin();
+		GameObject root = Kit.Root("CutscenePlayer");
+		Kit.Camera("Main Camera", root.transform, true);
+		root.AddComponent<CutscenePlayer>();
+		Kit.Activate();
 	}
 
 	/// <summary>Runs one typed command; false when the program should end.</summary>

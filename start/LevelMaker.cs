@@ -1,19 +1,54 @@
-// Makes the shipped level data with the game's own LevelData, LevelManifestData and FileManager:
-// `dotnet run --project start -- --make-levels src/Resources`. Each level is written from a small
-// text plan, one line per row from the top, one word per room: the letters l, r, t and b open that
-// wall, and after a colon S is the spawn point and E the exit; x is a closed room.
+// Makes the shipped level data with the game's own LevelData, LevelManifestData, ReplayData and
+// FileManager: `dotnet run --project start -- --make-levels src/Resources`. Each level is written
+// from a small text plan, one line per row from the top, one word per room. In the part before a
+// colon, l, r, t and b open that wall and L, R, T and B make it a door (an energy field when the
+// word starts with ~); after the colon, S is the spawn point, E the exit, B a lever, P a power
+// core, T a teleporter and W the teleporter switch; x is a closed room. Its replay is the solution
+// as the game records it: the row or column wraps, and the rooms the character is sent to.
 using System.Collections.Generic;
 
 public static class LevelMaker
 {
-	/// <summary>The plan of a level of the campaign: chapter and level from 0.</summary>
-	public static string[] Plan (int chapter, int level)
+	public class Level
+	{
+		public string[] plan;
+		public int best;
+		public List<ReplayMoveBase> solution = new List<ReplayMoveBase>();
+
+		public Level Walk (int col, int row)
+		{
+			solution.Add(new ReplayCharacterMoveData { toCol = col, toRow = row });
+			return this;
+		}
+
+		public Level Slide (bool row, int line, InputManager.Direction direction)
+		{
+			solution.Add(new ReplayRoomMoveData { row = row ? line : -1, col = row ? -1 : line, direction = direction });
+			return this;
+		}
+	}
+
+	/// <summary>A level of the campaign, chapter and level from 0.</summary>
+	public static Level Plan (int chapter, int level)
 	{
 		int index = chapter * Defines.levelsPerChapters + level;
-		if (index == 0)
+		switch (index)
 		{
-			// The first level is solved by walking: the corridor already joins spawn and exit.
-			return new[] { "x x x", "r:S lr l:E", "x x x" };
+			case 0:
+				// The first level is solved by walking: the corridor already joins spawn and exit.
+				return new Level { plan = new[] { "x x x", "r:S lr l:E", "x x x" }, best = 2 }.Walk(2, 1);
+			case 1:
+				// A lever opens the doors on the way to the exit.
+				return new Level { plan = new[] { "x x x", "r:S lR:B L:E", "x x x" }, best = 2 }.Walk(1, 1).Walk(2, 1);
+			case 2:
+				// The same with energy fields.
+				return new Level { plan = new[] { "x x x", "r:S ~lR:B ~L:E", "x x x" }, best = 2 }.Walk(1, 1).Walk(2, 1);
+			case 3:
+				// The switch powers the teleporters; the lower one leads to the exit.
+				return new Level { plan = new[] { "x x x", "r:S lr:W l:T", "r:T l:E x" }, best = 4 }.Walk(1, 1).Walk(1, 0);
+			case 4:
+				// The exit opens once the power core on the way has been carried into it.
+				return new Level { plan = new[] { "x x x", "r:S lr:P l:E", "x x x" }, best = 2 }.Walk(2, 1);
 		}
 		int line = index % 3;
 		bool rowSlide = index % 2 == 1;
@@ -40,12 +75,17 @@ public static class LevelMaker
 				grid[moved, line] = cells[i];
 			}
 		}
-		string[] plan = new string[3];
+		Level made = new Level { plan = new string[3], best = 3 };
 		for (int row = 0; row < 3; row++)
 		{
-			plan[2 - row] = grid[row, 0] + " " + grid[row, 1] + " " + grid[row, 2];
+			made.plan[2 - row] = grid[row, 0] + " " + grid[row, 1] + " " + grid[row, 2];
 		}
-		return plan;
+		// One cell back into order: shifted by one it goes back left (or down), by two on right (or up).
+		InputManager.Direction back = rowSlide
+			? (shift == 1 ? InputManager.Direction.Left : InputManager.Direction.Right)
+			: (shift == 1 ? InputManager.Direction.Down : InputManager.Direction.Up);
+		made.Slide(rowSlide, line, back);
+		return rowSlide ? made.Walk(2, line) : made.Walk(line, 2);
 	}
 
 	public static LevelData Build (string name, string[] plan, int[] stars)
@@ -66,29 +106,36 @@ public static class LevelMaker
 		return level;
 	}
 
+	static readonly Dictionary<char, ItemData.Type> items = new Dictionary<char, ItemData.Type> {
+		{ 'S', ItemData.Type.SpawnPoint }, { 'E', ItemData.Type.Exit }, { 'B', ItemData.Type.Button },
+		{ 'P', ItemData.Type.PowerCore }, { 'T', ItemData.Type.Teleporter }, { 'W', ItemData.Type.PortalButton }
+	};
+
 	static RoomData Room (string word, int col, int row)
 	{
 		RoomData room = new RoomData { pos = new RoomPos(col, row) };
 		string[] parts = word.Split(':');
+		WallData.Type closed = parts[0].StartsWith("~") ? WallData.Type.EnergyField : WallData.Type.Door;
 		foreach (char c in parts[0])
 		{
-			WallData wall = c == 'l' ? room.leftWallData : c == 'r' ? room.rightWallData : c == 't' ? room.topWallData : c == 'b' ? room.bottomWallData : null;
+			char side = char.ToLower(c);
+			WallData wall = side == 'l' ? room.leftWallData : side == 'r' ? room.rightWallData : side == 't' ? room.topWallData : side == 'b' ? room.bottomWallData : null;
 			if (wall != null)
 			{
-				wall.type = WallData.Type.Opening;
+				wall.type = char.IsUpper(c) ? closed : WallData.Type.Opening;
 			}
 		}
 		if (parts.Length > 1)
 		{
 			foreach (char c in parts[1])
 			{
-				room.itemData.Add(new ItemData { type = c == 'S' ? ItemData.Type.SpawnPoint : ItemData.Type.Exit });
+				room.itemData.Add(new ItemData { type = items[c] });
 			}
 		}
 		return room;
 	}
 
-	/// <summary>Writes every level of the campaign and the manifest that lists them.</summary>
+	/// <summary>Writes every level of the campaign, its replay, and the manifest that lists them.</summary>
 	public static void Make (string folder)
 	{
 		List<LevelManifestData.ChapterInfo> chapters = new List<LevelManifestData.ChapterInfo>();
@@ -100,8 +147,10 @@ public static class LevelMaker
 			{
 				string levelName = "Level" + (l + 1).ToString("00");
 				string path = "Levels/" + chapterName + "/" + levelName;
-				int best = c == 0 && l == 0 ? 2 : 3;
-				FileManager.SaveFile(folder + "/" + path + ".bytes", (DataBase)Build(levelName, Plan(c, l), new[] { best, best + 2, best + 4 }));
+				Level level = Plan(c, l);
+				FileManager.SaveFile(folder + "/" + path + ".bytes", (DataBase)Build(levelName, level.plan, new[] { level.best, level.best + 2, level.best + 4 }));
+				ReplayData replay = new ReplayData { replayData = level.solution, version = 0.5f };
+				FileManager.SaveFile(folder + "/" + path.Replace("Levels", "Replays") + "_replay.bytes", (DataBase)replay);
 				levels[l] = new LevelManifestData.LevelInfo(levelName, path);
 			}
 			chapters.Add(new LevelManifestData.ChapterInfo(chapterName, "Levels/" + chapterName, levels));

@@ -52,6 +52,7 @@ public static class LevelScene
 		levelManager.proceduralCamera = procCam;
 		levelManager.LvlPackTestData = DefaultPack();
 		procCam.levelManager = levelManager;
+		Kit.Add<InputManager>(levelGo).roomManager = roomManager;
 		TrackingManager tracking = Kit.Add<TrackingManager>(levelGo);
 		tracking.levelManager = levelManager;
 		AnalyticsManager analytics = Kit.Add<AnalyticsManager>(levelGo);
@@ -277,6 +278,11 @@ public static class LevelScene
 		CubeCharAnim cube = Kit.Add<CubeCharAnim>(Kit.Go("CubeChar", core.transform));
 		cube.holder = core;
 		cube.animator = Kit.Add<Animator>(cube.gameObject);
+		Animations.PowerCore(cube.animator);
+		core.activationCallback = new UnityEngine.Events.UnityEvent();
+		core.activationCallback.AddListener(cube.CubeActivated);
+		core.cancelActivationCallback = new UnityEngine.Events.UnityEvent();
+		core.cancelActivationCallback.AddListener(cube.CancelCubeActivation);
 		cube.root = Kit.Go("Root", cube.transform);
 		cube.glowPlane = Kit.Go("GlowPlane", cube.transform).transform;
 		cube.cubeAnimRoot = Kit.Go("AnimRoot", cube.transform).transform;
@@ -339,6 +345,7 @@ public static class LevelScene
 		Kit.Add<CharacterPonyTail>(anim.ponyTail);
 		anim.glow = Kit.Go("Character Glow", go.transform);
 		anim.glowPlane = Kit.Go("Character Glow Plane", go.transform);
+		Animations.Character(animator, character.moveTimePerRoom);
 		return go;
 	}
 

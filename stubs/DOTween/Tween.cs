@@ -62,9 +62,23 @@ namespace DG.Tweening
 		internal virtual void Begin ()
 		{
 			started = true;
-			if (onStart != null)
+			Call(onStart);
+		}
+
+		/// <summary>As DOTween's safe mode: an error in a callback is logged and the tween goes on.</summary>
+		internal static void Call (TweenCallback callback)
+		{
+			if (callback == null)
 			{
-				onStart();
+				return;
+			}
+			try
+			{
+				callback();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
 			}
 		}
 
@@ -79,7 +93,7 @@ namespace DG.Tweening
 			}
 			if (TargetGone)
 			{
-				Kill();
+				DoKill(false);
 				return;
 			}
 			dt *= timeScale;
@@ -107,31 +121,22 @@ namespace DG.Tweening
 				position = time;
 				bool ends = position >= FullDuration;
 				Apply(ends ? FullDuration : position);
-				if (onUpdate != null)
-				{
-					onUpdate();
-				}
+				Call(onUpdate);
 				if (ends && !completed)
 				{
 					completed = true;
-					if (onComplete != null)
-					{
-						onComplete();
-					}
+					Call(onComplete);
 					if (parent == null)
 					{
-						Kill();
+						DoKill(false);
 					}
 				}
 			}
-			catch (Exception e) when (!(e is OutOfMemoryException))
+			catch (Exception e)
 			{
-				// As DOTween's safe mode: a tween whose target went away is killed, not rethrown.
-				if (!TargetGone)
-				{
-					throw;
-				}
-				Kill();
+				// As DOTween's safe mode: a tween that fails (its target went away) is killed.
+				Debug.LogException(e);
+				DoKill(false);
 			}
 		}
 
@@ -157,7 +162,7 @@ namespace DG.Tweening
 			return Eases.Evaluate(this, t);
 		}
 
-		public void Kill (bool complete = false)
+		internal void DoKill (bool complete)
 		{
 			if (!active)
 			{
@@ -165,17 +170,14 @@ namespace DG.Tweening
 			}
 			if (complete)
 			{
-				Complete();
+				DoComplete();
 			}
 			active = false;
 			DOTween.Remove(this);
-			if (onKill != null)
-			{
-				onKill();
-			}
+			Call(onKill);
 		}
 
-		public void Complete ()
+		internal void DoComplete ()
 		{
 			if (!active || completed || loops < 0)
 			{
@@ -185,11 +187,7 @@ namespace DG.Tweening
 			SetPosition(FullDuration);
 		}
 
-		public void Play () { playing = true; }
-		public void Pause () { playing = false; }
-		public void Restart () { Rewind(); playing = true; }
-
-		public void Rewind ()
+		internal void DoRewind ()
 		{
 			if (started)
 			{
@@ -200,11 +198,20 @@ namespace DG.Tweening
 			completed = false;
 			playing = false;
 		}
+	}
 
-		public bool IsActive () { return active; }
-		public bool IsPlaying () { return active && playing && !completed; }
-		public bool IsComplete () { return completed; }
-		public float Elapsed (bool includeLoops = true) { return position; }
+	/// <summary>Control of a tween; as in DOTween, a call on a null tween does nothing.</summary>
+	public static class TweenExtensions
+	{
+		public static void Kill (this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
+		public static void Complete (this Tween t) { if (t != null) t.DoComplete(); }
+		public static void Play (this Tween t) { if (t != null) t.playing = true; }
+		public static void Pause (this Tween t) { if (t != null) t.playing = false; }
+		public static void Rewind (this Tween t) { if (t != null) t.DoRewind(); }
+		public static void Restart (this Tween t) { if (t != null) { t.DoRewind(); t.playing = true; } }
+		public static bool IsActive (this Tween t) { return t != null && t.active; }
+		public static bool IsPlaying (this Tween t) { return t != null && t.active && t.playing && !t.completed; }
+		public static bool IsComplete (this Tween t) { return t != null && t.completed; }
 	}
 
 	/// <summary>A tween of one value, read from a getter when it starts and written through a setter.</summary>
@@ -290,7 +297,7 @@ namespace DG.Tweening
 			{
 				if (cb.Key <= local && cb.Key > lastTime)
 				{
-					cb.Value();
+					Call(cb.Value);
 				}
 			}
 			lastTime = local;

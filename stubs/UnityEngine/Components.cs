@@ -468,26 +468,90 @@ namespace UnityEngine
 	public class ParticleSystemRenderer : Renderer { }
 
 	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-
 	public struct AnimatorStateInfo
 	{
 		internal string stateName;
 		public int fullPathHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
 		public float normalizedTime { get; internal set; }
-		public float length { get { return 1f; } }
+		public float length { get; internal set; }
 		public bool IsName (string name) { return stateName == name; }
 	}
 
-	/// <summary>Keeps the parameters it is given; plays no states.</summary>
+	/// <summary>A clip event: the method it calls on the animated object, at a time in the clip.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+		public string stringParameter;
+	}
+
+	/// <summary>The states an Animator can play: the host's stand-in gives the clip a trigger starts,
+	/// reading the animator's parameters as a controller's conditions would.</summary>
+	public class RuntimeAnimatorController : Object
+	{
+		public Func<Animator, string, AnimationClip> clipFor;
+	}
+
+	/// <summary>Keeps the parameters it is given. With a controller, a trigger plays the clip the
+	/// controller gives and the clip's events are sent to the object as its time passes.</summary>
 	public class Animator : Behaviour
 	{
+		internal static readonly List<Animator> playing = new List<Animator>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1;
 		public bool applyRootMotion;
 		public AnimatorUpdateMode updateMode;
+		public RuntimeAnimatorController runtimeAnimatorController;
 		string state = string.Empty;
+		AnimationClip clip;
+		float time;
 
-		public void SetTrigger (string name) { parameters[name] = true; }
+		public void SetTrigger (string name)
+		{
+			parameters[name] = true;
+			AnimationClip next = runtimeAnimatorController != null ? runtimeAnimatorController.clipFor(this, name) : null;
+			if (next != null)
+			{
+				parameters.Remove(name);
+				Play(name, next, 0);
+			}
+		}
+
+		void Play (string name, AnimationClip next, float at)
+		{
+			state = name;
+			clip = next;
+			time = at;
+			if (next != null && !playing.Contains(this))
+			{
+				playing.Add(this);
+			}
+		}
+
+		/// <summary>Moves the playing clip on and sends the events it passes.</summary>
+		internal void Advance ()
+		{
+			if (clip == null || destroyed || !enabled || !gameObject.activeInHierarchy)
+			{
+				return;
+			}
+			AnimationClip current = clip;
+			float before = time;
+			time += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+			foreach (AnimationEvent e in current.events)
+			{
+				if (e.time > before && e.time <= time && clip == current && !destroyed)
+				{
+					gameObject.SendMessage(e.functionName, e.stringParameter != null ? (object)e.stringParameter : e.intParameter);
+				}
+			}
+			if (clip == current && time >= current.length)
+			{
+				clip = null;
+			}
+		}
+
 		public void ResetTrigger (string name) { parameters.Remove(name); }
 		public bool GetTrigger (string name) { return parameters.ContainsKey(name) && parameters[name] is bool b && b; }
 		public void SetBool (string name, bool value) { parameters[name] = value; }
@@ -496,12 +560,31 @@ namespace UnityEngine
 		public int GetInteger (string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
 		public void SetFloat (string name, float value) { parameters[name] = value; }
 		public float GetFloat (string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0; }
-		public void Play (string stateName) { state = stateName; }
-		public void Play (string stateName, int layer) { state = stateName; }
-		public void Play (string stateName, int layer, float normalizedTime) { state = stateName; }
+		public void Play (string stateName) { Play(stateName, 0, 0f); }
+		public void Play (string stateName, int layer) { Play(stateName, layer, 0f); }
+
+		public void Play (string stateName, int layer, float normalizedTime)
+		{
+			AnimationClip next = runtimeAnimatorController != null ? runtimeAnimatorController.clipFor(this, stateName) : null;
+			Play(stateName, next, next != null ? normalizedTime * next.length : 0);
+		}
+
 		public void Rebind () { parameters.Clear(); }
-		public void CrossFadeInFixedTime (int stateHashName, float transitionDuration, int layer, float fixedTime) { }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer) { return new AnimatorStateInfo { stateName = state, normalizedTime = 1 }; }
+
+		/// <summary>Jumps the playing clip to a time; the events it skips are not sent.</summary>
+		public void CrossFadeInFixedTime (int stateHashName, float transitionDuration, int layer, float fixedTime)
+		{
+			if (clip != null && fixedTime > time)
+			{
+				time = fixedTime;
+			}
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layer)
+		{
+			float length = clip != null ? clip.length : 1;
+			return new AnimatorStateInfo { stateName = state, length = length, normalizedTime = clip != null ? time / length : 1 };
+		}
 	}
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
@@ -519,7 +602,11 @@ namespace UnityEngine
 		public string name;
 	}
 
-	public class AnimationClip : Object { public float length = 1; }
+	public class AnimationClip : Object
+	{
+		public float length = 1;
+		public AnimationEvent[] events = new AnimationEvent[0];
+	}
 
 	/// <summary>The legacy Animation component: keeps states by name and which one was played last.</summary>
 	public class Animation : Behaviour

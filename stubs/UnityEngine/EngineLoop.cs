@@ -72,6 +72,15 @@ namespace UnityEngine
 					}
 				}
 			}
+			foreach (Animator animator in Animator.playing.ToArray())
+			{
+				if (!animator)
+				{
+					Animator.playing.Remove(animator);
+					continue;
+				}
+				animator.Advance();
+			}
 			foreach (MonoBehaviour mb in Running())
 			{
 				if (mb.started && Runs(mb))

@@ -65,20 +65,31 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	/// <summary>Pointer and key state. The host sets what is held each frame; down and up follow from it.</summary>
+	/// <summary>Pointer and key state. The host sets what is held each frame; down and up follow from it.
+	/// The primary button is also the one finger of a touch screen, as on the phone the game is for.</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> heldBefore = new HashSet<KeyCode>();
 		static readonly bool[] buttons = new bool[3];
 		static readonly bool[] buttonsBefore = new bool[3];
+		static Vector3 positionBefore;
 
 		public static Vector3 mousePosition { get; set; }
-		public static int touchCount { get { return 0; } }
+		public static int touchCount { get { return buttons[0] || buttonsBefore[0] ? 1 : 0; } }
 		public static bool multiTouchEnabled { get; set; }
 		public static string inputString { get; set; } = string.Empty;
 
-		public static Touch GetTouch (int index) { throw new ArgumentException("Index out of bounds."); }
+		public static Touch GetTouch (int index)
+		{
+			if (index >= touchCount)
+			{
+				throw new ArgumentException("Index out of bounds.");
+			}
+			Vector2 delta = mousePosition - positionBefore;
+			TouchPhase phase = !buttonsBefore[0] ? TouchPhase.Began : !buttons[0] ? TouchPhase.Ended : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+			return new Touch { fingerId = 0, position = mousePosition, deltaPosition = delta, phase = phase };
+		}
 
 		public static void SetMouseButton (int button, bool down) { buttons[button] = down; }
 		public static void SetKey (KeyCode key, bool down)
@@ -105,6 +116,7 @@ namespace UnityEngine
 			heldBefore.Clear();
 			heldBefore.UnionWith(held);
 			Array.Copy(buttons, buttonsBefore, buttons.Length);
+			positionBefore = mousePosition;
 		}
 	}
 
