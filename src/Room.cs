@@ -917,10 +917,12 @@ public class Room : MonoBehaviour
 
     public void SnapToPosition(bool flicked, bool invokeMovedEvent = true, bool isUndo = false)
     {
-        float propX = Mathf.Round(transform.position.x - (roomPadding * data.pos.col));
+        // Rounded to two decimals only, as in RefreshPosition, so a flick below still sees which way
+        // the room was dragged.
+        float propX = (float)System.Math.Round(transform.position.x - (roomPadding * data.pos.col), 2);
         // The padding term is removed per cell so the remainder rounds to a whole cell index: with
         // roomSize 1 and padding .08, column 3 sits at x 3.24, and 3.24 - .08*3 = 3.0.
-        float propY = Mathf.Round(transform.position.y - (roomPadding * data.pos.row));
+        float propY = (float)System.Math.Round(transform.position.y - (roomPadding * data.pos.row), 2);
 
         int posX = Mathf.RoundToInt(propX);
         int posY = Mathf.RoundToInt(propY);

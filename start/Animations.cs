@@ -28,8 +28,9 @@ public static class Animations
 
 	/// <summary>
 	/// The character: each step clip reports the step as it starts and ends after a room's walk.
-	/// With a LocomotionVariation set the step carries the lever, cube or switch interaction (the
-	/// cube throw is long), and an exit clip ends in ExitReached.
+	/// With a LocomotionVariation set the step first uses the lever, cube or switch of the room it
+	/// starts in (the cube throw is long, and may be cancelled) and only then reports the step; an
+	/// exit clip ends in ExitReached.
 	/// </summary>
 	public static void Character (Animator animator, float moveTime)
 	{
@@ -59,10 +60,10 @@ public static class Animations
 			switch (a.GetInteger("LocomotionVariation"))
 			{
 				case 2:
-					return Clip(6.5f, 0.05f, "AnimStarted:0", 6.1f, "FinishItemInteraction", 6.5f, "AnimComplete");
+					return Clip(6.5f, 0.05f, "AnimStarted:1", 6.1f, "FinishItemInteraction", 6.2f, "AnimStarted:0", 6.5f, "AnimComplete");
 				case 1:
 				case 3:
-					return Clip(1.5f, 0.05f, "AnimStarted:0", 0.8f, "FinishItemInteraction", 1.5f, "AnimComplete");
+					return Clip(1.5f, 0.05f, "AnimStarted:1", 0.7f, "FinishItemInteraction", 0.8f, "AnimStarted:0", 1.5f, "AnimComplete");
 				default:
 					return Clip(moveTime, 0.05f, "AnimStarted:0", moveTime, "AnimComplete");
 			}

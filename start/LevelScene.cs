@@ -76,10 +76,9 @@ public static class LevelScene
 		GameObject canvas = Kit.Root("Canvas");
 		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
 		Kit.Add<Canvas>(canvas);
-		Camera uiCam = Kit.Camera("UICamera", canvas.transform, false);
 
 		LoadingFader fader = Fader(canvas.transform, cam);
-		HintUIManager hints = Hints(canvas.transform, uiCam, roomManager, mainLight, chapters);
+		HintUIManager hints = Hints(canvas.transform, cam, roomManager, mainLight, chapters);
 		levelManager.hintManager = hints;
 		levelManager.fader = fader;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -36,6 +37,40 @@ public sealed class Session : IDisposable
 	}
 
 	public List<string> Screen { get { return Host.Screen(); } }
+
+	/// <summary>Opens the Level scene on this level (chapter and level from 0), as the menu does.</summary>
+	public static Action Level (int chapter, int level)
+	{
+		return () =>
+		{
+			ChapterManager.instance.overridenChapter = chapter;
+			ChapterManager.instance.overridenLevel = level;
+		};
+	}
+
+	public static RoomManager Rooms { get { return UnityEngine.Object.FindObjectOfType<RoomManager>(); } }
+
+	/// <summary>Where the room now at this cell shows on screen.</summary>
+	public static Vector3 At (int col, int row)
+	{
+		return Camera.main.WorldToScreenPoint(Rooms.GetRoom(col, row).transform.position);
+	}
+
+	static string Text (float f) { return f.ToString(CultureInfo.InvariantCulture); }
+
+	public void TapRoom (int col, int row)
+	{
+		Vector3 p = At(col, row);
+		Do("tap " + Text(p.x) + " " + Text(p.y));
+	}
+
+	/// <summary>Drags the room at this cell by a number of cells across and up.</summary>
+	public void Slide (int col, int row, float cellsX, float cellsY, float seconds = 0.5f)
+	{
+		Vector3 p = At(col, row);
+		float cell = At(1, 0).x - At(0, 0).x;
+		Do("drag " + Text(p.x) + " " + Text(p.y) + " " + Text(p.x + cellsX * cell) + " " + Text(p.y + cellsY * cell) + " " + Text(seconds));
+	}
 
 	/// <summary>Quits and starts again in the same folder, as a player restarting the program.</summary>
 	public void Restart (string scene = "Level")
