@@ -25,6 +25,7 @@ public static class Host
 		}
 		SceneManager.Register("LoadingScene", LoadingScene.Build);
 		SceneManager.Register("Level", LevelScene.Build);
+		SceneManager.Register("MainMenu", MenuScene.Build);
 		SceneManager.Register("CutscenePlayer", CutsceneScene);
 		SceneManager.LoadNow(scene);
 		EngineLoop.Step();

@@ -108,7 +108,7 @@ public static class LevelScene
 		return pack;
 	}
 
-	public static SoundManager Sound (GameObject go)
+	public static SoundManager Sound (GameObject go, params string[] moreSfx)
 	{
 		AudioMixer mixer = new AudioMixer { name = "Mixer" };
 		mixer.SetFloat("masterVolume", 0);
@@ -131,10 +131,13 @@ public static class LevelScene
 			sound.ChapterChimes[i] = new SoundManager.ChimeData { clips = new[] { Kit.Clip("Chime" + (i + 1) + "a"), Kit.Clip("Chime" + (i + 1) + "b") } };
 		}
 		sound.chimeProbabilityCurve = Kit.Curve();
-		sound.SFXClips = new SoundManager.SFXData[sfxIds.Length];
-		for (int i = 0; i < sfxIds.Length; i++)
+		string[] ids = new string[sfxIds.Length + moreSfx.Length];
+		sfxIds.CopyTo(ids, 0);
+		moreSfx.CopyTo(ids, sfxIds.Length);
+		sound.SFXClips = new SoundManager.SFXData[ids.Length];
+		for (int i = 0; i < ids.Length; i++)
 		{
-			sound.SFXClips[i] = new SoundManager.SFXData { id = sfxIds[i], clipData = new SoundManager.SFXClipData { clip = Kit.Clip(sfxIds[i]) } };
+			sound.SFXClips[i] = new SoundManager.SFXData { id = ids[i], clipData = new SoundManager.SFXClipData { clip = Kit.Clip(ids[i]) } };
 		}
 		return sound;
 	}

@@ -12,7 +12,7 @@ public static class Program
 			LevelMaker.Make(args[1]);
 			return 0;
 		}
-		string scene = "Level";
+		string scene = "MainMenu";
 		bool debug = false;
 		foreach (string arg in args)
 		{

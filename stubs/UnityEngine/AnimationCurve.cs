@@ -113,7 +113,7 @@ namespace UnityEngine
 				return 0;
 			}
 			Keyframe first = keyList[0], last = keyList[keyList.Count - 1];
-			if (time <= first.time)
+			if (keyList.Count == 1 || time <= first.time || float.IsNaN(time))
 			{
 				return first.value;
 			}

@@ -1,0 +1,260 @@
+// Builds the MainMenu scene as its scene file would: the level pillar with its prefabs, the cameras
+// and backdrops around it, the start, settings, language, credits, cinematics and headphones
+// screens, the HUD and the popups. Art is blank.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MenuScene
+{
+	public static readonly int[] chapterLimits = { 0, 30, 65, 100, 140 };
+
+	static readonly string[] sfxIds = {
+		"ChapterLocked", "ChapterUnlocked", "HatchOpen", "UI_TowerButton_1", "UI_TowerButton_2",
+		"TowerSpinFar_0", "TowerSpinFar_1", "TowerSpinFar_2", "TowerSpinNear_0", "TowerSpinNear_1", "TowerSpinNear_2"
+	};
+
+	public static void Build ()
+	{
+		Kit.Begin();
+		GameObject system = Kit.Root("System");
+		Kit.Add<CloudServiceManager>(system);
+		SoundManager sound = LevelScene.Sound(system, sfxIds);
+		Kit.Add<QualityManager>(system);
+		ObjectPooler pooler = Kit.Add<ObjectPooler>(system);
+		pooler.objects = new ObjectPooler.PooledObject[10];
+		for (int i = 0; i < 10; i++)
+		{
+			GameObject digit = Kit.Prefab("num_" + i);
+			Kit.Add<MeshFilter>(digit);
+			Kit.Add<MeshRenderer>(digit);
+			pooler.objects[i] = new ObjectPooler.PooledObject { identifier = "num_" + i, pooledObject = digit, pooledAmount = 4 };
+		}
+		MainMenuAudioManager menuAudio = Kit.Add<MainMenuAudioManager>(system);
+		menuAudio.mixer = sound.mixer;
+		menuAudio.MusicSource = sound.musicPlayer;
+		menuAudio.SFXSource = sound.sfxPlayer;
+		menuAudio.swishes = new[] { Kit.Clip("Swish") };
+		MainMenuAnalyticsManager analytics = Kit.Add<MainMenuAnalyticsManager>(system);
+		analytics.fpsCounter = Kit.Add<IsbitFPSCounter>(system);
+		VideoPlayer video = Kit.Add<VideoPlayer>(system);
+		video.introURL = "Intro.mp4";
+		video.outroURL = "Outro.mp4";
+		video.outroExtentionURL = "OutroExtension.mp4";
+		video.introDoneCallback = new UnityEngine.Events.UnityEvent();
+		video.outroDoneCallback = new UnityEngine.Events.UnityEvent();
+		video.cutsceneDoneCallback = new UnityEngine.Events.UnityEvent();
+
+		GameObject cameraGroup = Kit.Root("CameraGroup");
+		MainMenuCameraManager cameras = Kit.Add<MainMenuCameraManager>(cameraGroup);
+		cameras.mainCamera = Kit.Camera("Main Camera", cameraGroup.transform, true);
+		cameras.mainCamera.transform.localPosition = new Vector3(0, 0, -25);
+		cameras.chapterYPosCurve = new AnimationCurve();
+		cameras.pressStartPosition = Kit.Go("PressStartPosition", cameraGroup.transform).transform;
+		cameras.pressStartPosition.localPosition = new Vector3(0, 8, -40);
+		cameras.testQuad = Kit.Go("TestQuad", cameraGroup.transform).transform;
+
+		GameObject world = Kit.Root("WorldHolder");
+		WorldHolder worldHolder = Kit.Add<WorldHolder>(world);
+		Transform levelHolder = Kit.Go("LevelHolder", world.transform).transform;
+		Transform scalePlane = Kit.Go("ScalePlane", world.transform).transform;
+		BoxCollider background = Kit.Add<BoxCollider>(Kit.Root("BackgroundTrigger"));
+		background.transform.position = new Vector3(0, 0, 60);
+		background.size = new Vector3(1000, 1000, 1);
+		Kit.Add<BackgroundMouseTrigger>(background.gameObject).mainMenuLevelData = LevelScene.DefaultPack();
+
+		GameObject canvas = Kit.Root("Canvas");
+		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
+		Kit.Add<Canvas>(canvas);
+		CameraFader fader = Kit.Ui("CameraFader", canvas.transform, Screen.width, Screen.height).AddComponent<CameraFader>();
+		fader.img = Kit.Image("Fade", fader.transform);
+		fader.solidImg = Kit.Image("Solid", fader.transform);
+
+		GameObject pillarGo = Kit.Root("Pillar");
+		PillarManager pillar = Kit.Add<PillarManager>(pillarGo);
+		Kit.Add<PillarManagerDebugHelper>(pillarGo);
+		MainMenuNavigationManager navigation = Kit.Add<MainMenuNavigationManager>(pillarGo);
+		navigation.scalePlane = scalePlane;
+		navigation.blockerLabel = Kit.Ui("ActiveBlockers", canvas.transform).AddComponent<ActiveBlockersLabel>();
+		navigation.blockerLabel.gameObject.AddComponent<Text>();
+		pillar.cameraManager = cameras;
+		pillar.worldHolder = worldHolder;
+		pillar.backdropHolder = Backdrops();
+		pillar.hatchHolder = Hatch();
+		pillar.analyticsManager = analytics;
+		pillar.levelHolder = levelHolder;
+		pillar.edgeCurve = Kit.Curve();
+		pillar.chapterLimits = chapterLimits;
+		pillar.audioManager = sound;
+		pillar.videoPlayer = video;
+		pillar.defaultLevelPackData = background.GetComponent<BackgroundMouseTrigger>().mainMenuLevelData;
+		pillar.pillarPartPrefab = PillarPartPrefab();
+		pillar.pillarPartHolderPrefab = Kit.Prefab("PillarPartHolder");
+		Kit.Add<PillarPartCombiner>(pillar.pillarPartHolderPrefab);
+		pillar.pillarRoofPrefab = RoofPrefab();
+		pillar.chapterUIPrefab = ChapterPlatePrefab();
+		pillar.emptyChapterPrefab = EmptyChapterPrefab();
+		pillar.levelSelectorPrefab = LevelSelectorPrefab();
+		video.introDoneCallback.AddListener(pillar.IntroVideoDone);
+		video.outroDoneCallback.AddListener(pillar.OutroVideoDone);
+
+		MenuUi.Build(canvas.transform, pillar, sound, analytics, video);
+		Kit.Activate();
+	}
+
+	static BgHolder Backdrops ()
+	{
+		GameObject go = Kit.Root("BgHolder");
+		BgHolder bg = Kit.Add<BgHolder>(go);
+		bg.verticalHolder = Kit.Go("Vertical", go.transform).transform;
+		bg.platform = Kit.Go("Platform", go.transform).transform;
+		bg.chapterPositions = Kit.Curve();
+		bg.levelPositions = Kit.Curve();
+		bg.backDrops = new BgHolder.BackDropRenderers[Defines.totalChapters];
+		bg.unlitBackgroundColors = new Color[Defines.totalChapters];
+		for (int i = 0; i < Defines.totalChapters; i++)
+		{
+			Transform backdrop = Kit.Go("Backdrop" + (i + 1), bg.verticalHolder).transform;
+			bg.backDrops[i] = new BgHolder.BackDropRenderers {
+				backRenderer = Queue("Back", backdrop), centerRenderer = Queue("Center", backdrop), frontRenderer = Queue("Front", backdrop)
+			};
+			bg.unlitBackgroundColors[i] = Color.gray;
+		}
+		return bg;
+	}
+
+	static RenderQueue Queue (string name, Transform parent)
+	{
+		RenderQueue q = Kit.Renderer(name, parent, Kit.Material(name + "_mat")).gameObject.AddComponent<RenderQueue>();
+		q.additionalRenderers = new Renderer[0];
+		return q;
+	}
+
+	static HatchHolder Hatch ()
+	{
+		GameObject go = Kit.Root("HatchHolder");
+		HatchHolder hatch = Kit.Add<HatchHolder>(go);
+		hatch.hatch = Kit.Go("Hatch", go.transform).transform;
+		hatch.door1 = Kit.Go("Door1", hatch.hatch).transform;
+		hatch.door2 = Kit.Go("Door2", hatch.hatch).transform;
+		hatch.particles = Kit.Go("Particles", hatch.hatch);
+		hatch.particles.SetActive(false);
+		hatch.ChapterPositions = Kit.Curve();
+		hatch.levelPositions = Kit.Curve();
+		hatch.hatchChapterScale = 1;
+		hatch.hatchLevelScale = 1;
+		return hatch;
+	}
+
+	// ---------------------------------------------------------------- pillar prefabs
+
+	static SegmentSide.SegmentData[] Segments (int count)
+	{
+		SegmentSide.SegmentData[] segments = new SegmentSide.SegmentData[count];
+		for (int i = 0; i < count; i++)
+		{
+			segments[i] = new SegmentSide.SegmentData();
+		}
+		return segments;
+	}
+
+	static GameObject PillarPartPrefab ()
+	{
+		GameObject go = Kit.Prefab("PillarPart");
+		BoxCollider box = Kit.Add<BoxCollider>(go);
+		box.size = new Vector3(3, 1, 3);
+		PillarPart part = Kit.Add<PillarPart>(go);
+		part.segmentPositions = Segments(20);
+		part.nextLevelMaterial = Kit.Material("NextLevel_mat");
+		part.sides = new PillarPartSide[4];
+		for (int s = 0; s < part.sides.Length; s++)
+		{
+			PillarPartSide side = Kit.Go("Side" + s, go.transform).AddComponent<PillarPartSide>();
+			side.sides = new GameObject[4];
+			for (int stars = 0; stars < 4; stars++)
+			{
+				GameObject face = Kit.Renderer("Stars" + stars, side.transform, Kit.Material("Side_mat")).gameObject;
+				SegmentSide segments = face.AddComponent<SegmentSide>();
+				segments.side1Segments = Segments(5);
+				segments.side2Segments = Segments(5);
+				side.sides[stars] = face;
+			}
+			part.sides[s] = side;
+		}
+		GameObject next = Kit.Prefab("NextLevelPart");
+		next.AddComponent<NewLevelPart>().topPlateGroup = Kit.Go("TopPlate", next.transform);
+		part.nextLevelPrefab = next;
+		return go;
+	}
+
+	static GameObject RoofPrefab ()
+	{
+		GameObject go = Kit.Prefab("PillarRoof");
+		PillarRoof roof = Kit.Add<PillarRoof>(go);
+		roof.center = Kit.Renderer("Center", go.transform, Kit.Material("Roof_mat"));
+		roof.segmentData = Segments(20);
+		return go;
+	}
+
+	static GameObject ChapterPlatePrefab ()
+	{
+		GameObject go = Kit.Prefab("ChapterUIPlate");
+		ChapterUIPlate plate = Kit.Add<ChapterUIPlate>(go);
+		plate.boxCollider = Kit.Add<BoxCollider>(go);
+		plate.boxCollider.size = new Vector3(5, 15, 5);
+		plate.boxCollider.center = new Vector3(0, 7.5f, 0);
+		plate.rectTransform = (RectTransform)Kit.Ui("Plate", go.transform).transform;
+		plate.bgCanvasGroup = plate.rectTransform.gameObject.AddComponent<CanvasGroup>();
+		plate.lockedChapterPanel = Kit.Ui("LockedChapter", plate.rectTransform);
+		plate.lockedCanvasGroup = plate.lockedChapterPanel.AddComponent<CanvasGroup>();
+		plate.LockedLabel = Kit.PlainLabel("StarsToUnlock", plate.lockedChapterPanel.transform);
+		plate.padLock = Kit.Image("PadLock", plate.lockedChapterPanel.transform);
+		plate.padLockOverlay = Kit.Image("PadLockOverlay", plate.lockedChapterPanel.transform);
+		plate.lockedstar = Kit.Image("LockedStar", plate.lockedChapterPanel.transform);
+		plate.unlockedChapterPanel = Kit.Ui("UnlockedChapter", plate.rectTransform);
+		plate.unlockedCanvasGroup = plate.unlockedChapterPanel.AddComponent<CanvasGroup>();
+		plate.currStarsLabel = Kit.PlainLabel("ChapterStars", plate.unlockedChapterPanel.transform);
+		plate.starOverlay = Kit.Image("StarOverlay", plate.unlockedChapterPanel.transform);
+		plate.currStarsNumMesh = Kit.Go("StarsNumber", go.transform).AddComponent<NumberMesh>();
+		plate.unlockFX = Kit.Renderer("UnlockFX", Kit.Prefab("UnlockFXHolder").transform, Kit.Material("UnlockFX_mat")).gameObject;
+		plate.unlockParticleFX = Kit.Prefab("UnlockParticles");
+		return go;
+	}
+
+	static GameObject EmptyChapterPrefab ()
+	{
+		GameObject go = Kit.Prefab("EmptyChapterCube");
+		Kit.Add<MeshFilter>(go);
+		EmptyChapterCube cube = Kit.Add<EmptyChapterCube>(go);
+		cube.uvHelper = Kit.Add<UVHelper>(go);
+		cube.uvHelper.excludes = new int[0];
+		return go;
+	}
+
+	static GameObject LevelSelectorPrefab ()
+	{
+		GameObject go = Kit.Prefab("LevelSelector");
+		LevelSelector selector = Kit.Add<LevelSelector>(go);
+		selector.outlineRenderer = Kit.Renderer("Outline", go.transform, Kit.Material("Outline_mat"));
+		selector.struts = Kit.Renderer("Struts", go.transform, Kit.Material("Struts_mat"));
+		selector.glassRenderer = Kit.Renderer("Glass", go.transform, Kit.Material("Glass_mat"));
+		selector.shadowMeshMaterial = Kit.Material("Shadow_mat");
+		GameObject ui = Kit.Ui("SelectorUI", go.transform);
+		selector.canvasGroup = ui.AddComponent<CanvasGroup>();
+		NumberRenderer label = Kit.Go("LevelNumber", go.transform).AddComponent<NumberRenderer>();
+		label.numMesh = Kit.Go("Mesh", label.transform).AddComponent<NumberMesh>();
+		label.label = Kit.PlainLabel("LevelLabel", ui.transform);
+		selector.levelLabel = label;
+		selector.stars = new StarMesh[3];
+		for (int i = 0; i < 3; i++)
+		{
+			StarMesh star = Kit.Ui("Star" + (i + 1), ui.transform).AddComponent<StarMesh>();
+			star.starImage = star.gameObject.AddComponent<Image>();
+			star.fullStar = Kit.Sprite("FullStar");
+			star.emptyStar = Kit.Sprite("EmptyStar");
+			star.fullStarMesh = Kit.Renderer("Full", star.transform, Kit.Material("Star_mat")).gameObject;
+			star.emptyStarMesh = Kit.Renderer("Empty", star.transform, Kit.Material("Star_mat")).gameObject;
+			selector.stars[i] = star;
+		}
+		return go;
+	}
+}
