@@ -88,8 +88,10 @@ public class LevelSceneTests
 			Assert.Equal(1, PlayerPrefs.GetInt("musicMuted"));
 			Assert.Equal(1, PlayerPrefs.GetInt("sfxMuted"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Quality", 2));
-			s.Do("wait 12", "click PauseButton", "wait 1", "click MenuButton", "wait 1");
+			s.Do("wait 12", "click PauseButton", "wait 1", "click MenuButton", "wait 0.5");
 			Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+			s.Do("wait 2");
+			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 			Assert.Equal(1, Time.timeScale);
 		}
 	}

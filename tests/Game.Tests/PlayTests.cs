@@ -224,8 +224,8 @@ public class PlayTests
 			s.Slide(0, 0, 0, 1);
 			s.Do("wait 1");
 			s.TapRoom(0, 2);
-			s.Do("wait 12", "key Escape", "wait 1");
-			Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+			s.Do("wait 12", "key Escape", "wait 3");
+			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		}
 	}
 
@@ -238,10 +238,9 @@ public class PlayTests
 			s.Slide(2, 0, 0, 1);
 			s.Do("wait 1");
 			s.TapRoom(2, 2);
-			s.Do("wait 12", "click NextButton", "wait 1");
+			s.Do("wait 12", "click NextButton", "wait 3");
 			Assert.Contains("Cutscene_1.mp4", Handheld.moviesPlayed);
-			Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
-			Assert.Equal("MainMenu", LoadingSceneManager.sceneToLoad);
+			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		}
 	}
 
