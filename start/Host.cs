@@ -160,8 +160,9 @@ public static class Host
 		}
 		float seconds = next < words.Length ? Number(words[next]) : 0.5f;
 		int frames = Mathf.Max(1, Mathf.CeilToInt(seconds / Time.step));
+		// The finger lifts as it reaches the end, still moving, as on a touch screen.
 		Press(from, true);
-		for (int i = 1; i <= frames; i++)
+		for (int i = 1; i < frames; i++)
 		{
 			Press(Vector3.Lerp(from, to, i / (float)frames), true);
 		}
@@ -251,7 +252,9 @@ public static class Host
 		{
 			if (Clickable(button.gameObject))
 			{
-				lines.Add("button " + button.name + (button.interactable ? string.Empty : " (disabled)"));
+				Text label = button.GetComponentInChildren<Text>();
+				string shown = label != null && label.text.Length > 0 && label.text != button.name ? " \"" + label.text + "\"" : string.Empty;
+				lines.Add("button " + button.name + shown + (button.interactable ? string.Empty : " (disabled)"));
 			}
 		}
 		UnityEngine.Camera cam = UnityEngine.Camera.main;

@@ -161,7 +161,7 @@ public static class MenuScene
 	{
 		GameObject go = Kit.Prefab("PillarPart");
 		BoxCollider box = Kit.Add<BoxCollider>(go);
-		box.size = new Vector3(3, 1, 3);
+		box.size = new Vector3(0.8f, 1, 0.8f);
 		PillarPart part = Kit.Add<PillarPart>(go);
 		part.segmentPositions = Segments(20);
 		part.nextLevelMaterial = Kit.Material("NextLevel_mat");

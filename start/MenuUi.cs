@@ -125,7 +125,7 @@ public static class MenuUi
 		}
 		Kit.IconButton("CloseLanguage", language.transform, settings.HideLanguage);
 
-		settings.creditsPanel = Credits(go.transform, settings);
+		settings.creditsPanel = Credits(parent, settings);
 		pillar.creditsPanel = settings.creditsPanel;
 		return settings;
 	}

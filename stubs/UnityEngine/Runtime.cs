@@ -161,7 +161,13 @@ namespace UnityEngine
 		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
 		public static bool isQuitting { get; private set; }
 
-		public static void OpenURL (string url) { Debug.Log("Application.OpenURL: " + url); }
+		public static readonly List<string> openedURLs = new List<string>();
+
+		public static void OpenURL (string url)
+		{
+			openedURLs.Add(url);
+			Debug.Log("Application.OpenURL: " + url);
+		}
 
 		public static void Quit ()
 		{

@@ -21,6 +21,13 @@ public sealed class Session : IDisposable
 		Time.timeScale = 1;
 		Defines.showDebugMenu = Defines.showDebugText = Defines.showGenericDebugObjects = false;
 		LoadingSceneManager.sceneToLoad = string.Empty;
+		ChapterManager.instance.overridenChapter = ChapterManager.instance.overridenLevel = -1;
+		TrackingManager.tracker.fromGame = TrackingManager.tracker.runChapterAnimation = false;
+		TrackingManager.tracker.lastCompletedChapter = TrackingManager.tracker.lastUnlockedChapter = 0;
+		GameServicesManager.isConnected = false;
+		string language = Localization.Language;
+		Localization.Language = "English";
+		PlayerPrefs.DeleteAll();
 		if (before != null)
 		{
 			before();
@@ -37,6 +44,32 @@ public sealed class Session : IDisposable
 	}
 
 	public List<string> Screen { get { return Host.Screen(); } }
+
+	/// <summary>Saved progress as the game keeps it: the first levels of the campaign with these stars.</summary>
+	public static Action Progress (params int[] stars)
+	{
+		return () =>
+		{
+			List<string> levels = new List<string>();
+			for (int i = 0; i < stars.Length; i++)
+			{
+				levels.Add(ChapterManager.instance.GetChapter(i / 15).levels[i % 15].path);
+			}
+			PlayerPrefs.SetString("completedLevels", string.Join(",", levels));
+			PlayerPrefs.SetString("starList", string.Join(",", stars));
+			PlayerPrefs.SetInt("VideoShown", 1);
+		};
+	}
+
+	public static int[] Stars (int count, int each)
+	{
+		int[] stars = new int[count];
+		for (int i = 0; i < count; i++)
+		{
+			stars[i] = each;
+		}
+		return stars;
+	}
 
 	/// <summary>Opens the Level scene on this level (chapter and level from 0), as the menu does.</summary>
 	public static Action Level (int chapter, int level)
