@@ -12,6 +12,7 @@ public static class LevelMaker
 	public class Level
 	{
 		public string[] plan;
+		// The first star threshold: the fewest moves the level needs, unless set looser.
 		public int best;
 		public List<ReplayMoveBase> solution = new List<ReplayMoveBase>();
 
@@ -41,8 +42,9 @@ public static class LevelMaker
 				// A lever opens the doors on the way to the exit.
 				return new Level { plan = new[] { "x x x", "r:S lR:B L:E", "x x x" }, best = 2 }.Walk(1, 1).Walk(2, 1);
 			case 2:
-				// The same with energy fields.
-				return new Level { plan = new[] { "x x x", "r:S ~lR:B ~L:E", "x x x" }, best = 2 }.Walk(1, 1).Walk(2, 1);
+				// The same with energy fields; its first threshold is one move loose, so the best
+				// solution beats it (which the debug build reports to the tracking server).
+				return new Level { plan = new[] { "x x x", "r:S ~lR:B ~L:E", "x x x" }, best = 3 }.Walk(1, 1).Walk(2, 1);
 			case 3:
 				// The switch powers the teleporters; the lower one leads to the exit.
 				return new Level { plan = new[] { "x x x", "r:S lr:W l:T", "r:T l:E x" }, best = 4 }.Walk(1, 1).Walk(1, 0);

@@ -347,6 +347,8 @@ public static class LevelScene
 		Kit.Add<CharacterPonyTail>(anim.ponyTail);
 		anim.glow = Kit.Go("Character Glow", go.transform);
 		anim.glowPlane = Kit.Go("Character Glow Plane", go.transform);
+		anim.glow.AddComponent<ObjectEnableAdder>().label = "Character Glow";
+		anim.glowPlane.AddComponent<ObjectEnableAdder>().label = "Character Glow Plane";
 		Animations.Character(animator, character.moveTimePerRoom);
 		return go;
 	}

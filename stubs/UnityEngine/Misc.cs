@@ -31,10 +31,10 @@ namespace UnityEngine
 		public void AddField (string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
-	/// <summary>A real HTTP request (POST with a form); yield on it waits for the answer. Honours the usual proxy variables.</summary>
+	/// <summary>A real HTTP request (POST with a form); yield on it waits for the answer. The http_proxy
+	/// variable, read at each request, sends it through a proxy (the tracking server stand-in).</summary>
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
 
 		public string url { get; private set; }
@@ -51,8 +51,20 @@ namespace UnityEngine
 			task = Send(form);
 		}
 
+		static HttpClient Client ()
+		{
+			string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+			HttpClientHandler handler = new HttpClientHandler { UseProxy = !string.IsNullOrEmpty(proxy) };
+			if (handler.UseProxy)
+			{
+				handler.Proxy = new System.Net.WebProxy(proxy);
+			}
+			return new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(10) };
+		}
+
 		async Task Send (WWWForm form)
 		{
+			HttpClient client = Client();
 			try
 			{
 				HttpResponseMessage response = form == null
@@ -68,6 +80,7 @@ namespace UnityEngine
 			{
 				error = e.InnerException != null ? e.InnerException.Message : e.Message;
 			}
+			client.Dispose();
 		}
 
 		public void Dispose () { }
