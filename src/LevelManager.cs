@@ -361,8 +361,11 @@ public class LevelManager : MonoBehaviour
 	}
 
 	public void SaveReplay(ReplayData data) {
-		// The replay path is built the same way LoadLevelRoutine builds it for built-in levels.
-		string replayLevel = currentLevel.Replace("Levels","Replays") + "_replay";
+		// The replay path is built the same way LoadLevelRoutine builds it: beside a user level as
+		// name_replay.bytes, and under Replays for built-in levels.
+		string replayLevel = currentLevel.Contains(ConfigurationManager.UserCreatedLevelDirectory)
+			? currentLevel.Replace(".bytes", "_replay.bytes")
+			: currentLevel.Replace("Levels","Replays") + "_replay";
 		Debug.Log("Save Replay : " + replayLevel);
 
 		FileManager.SaveFile(replayLevel, data);

@@ -85,7 +85,7 @@ public static class LevelScene
 		UIManager ui = Kit.Add<UIManager>(canvas);
 		ui.fader = fader;
 		ui.HUD = Hud(canvas.transform, hints);
-		ui.Editor = Kit.Ui("Editor", canvas.transform);
+		ui.Editor = EditorUi.Build(canvas.transform, levelManager, procCam);
 		ui.pauseMenu = PauseMenu(canvas.transform, fader, analytics);
 		ui.resultScreen = ResultScreen(canvas.transform, fader);
 		ui.popupManager = Popups.Build(canvas.transform);
@@ -189,7 +189,7 @@ public static class LevelScene
 		room.frontWall = UvMesh("FrontWall", room.holder, innerWall);
 		room.staticBackWall = UvMesh("BackWall", room.holder, innerWall);
 		room.staticObjects = new[] { Kit.Renderer("InnerWall", room.holder, innerWall).gameObject };
-		room.editorWalls = new GameObject[0];
+		EditorUi.RoomParts(room);
 		room.wallPrefab = WallPrefab();
 		room.itemPrefab = ItemPrefab();
 		room.detailPrefab = DetailPrefab();
@@ -299,6 +299,7 @@ public static class LevelScene
 		portalSwitch.wallMaterialRenderers = new Renderer[0];
 		ItemType<ItemCollectible>(t, ItemData.Type.Collectible);
 		item.itemTypes = go.GetComponentsInChildren<ItemBase>(true);
+		Kit.Add<ItemProperty>(go);
 		return go;
 	}
 
@@ -313,6 +314,7 @@ public static class LevelScene
 	{
 		GameObject go = Kit.Prefab("Detail");
 		Detail detail = Kit.Add<Detail>(go);
+		Kit.Add<DetailProperty>(go);
 		DetailData.Type[] types = (DetailData.Type[])System.Enum.GetValues(typeof(DetailData.Type));
 		detail.detailTypes = new DetailBase[types.Length - 1];
 		for (int i = 1; i < types.Length; i++)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -19,12 +20,21 @@ public sealed class Session : IDisposable
 		Directory.SetCurrentDirectory(folder);
 		PlayerPrefs.Reload();
 		Time.timeScale = 1;
-		Defines.showDebugMenu = Defines.showDebugText = Defines.showGenericDebugObjects = false;
+		Defines.showDebugMenu = Defines.showDebugText = Defines.showGenericDebugObjects = Defines.editMode = false;
 		LoadingSceneManager.sceneToLoad = string.Empty;
 		ChapterManager.instance.overridenChapter = ChapterManager.instance.overridenLevel = -1;
 		TrackingManager.tracker.fromGame = TrackingManager.tracker.runChapterAnimation = false;
 		TrackingManager.tracker.lastCompletedChapter = TrackingManager.tracker.lastUnlockedChapter = 0;
 		GameServicesManager.isConnected = false;
+		// Config.cfg is read again from the new working folder, as at a program start.
+		typeof(ConfigurationManager).GetField("fileExists", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+		typeof(ConfigurationManager).GetField("fileLoaded", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		foreach (string key in new List<string>(ConfigurationManager.properties.Keys))
+		{
+			ConfigurationManager.ConfigurationValue value = ConfigurationManager.properties[key];
+			value.value = value.defaultValue;
+			ConfigurationManager.properties[key] = value;
+		}
 		string language = Localization.Language;
 		Localization.Language = "English";
 		PlayerPrefs.DeleteAll();
@@ -44,6 +54,19 @@ public sealed class Session : IDisposable
 	}
 
 	public List<string> Screen { get { return Host.Screen(); } }
+
+	/// <summary>The editor's gates: Config.cfg with editorEnabled, read at the start.</summary>
+	public static Action EditorConfig (Action then = null)
+	{
+		return () =>
+		{
+			File.WriteAllText("Config.cfg", "editorEnabled = true\n");
+			if (then != null)
+			{
+				then();
+			}
+		};
+	}
 
 	/// <summary>Saved progress as the game keeps it: the first levels of the campaign with these stars.</summary>
 	public static Action Progress (params int[] stars)
