@@ -26,6 +26,8 @@ public static class Host
 		SceneManager.Register("LoadingScene", LoadingScene.Build);
 		SceneManager.Register("Level", LevelScene.Build);
 		SceneManager.Register("MainMenu", MenuScene.Build);
+		SceneManager.Register("LevelPackScene", MenuScene.BuildPack);
+		SceneManager.Register("SaveChanger", SaveChangerScene.Build);
 		SceneManager.Register("CutscenePlayer", CutsceneScene);
 		SceneManager.LoadNow(scene);
 		EngineLoop.Step();
@@ -243,7 +245,7 @@ public static class Host
 		List<string> lines = new List<string>();
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 		{
-			if (text.text.Length > 0 && text.enabled && Alpha(text.transform) > 0.01f)
+			if (!string.IsNullOrEmpty(text.text) && text.enabled && Alpha(text.transform) > 0.01f)
 			{
 				lines.Add("text " + text.name + ": " + text.text.Replace("\n", " / "));
 			}
@@ -253,7 +255,7 @@ public static class Host
 			if (Clickable(button.gameObject))
 			{
 				Text label = button.GetComponentInChildren<Text>();
-				string shown = label != null && label.text.Length > 0 && label.text != button.name ? " \"" + label.text + "\"" : string.Empty;
+				string shown = label != null && !string.IsNullOrEmpty(label.text) && label.text != button.name ? " \"" + label.text + "\"" : string.Empty;
 				lines.Add("button " + button.name + shown + (button.interactable ? string.Empty : " (disabled)"));
 			}
 		}

@@ -49,6 +49,12 @@ public static class Kit
 		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 
+	/// <summary>Sets a public field by name, for the fields two managers share without a common type.</summary>
+	public static void Assign (object target, string field, object value)
+	{
+		target.GetType().GetField(field).SetValue(target, value);
+	}
+
 	public static T Add<T> (GameObject go) where T : Component
 	{
 		return go.AddComponent<T>();
@@ -172,6 +178,23 @@ public static class Kit
 		ti.toggledIcon = Sprite("On");
 		ti.untoggledIcon = Sprite("Off");
 		return ti;
+	}
+
+	/// <summary>A value stepper: its up and down buttons step once per click.</summary>
+	public static Stepper Stepper (string name, Transform parent, UnityAction<float> changed, float min, float max, float step = 1)
+	{
+		Stepper stepper = Ui(name, parent).AddComponent<Stepper>();
+		stepper.header = name;
+		stepper.minValue = min;
+		stepper.maxValue = max;
+		stepper.increments = step;
+		stepper.HeaderLabel = PlainLabel("Header", stepper.transform);
+		stepper.valueLabel = PlainLabel("Value", stepper.transform);
+		stepper.stepperEvent = new FloatStepperEvent();
+		stepper.stepperEvent.AddListener(changed);
+		IconButton(name + "Up", stepper.transform, () => { stepper.StartIncrement(); stepper.StopIncrement(); });
+		IconButton(name + "Down", stepper.transform, () => { stepper.StartDecrement(); stepper.StopDecrement(); });
+		return stepper;
 	}
 
 	/// <summary>A button with a localized label.</summary>

@@ -168,6 +168,43 @@ public static class LevelScene
 		return fader;
 	}
 
+	/// <summary>A debug-build control: shown only while the debug menu flag is on.</summary>
+	static void DebugOnly (IconButton button)
+	{
+		button.gameObject.AddComponent<DebugActivator>().debugType = Defines.debugTypes.debugMenu;
+	}
+
+	/// <summary>The level debug menu: frame rate, quality, clearing saved data, and the object enable list.</summary>
+	static GameObject DebugScreen (Transform parent, PauseScreenManager pause)
+	{
+		GameObject go = Kit.Ui("DebugScreen", parent, Screen.width, Screen.height);
+		LevelDebugManager debug = go.AddComponent<LevelDebugManager>();
+		debug.targetFpsLabel = Kit.PlainLabel("TargetFps", go.transform);
+		debug.qualityLabel = Kit.PlainLabel("QualityName", go.transform);
+		Kit.IconButton("TargetFpsButton", go.transform, debug.ToggleTargetFPS);
+		Kit.IconButton("QualityUp", go.transform, debug.IncreaseQuality);
+		Kit.IconButton("QualityDown", go.transform, debug.DecreaseQuality);
+		Kit.IconButton("ClearSavedDataButton", go.transform, debug.ClearSavedData);
+		Kit.IconButton("CloseDebug", go.transform, pause.CloseDebugMenu);
+
+		ObjectEnableList list = Kit.Ui("ObjectEnableList", go.transform).AddComponent<ObjectEnableList>();
+		ObjectEnableListEvent texts = new ObjectEnableListEvent();
+		texts.AddListener(debug.DisableDebugTexts);
+		list.objects = new[] {
+			new ObjectEnableList.ObjectEnableListObject { type = ObjectEnableList.ObjectEnableListObject.ObjectEnableListObjectTypes.Callback, label = "Debug Texts Enabled", callback = texts }
+		};
+		GameObject row = Kit.Prefab("ObjectEnableRow");
+		row.AddComponent<RectTransform>();
+		ObjectEnableRow enableRow = row.AddComponent<ObjectEnableRow>();
+		enableRow.selectedObject = new ObjectEnableList.ObjectEnableListObject();
+		enableRow.objectLabel = Kit.PlainLabel("ObjectName", row.transform);
+		enableRow.checkmark = Kit.Ui("Enabled", row.transform);
+		Kit.IconButton("ToggleObject", row.transform, enableRow.ToggleEnabled);
+		list.rowPrefab = row;
+		go.SetActive(false);
+		return go;
+	}
+
 	// ---------------------------------------------------------------- prefabs
 
 	static GameObject RoomPrefab ()
@@ -416,6 +453,7 @@ public static class LevelScene
 		manager.hudCnvsGrp = holder.AddComponent<CanvasGroup>();
 		manager.HintHolder = hints;
 		manager.levelNameLabel = Kit.PlainLabel("LevelName", holder.transform);
+		Kit.PlainLabel("SFXTriggers", holder.transform).gameObject.AddComponent<SFXTriggersLabel>();
 		manager.versionLabel = Kit.PlainLabel("Version", holder.transform);
 
 		UIHider top = Kit.Hider(Kit.Ui("TopBar", holder.transform));
@@ -480,7 +518,8 @@ public static class LevelScene
 		pause.musicToggleButton = Kit.Toggle("MusicToggle", panel, pause.MuteMusic);
 		pause.sfxToggleButton = Kit.Toggle("SfxToggle", panel, pause.MuteSfx);
 		pause.qualityToggleButton = Kit.ToggleText("QualityToggle", panel, "ID_HIGH_QUALITY", pause.ToggleQuality);
-		pause.debugScreenHolder = Kit.Ui("DebugScreen", holder.transform);
+		pause.debugScreenHolder = DebugScreen(holder.transform, pause);
+		DebugOnly(Kit.IconButton("DebugButton", panel, pause.OpenDebugMenu));
 		pause.hiders = new UIHider[0];
 		return go;
 	}
@@ -529,6 +568,8 @@ public static class LevelScene
 		ResultScreenDebugMenu debug = Kit.Ui("ResultDebugMenu", holder.transform).AddComponent<ResultScreenDebugMenu>();
 		debug.cubeChar = cube;
 		result.debugMenu = debug;
+		Kit.IconButton("CloseResultDebug", debug.transform, result.HideDebugMenu);
+		DebugOnly(Kit.IconButton("ResultDebugButton", holder.transform, result.ShowDebugMenu));
 		return go;
 	}
 }

@@ -13,9 +13,40 @@ public static class MenuScene
 		"TowerSpinFar_0", "TowerSpinFar_1", "TowerSpinFar_2", "TowerSpinNear_0", "TowerSpinNear_1", "TowerSpinNear_2"
 	};
 
-	public static void Build ()
+	// The pillar debug helper's inspector values, as a designer sets them to simulate progress.
+	public static int simulatedLevels = -1;
+	public static int simulatedStars = -1;
+	public static bool simulateComingFromLevel;
+	public static bool simulateChapterAnimation;
+
+	/// <summary>The level packs: the default levels, a free pack playing chapter 2, a paid one.</summary>
+	public static LevelPackData[] Packs ()
+	{
+		LevelPackData free = LevelScene.DefaultPack();
+		free.name = free.packName = "Puzzle Pack";
+		free.packID = "pack1";
+		free.overrideChapter = 1;
+		free.buttonImage = Kit.Sprite("PackButton");
+		LevelPackData paid = LevelScene.DefaultPack();
+		paid.name = paid.packName = "Expert Pack";
+		paid.packID = "pack2";
+		paid.overrideChapter = 2;
+		paid.isFree = false;
+		paid.storeFrontDescription = "Fifteen harder levels.";
+		paid.storeFrontImage = Kit.Sprite("StoreFront");
+		paid.iosIapID = paid.androidIapID = "expert_pack";
+		return new[] { LevelScene.DefaultPack(), free, paid };
+	}
+
+	public static void Build () { BuildPillarScene(false); }
+
+	public static void BuildPack () { BuildPillarScene(true); }
+
+	/// <summary>The MainMenu scene, or with pack the LevelPackScene: the same pillar for one pack.</summary>
+	static void BuildPillarScene (bool pack)
 	{
 		Kit.Begin();
+		LevelPackData[] packs = Packs();
 		GameObject system = Kit.Root("System");
 		Kit.Add<CloudServiceManager>(system);
 		SoundManager sound = LevelScene.Sound(system, sfxIds);
@@ -60,7 +91,9 @@ public static class MenuScene
 		BoxCollider background = Kit.Add<BoxCollider>(Kit.Root("BackgroundTrigger"));
 		background.transform.position = new Vector3(0, 0, 60);
 		background.size = new Vector3(1000, 1000, 1);
-		Kit.Add<BackgroundMouseTrigger>(background.gameObject).mainMenuLevelData = LevelScene.DefaultPack();
+		BackgroundMouseTrigger back = Kit.Add<BackgroundMouseTrigger>(background.gameObject);
+		back.mainMenuLevelData = packs[0];
+		back.isMainMenu = !pack;
 
 		GameObject canvas = Kit.Root("Canvas");
 		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
@@ -70,34 +103,60 @@ public static class MenuScene
 		fader.solidImg = Kit.Image("Solid", fader.transform);
 
 		GameObject pillarGo = Kit.Root("Pillar");
-		PillarManager pillar = Kit.Add<PillarManager>(pillarGo);
-		Kit.Add<PillarManagerDebugHelper>(pillarGo);
-		MainMenuNavigationManager navigation = Kit.Add<MainMenuNavigationManager>(pillarGo);
-		navigation.scalePlane = scalePlane;
-		navigation.blockerLabel = Kit.Ui("ActiveBlockers", canvas.transform).AddComponent<ActiveBlockersLabel>();
-		navigation.blockerLabel.gameObject.AddComponent<Text>();
-		pillar.cameraManager = cameras;
-		pillar.worldHolder = worldHolder;
-		pillar.backdropHolder = Backdrops();
-		pillar.hatchHolder = Hatch();
-		pillar.analyticsManager = analytics;
-		pillar.levelHolder = levelHolder;
-		pillar.edgeCurve = Kit.Curve();
-		pillar.chapterLimits = chapterLimits;
-		pillar.audioManager = sound;
-		pillar.videoPlayer = video;
-		pillar.defaultLevelPackData = background.GetComponent<BackgroundMouseTrigger>().mainMenuLevelData;
-		pillar.pillarPartPrefab = PillarPartPrefab();
-		pillar.pillarPartHolderPrefab = Kit.Prefab("PillarPartHolder");
-		Kit.Add<PillarPartCombiner>(pillar.pillarPartHolderPrefab);
-		pillar.pillarRoofPrefab = RoofPrefab();
-		pillar.chapterUIPrefab = ChapterPlatePrefab();
-		pillar.emptyChapterPrefab = EmptyChapterPrefab();
-		pillar.levelSelectorPrefab = LevelSelectorPrefab();
-		video.introDoneCallback.AddListener(pillar.IntroVideoDone);
-		video.outroDoneCallback.AddListener(pillar.OutroVideoDone);
+		MonoBehaviour pillar;
+		ActiveBlockersLabel blockers = Kit.Ui("ActiveBlockers", canvas.transform).AddComponent<ActiveBlockersLabel>();
+		blockers.gameObject.AddComponent<Text>();
+		if (pack)
+		{
+			LevelPackPillarManager packPillar = Kit.Add<LevelPackPillarManager>(pillarGo);
+			packPillar.LvlPackTestData = packs[1];
+			LevelPackPillarManagerDebugHelper helper = Kit.Add<LevelPackPillarManagerDebugHelper>(pillarGo);
+			helper.m_levelCount = simulatedLevels;
+			helper.m_starsPerLevel = simulatedStars;
+			LevelPackNavigationManager navigation = Kit.Add<LevelPackNavigationManager>(pillarGo);
+			navigation.scalePlane = scalePlane;
+			navigation.blockerLabel = blockers;
+			back.levelPackPillarManager = packPillar;
+			LevelPackCircleHolder circles = Kit.Add<LevelPackCircleHolder>(Kit.Go("Circles", world.transform));
+			circles.circleAnims = new[] { new LevelPackCircleHolder.CircleAnimData { circleAnimator = Kit.Add<Animator>(circles.gameObject), startDelay = 0.5f } };
+			pillar = packPillar;
+		}
+		else
+		{
+			PillarManager mainPillar = Kit.Add<PillarManager>(pillarGo);
+			PillarManagerDebugHelper helper = Kit.Add<PillarManagerDebugHelper>(pillarGo);
+			helper.m_levelCount = simulatedLevels;
+			helper.m_starsPerLevel = simulatedStars;
+			helper.m_simulateCommingFromLevel = simulateComingFromLevel;
+			helper.m_simulateRunChapterAnimation = simulateChapterAnimation;
+			MainMenuNavigationManager navigation = Kit.Add<MainMenuNavigationManager>(pillarGo);
+			navigation.scalePlane = scalePlane;
+			navigation.blockerLabel = blockers;
+			mainPillar.hatchHolder = Hatch();
+			mainPillar.defaultLevelPackData = packs[0];
+			video.introDoneCallback.AddListener(mainPillar.IntroVideoDone);
+			video.outroDoneCallback.AddListener(mainPillar.OutroVideoDone);
+			pillar = mainPillar;
+		}
+		Kit.Assign(pillar, "cameraManager", cameras);
+		Kit.Assign(pillar, "worldHolder", worldHolder);
+		Kit.Assign(pillar, "backdropHolder", Backdrops());
+		Kit.Assign(pillar, "analyticsManager", analytics);
+		Kit.Assign(pillar, "levelHolder", levelHolder);
+		Kit.Assign(pillar, "edgeCurve", Kit.Curve());
+		Kit.Assign(pillar, "chapterLimits", chapterLimits);
+		Kit.Assign(pillar, "audioManager", sound);
+		Kit.Assign(pillar, "videoPlayer", video);
+		Kit.Assign(pillar, "pillarPartPrefab", PillarPartPrefab());
+		GameObject holder = Kit.Prefab("PillarPartHolder");
+		Kit.Add<PillarPartCombiner>(holder);
+		Kit.Assign(pillar, "pillarPartHolderPrefab", holder);
+		Kit.Assign(pillar, "pillarRoofPrefab", RoofPrefab());
+		Kit.Assign(pillar, "chapterUIPrefab", ChapterPlatePrefab());
+		Kit.Assign(pillar, "emptyChapterPrefab", EmptyChapterPrefab());
+		Kit.Assign(pillar, "levelSelectorPrefab", LevelSelectorPrefab());
 
-		MenuUi.Build(canvas.transform, pillar, sound, analytics, video);
+		MenuUi.Build(canvas.transform, pillar, sound, analytics, video, packs);
 		Kit.Activate();
 	}
 

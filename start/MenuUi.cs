@@ -9,25 +9,25 @@ public static class MenuUi
 {
 	static readonly string[] languages = { "English", "French", "German", "Italian", "Spanish", "Portuguese", "Russian", "Turkish", "Swedish", "Norwegian", "Danish", "Finnish", "Japanese", "Korean", "ChineseTraditional", "ChineseSimplified" };
 
-	public static MainMenuUIManager Build (Transform canvas, PillarManager pillar, SoundManager sound, MainMenuAnalyticsManager analytics, VideoPlayer video)
+	public static MainMenuUIManager Build (Transform canvas, MonoBehaviour pillar, SoundManager sound, MainMenuAnalyticsManager analytics, VideoPlayer video, LevelPackData[] packs)
 	{
 		// The screens come before the manager, so they are awake when its Awake hides them.
 		GameObject go = Kit.Ui("MenuScreens", canvas, Screen.width, Screen.height);
 		MainMenuUIManager ui = Kit.Ui("MenuUI", canvas).AddComponent<MainMenuUIManager>();
-		pillar.uiManager = ui;
+		Kit.Assign(pillar, "uiManager", ui);
 
 		MainMenuHeadPhonesPanel headphones = Kit.Ui("HeadphonesPanel", go.transform).AddComponent<MainMenuHeadPhonesPanel>();
-		headphones.pillarManager = pillar;
+		headphones.pillarManager = pillar as PillarManager;
 		Kit.Label("HeadphonesNotice", headphones.transform, "ID_HEADPHONES");
 		Kit.IconButton("HeadphonesOk", headphones.transform, headphones.ClosePanel);
 		headphones.gameObject.SetActive(false);
-		pillar.headPhonesPanel = headphones;
+		Kit.Assign(pillar, "headPhonesPanel", headphones);
 
 		ui.HUD = Hud(go.transform, ui);
 		ui.StartScreen = StartScreen(go.transform);
 		ui.popupManger = Popups.Build(go.transform);
 		ui.cinematicsScreen = Cinematics(go.transform, video, sound);
-		ui.levelPackPanel = LevelPacks(go.transform, ui, pillar);
+		ui.levelPackPanel = LevelPacks(go.transform, ui, pillar, packs);
 		ui.levelPackInfoPanel = LevelPackInfo(go.transform, ui);
 		ui.debugPanel = DebugPanel(go.transform, pillar);
 		ui.SettingsScreen = Settings(go.transform, ui, pillar, analytics);
@@ -82,7 +82,7 @@ public static class MenuUi
 		return start;
 	}
 
-	static MainMenuSettings Settings (Transform parent, MainMenuUIManager ui, PillarManager pillar, MainMenuAnalyticsManager analytics)
+	static MainMenuSettings Settings (Transform parent, MainMenuUIManager ui, MonoBehaviour pillar, MainMenuAnalyticsManager analytics)
 	{
 		GameObject go = Kit.Ui("Settings", parent, Screen.width, Screen.height);
 		MainMenuSettings settings = go.AddComponent<MainMenuSettings>();
@@ -106,6 +106,8 @@ public static class MenuUi
 		Kit.TextButton<UIButton>("ResetButton", main, "ID_RESET_PROGRESS", settings.ResetProgress);
 		Kit.TextButton<UIButton>("IntroButton", main, "ID_SHOW_INTRO", settings.PlayVideo);
 		Kit.IconButton("CloseSettings", main, ui.HideSettings).gameObject.AddComponent<BackEventTrigger>();
+		Kit.IconButton("DebugButton", main, settings.ShowDebugMenu).gameObject.AddComponent<DebugActivator>().debugType = Defines.debugTypes.debugMenu;
+		Kit.IconButton("CloseDebug", ui.debugPanel.transform, settings.HideDebugMenu);
 
 		settings.supportPanel = Panel("SupportPanel", go.transform);
 		Kit.IconButton("CloseSupport", Content(settings.supportPanel), settings.HideSupport);
@@ -126,7 +128,7 @@ public static class MenuUi
 		Kit.IconButton("CloseLanguage", language.transform, settings.HideLanguage);
 
 		settings.creditsPanel = Credits(parent, settings);
-		pillar.creditsPanel = settings.creditsPanel;
+		Kit.Assign(pillar, "creditsPanel", settings.creditsPanel);
 		return settings;
 	}
 
@@ -215,25 +217,26 @@ public static class MenuUi
 		return cinematics;
 	}
 
-	static LevelPackPanel LevelPacks (Transform parent, MainMenuUIManager ui, PillarManager pillar)
+	static LevelPackPanel LevelPacks (Transform parent, MainMenuUIManager ui, MonoBehaviour pillar, LevelPackData[] packs)
 	{
 		GameObject go = Kit.Ui("LevelPacks", parent, Screen.width, Screen.height);
-		LevelPackPanel packs = go.AddComponent<LevelPackPanel>();
-		packs.pillarManager = pillar;
-		packs.uiManager = ui;
-		packs.bgHider = Kit.Hider(Kit.Ui("LevelPacksBackground", go.transform));
-		packs.uiPanel = Panel("LevelPacksPanel", go.transform);
-		Transform content = Content(packs.uiPanel);
+		LevelPackPanel panel = go.AddComponent<LevelPackPanel>();
+		panel.pillarManager = pillar as PillarManager;
+		panel.levelPackPillarManager = pillar as LevelPackPillarManager;
+		panel.uiManager = ui;
+		panel.bgHider = Kit.Hider(Kit.Ui("LevelPacksBackground", go.transform));
+		panel.uiPanel = Panel("LevelPacksPanel", go.transform);
+		Transform content = Content(panel.uiPanel);
 		LevelPackList list = Kit.Ui("PackList", content, 800, 1200).AddComponent<LevelPackList>();
-		list.levelPackPanel = packs;
+		list.levelPackPanel = panel;
 		list.holder = Kit.Ui("Rows", list.transform, 800, 0).transform;
 		list.holder.gameObject.AddComponent<VerticalLayoutGroup>().spacing = 10;
 		list.scroller = list.gameObject.AddComponent<ScrollRect>();
 		list.rowPrefab = LevelPackRowPrefab();
-		packs.list = list;
-		packs.levelPackData = new[] { pillar.defaultLevelPackData };
+		panel.list = list;
+		panel.levelPackData = packs;
 		Kit.IconButton("CloseLevelPacks", content, ui.HideLevelPackScreen);
-		return packs;
+		return panel;
 	}
 
 	static GameObject LevelPackRowPrefab ()
@@ -243,10 +246,12 @@ public static class MenuUi
 		go.AddComponent<LayoutElement>().minHeight = 150;
 		LevelPackListRow row = go.AddComponent<LevelPackListRow>();
 		row.bg = go.AddComponent<Image>();
-		row.selection = Kit.Image("Selection", go.transform);
+		go.AddComponent<CanvasGroup>();
+		go.AddComponent<Button>().onClick.AddListener(row.ButtonClicked);
 		row.header = Kit.Label("PackName", go.transform, string.Empty);
+		row.selection = Kit.Image("Selection", go.transform);
 		row.starLabel = Kit.PlainLabel("PackStars", go.transform);
-		row.iconButton = Kit.IconButton("OpenPack", go.transform, row.ButtonClicked);
+		row.iconButton = Kit.IconButton("OpenPack", go.transform, null);
 		FreeDisplay free = Kit.Ui("Free", go.transform).AddComponent<FreeDisplay>();
 		free.label = Kit.Label("FreeLabel", free.transform, "ID_FREE");
 		row.freeDisplay = free;
@@ -270,33 +275,40 @@ public static class MenuUi
 		return info;
 	}
 
-	static Stepper Stepper (string name, Transform parent, UnityAction<float> changed)
-	{
-		Stepper stepper = Kit.Ui(name, parent).AddComponent<Stepper>();
-		stepper.header = name;
-		stepper.HeaderLabel = Kit.PlainLabel("Header", stepper.transform);
-		stepper.valueLabel = Kit.PlainLabel("Value", stepper.transform);
-		stepper.stepperEvent = new FloatStepperEvent();
-		stepper.stepperEvent.AddListener(changed);
-		return stepper;
-	}
-
-	static MainMenuDebugPanel DebugPanel (Transform parent, PillarManager pillar)
+	static MainMenuDebugPanel DebugPanel (Transform parent, MonoBehaviour pillar)
 	{
 		GameObject go = Kit.Ui("DebugPanel", parent, Screen.width, Screen.height);
 		MainMenuDebugPanel debug = go.AddComponent<MainMenuDebugPanel>();
-		debug.pillarManager = pillar;
-		debug.OffsetStepperX = Stepper("SwipeOffsetX", go.transform, debug.SetOffsetValueX);
-		debug.OffsetStepperY = Stepper("SwipeOffsetY", go.transform, debug.SetOffsetValueY);
-		debug.releaseSpeedStepperX = Stepper("ReleaseSpeedX", go.transform, debug.SetReleaseSpeedValueX);
-		debug.releaseSpeedStepperY = Stepper("ReleaseSpeedY", go.transform, debug.SetReleaseSpeedValueY);
+		debug.pillarManager = pillar as PillarManager;
+		debug.levelPackPillarManager = pillar as LevelPackPillarManager;
+		debug.OffsetStepperX = Kit.Stepper("SwipeOffsetX", go.transform, debug.SetOffsetValueX, 1, 50);
+		debug.OffsetStepperY = Kit.Stepper("SwipeOffsetY", go.transform, debug.SetOffsetValueY, 1, 50);
+		debug.releaseSpeedStepperX = Kit.Stepper("ReleaseSpeedX", go.transform, debug.SetReleaseSpeedValueX, 0, 1, 0.01f);
+		debug.releaseSpeedStepperY = Kit.Stepper("ReleaseSpeedY", go.transform, debug.SetReleaseSpeedValueY, 0, 1, 0.01f);
 		debug.targetFpsLabel = Kit.PlainLabel("TargetFps", go.transform);
 		debug.languageLabel = Kit.PlainLabel("LanguageInfo", go.transform);
+		Kit.IconButton("TargetFpsButton", go.transform, debug.ToggleTargetFPS);
+		Kit.IconButton("SaveChangerButton", go.transform, debug.OpenSaveManager);
+		Kit.IconButton("PopupTesterButton", go.transform, debug.ShowPopupTester);
+		Kit.Toggle("DebugTextsToggle", go.transform, on => debug.DisableDebugTexts(null, on)).isToggled = Defines.showDebugText;
+
 		MainMenuPopupTester tester = Kit.Ui("PopupTester", go.transform).AddComponent<MainMenuPopupTester>();
 		tester.languageStepper = Kit.Ui("LanguageStepper", tester.transform).AddComponent<TextStepper>();
 		tester.languageStepper.texts = languages;
 		tester.languageStepper.HeaderLabel = Kit.PlainLabel("Header", tester.languageStepper.transform);
 		tester.languageStepper.valueLabel = Kit.PlainLabel("Value", tester.languageStepper.transform);
+		tester.languageStepper.stepperEvent = new TextStepperEvent();
+		tester.languageStepper.stepperEvent.AddListener(tester.ChangeLanguage);
+		Kit.IconButton("LanguageNext", tester.languageStepper.transform, () => { tester.languageStepper.StartIncrement(); tester.languageStepper.StopIncrement(); });
+		Kit.IconButton("RatePopup", tester.transform, tester.OpenRatingPopup);
+		Kit.IconButton("ResetPopup", tester.transform, tester.OpenResetProgress);
+		Kit.IconButton("GameCenterPopup", tester.transform, tester.OpenGameCenterNotConnected);
+		Kit.IconButton("PlayGamesPopup", tester.transform, tester.OpenGooglePlayNotConnected);
+		Kit.IconButton("NoStorePopup", tester.transform, tester.OpenNoStoreConnection);
+		Kit.IconButton("NoNetworkPopup", tester.transform, tester.OpenNoNetworkConnection);
+		Kit.IconButton("NoInternetPopup", tester.transform, tester.OpenNoInternetConnection);
+		Kit.IconButton("PurchasePopup", tester.transform, tester.OpenIAPSuccess);
+		Kit.IconButton("ClosePopupTester", tester.transform, tester.Hide);
 		debug.popupTester = tester;
 		go.SetActive(false);
 		return debug;
