@@ -152,7 +152,7 @@ public static class LevelScene
 		return bg;
 	}
 
-	static RenderQueue Queue (string name, Transform parent)
+	public static RenderQueue Queue (string name, Transform parent)
 	{
 		RenderQueue q = Kit.Renderer(name, parent, Kit.Material(name + "_mat")).gameObject.AddComponent<RenderQueue>();
 		q.additionalRenderers = new Renderer[0];

@@ -174,18 +174,11 @@ public static class MenuScene
 		{
 			Transform backdrop = Kit.Go("Backdrop" + (i + 1), bg.verticalHolder).transform;
 			bg.backDrops[i] = new BgHolder.BackDropRenderers {
-				backRenderer = Queue("Back", backdrop), centerRenderer = Queue("Center", backdrop), frontRenderer = Queue("Front", backdrop)
+				backRenderer = LevelScene.Queue("Back", backdrop), centerRenderer = LevelScene.Queue("Center", backdrop), frontRenderer = LevelScene.Queue("Front", backdrop)
 			};
 			bg.unlitBackgroundColors[i] = Color.gray;
 		}
 		return bg;
-	}
-
-	static RenderQueue Queue (string name, Transform parent)
-	{
-		RenderQueue q = Kit.Renderer(name, parent, Kit.Material(name + "_mat")).gameObject.AddComponent<RenderQueue>();
-		q.additionalRenderers = new Renderer[0];
-		return q;
 	}
 
 	static HatchHolder Hatch ()

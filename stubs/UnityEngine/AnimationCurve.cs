@@ -35,8 +35,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		readonly List<Keyframe> keyList = new List<Keyframe>();
-		public WrapMode preWrapMode = WrapMode.ClampForever;
-		public WrapMode postWrapMode = WrapMode.ClampForever;
 
 		public AnimationCurve () { }
 		public AnimationCurve (params Keyframe[] keys) { this.keys = keys; }
@@ -89,7 +87,6 @@ namespace UnityEngine
 			return AddKey(key);
 		}
 
-		public void RemoveKey (int index) { keyList.RemoveAt(index); }
 
 		/// <summary>Sets both tangents of a key to the slope between its neighbours.</summary>
 		public void SmoothTangents (int index, float weight)

@@ -12,13 +12,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
 		public float depth;
 
 		public static Camera main
@@ -37,8 +32,6 @@ namespace UnityEngine
 		}
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		float HalfHeightAt (float distance)
 		{
@@ -101,8 +94,6 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int (LayerMask m) { return m.value; }
 		public static implicit operator LayerMask (int v) { return new LayerMask { value = v }; }
-		public static int GetMask (params string[] names) { return -1; }
-		public static int NameToLayer (string name) { return 0; }
 	}
 
 	public static class Physics
@@ -189,27 +180,20 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 		public float mass = 1;
 		public Vector3 centerOfMass;
-		public RigidbodyConstraints constraints;
-		public void AddForce (Vector3 force, ForceMode mode = ForceMode.Force) { velocity += force / mass; }
-		public void AddTorque (Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += torque / mass; }
 	}
 
 	public class Cloth : Component
 	{
 		public bool enabled = true;
-		public Vector3 externalAcceleration;
-		public Vector3 randomAcceleration;
 	}
 
 	public class Shader : Object
 	{
 		public static Shader Find (string name) { return new Shader { name = name }; }
-		public static int PropertyToID (string name) { return name.GetHashCode(); }
 	}
 
 	public class Texture : Object { public int width, height; }
@@ -243,24 +227,18 @@ namespace UnityEngine
 		protected override Object CloneAsset () { return new Material(this); }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
 		T Get<T> (string name, T fallback) { object v; return properties.TryGetValue(name, out v) && v is T t ? t : fallback; }
 
-		public bool HasProperty (string name) { return properties.ContainsKey(name); }
 		public void SetColor (string name, Color value) { properties[name] = value; }
 		public Color GetColor (string name) { return Get(name, Color.white); }
 		public void SetFloat (string name, float value) { properties[name] = value; }
 		public float GetFloat (string name) { return Get(name, 0f); }
 		public void SetInt (string name, int value) { properties[name] = (float)value; }
-		public void SetVector (string name, Vector4 value) { properties[name] = value; }
-		public void SetTexture (string name, Texture value) { properties[name] = value; }
 		public void SetTextureOffset (string name, Vector2 value) { properties[name + "_ST"] = value; }
 		public void SetTextureScale (string name, Vector2 value) { properties[name + "_Scale"] = value; }
 		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey(keyword); }
 		public Vector2 GetTextureOffset (string name) { return Get(name + "_ST", Vector2.zero); }
-		public void EnableKeyword (string keyword) { properties[keyword] = true; }
-		public void DisableKeyword (string keyword) { properties.Remove(keyword); }
 	}
 
 	public class Mesh : Object
@@ -271,7 +249,6 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
-		public int subMeshCount = 1;
 		public int vertexCount { get { return vertices.Length; } }
 
 		protected override Object CloneAsset ()
@@ -286,9 +263,6 @@ namespace UnityEngine
 		}
 
 		public void Clear () { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
-		public void RecalculateBounds () { }
-		public void RecalculateNormals () { }
-		public void MarkDynamic () { }
 
 		/// <summary>Appends the meshes' vertices, moved by their matrices, and their triangles.</summary>
 		public void CombineMeshes (CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
@@ -327,14 +301,12 @@ namespace UnityEngine
 		bool set;
 		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { position = pos, rotation = q, scale = s, set = true }; }
 		public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
-		public Vector3 MultiplyPoint (Vector3 v) { return MultiplyPoint3x4(v); }
 		public Vector3 MultiplyPoint3x4 (Vector3 v) { return set ? rotation * Vector3.Scale(scale, v) + position : v; }
 	}
 
 	public struct CombineInstance
 	{
 		public Mesh mesh;
-		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
@@ -353,9 +325,6 @@ namespace UnityEngine
 		public bool useLightProbes = true;
 		public Rendering.ReflectionProbeUsage reflectionProbeUsage = Rendering.ReflectionProbeUsage.BlendProbes;
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		public Material sharedMaterial
@@ -403,7 +372,6 @@ namespace UnityEngine
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1;
 		public float range = 10;
 		public LightType type = LightType.Directional;
 	}
@@ -415,9 +383,7 @@ namespace UnityEngine
 	{
 		bool playing;
 		public MainModule main { get { return new MainModule(this); } }
-		public EmissionModule emission { get { return new EmissionModule(this); } }
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 		public int particleCount { get; private set; }
 		internal float simulationSpeedValue = 1;
 		internal Color startColorValue = Color.white;
@@ -436,7 +402,6 @@ namespace UnityEngine
 		public void Clear () { particleCount = 0; }
 		public void Clear (bool withChildren) { Clear(); }
 		public void Emit (int count) { particleCount += count; }
-		public void Simulate (float t) { }
 		public bool IsAlive () { return IsAlive(true); }
 		public bool IsAlive (bool withChildren) { return playing && loopValue; }
 
@@ -444,7 +409,6 @@ namespace UnityEngine
 		{
 			readonly ParticleSystem system;
 			internal MainModule (ParticleSystem system) { this.system = system; }
-			public float simulationSpeed { get { return system.simulationSpeedValue; } set { system.simulationSpeedValue = value; } }
 			public MinMaxGradient startColor { get { return new MinMaxGradient(system.startColorValue); } set { system.startColorValue = value.color; } }
 			public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
 			public float duration { get { return 1f; } }
@@ -474,7 +438,6 @@ namespace UnityEngine
 		public int fullPathHash { get { return stateName == null ? 0 : stateName.GetHashCode(); } }
 		public float normalizedTime { get; internal set; }
 		public float length { get; internal set; }
-		public bool IsName (string name) { return stateName == name; }
 	}
 
 	/// <summary>A clip event: the method it calls on the animated object, at a time in the clip.</summary>
@@ -500,7 +463,6 @@ namespace UnityEngine
 		internal static readonly List<Animator> playing = new List<Animator>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1;
-		public bool applyRootMotion;
 		public AnimatorUpdateMode updateMode;
 		public RuntimeAnimatorController runtimeAnimatorController;
 		string state = string.Empty;
@@ -553,9 +515,6 @@ namespace UnityEngine
 		}
 
 		public void ResetTrigger (string name) { parameters.Remove(name); }
-		public bool GetTrigger (string name) { return parameters.ContainsKey(name) && parameters[name] is bool b && b; }
-		public void SetBool (string name, bool value) { parameters[name] = value; }
-		public bool GetBool (string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
 		public void SetInteger (string name, int value) { parameters[name] = value; }
 		public int GetInteger (string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
 		public void SetFloat (string name, float value) { parameters[name] = value; }
@@ -569,7 +528,6 @@ namespace UnityEngine
 			Play(stateName, next, next != null ? normalizedTime * next.length : 0);
 		}
 
-		public void Rebind () { parameters.Clear(); }
 
 		/// <summary>Jumps the playing clip to a time; the events it skips are not sent.</summary>
 		public void CrossFadeInFixedTime (int stateHashName, float transitionDuration, int layer, float fixedTime)
@@ -598,7 +556,6 @@ namespace UnityEngine
 		public float length = 1;
 		public bool enabled;
 		public float weight;
-		public WrapMode wrapMode;
 		public string name;
 	}
 
@@ -613,8 +570,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		public string lastPlayed { get; private set; }
 
 		public AnimationState this[string name]
@@ -640,8 +595,6 @@ namespace UnityEngine
 		public void Rewind () { foreach (AnimationState s in states.Values) s.time = 0; }
 		public void Rewind (string name) { this[name].time = 0; }
 		public bool IsPlaying (string name) { return lastPlayed == name; }
-		public void CrossFade (string animation) { Play(animation); }
-		public void CrossFade (string animation, float fadeLength) { Play(animation); }
 	}
 
 	public class AudioClip : Object
@@ -664,15 +617,11 @@ namespace UnityEngine
 		public float pitch = 1;
 		public bool loop;
 		public bool mute;
-		public bool playOnAwake = true;
 		public float time;
-		public float spatialBlend;
-		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get; private set; }
 
 		public void Play () { isPlaying = clip != null; }
 		public void Play (ulong delay) { Play(); }
-		public void PlayDelayed (float delay) { Play(); }
 		public void Stop () { isPlaying = false; }
 		public void Pause () { isPlaying = false; }
 		public void UnPause () { isPlaying = clip != null; }
@@ -724,7 +673,6 @@ namespace UnityEngine.Audio
 
 		public bool SetFloat (string name, float value) { parameters[name] = value; return true; }
 		public bool GetFloat (string name, out float value) { return parameters.TryGetValue(name, out value); }
-		public bool ClearFloat (string name) { return parameters.Remove(name); }
 
 		public AudioMixerSnapshot FindSnapshot (string name)
 		{

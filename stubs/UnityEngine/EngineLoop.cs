@@ -164,7 +164,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool IsValid () { return name != null; }
 	}
 
 	/// <summary>Loads a scene by calling the builder the host registered under its name.</summary>

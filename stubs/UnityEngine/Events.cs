@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 		internal readonly List<Delegate> listeners = new List<Delegate>();
 
 		public void RemoveAllListeners () { listeners.Clear(); }
-		public int GetPersistentEventCount () { return listeners.Count; }
 
 		protected void Add (Delegate d) { listeners.Add(d); }
 		protected void Remove (Delegate d) { listeners.Remove(d); }
@@ -52,7 +51,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener (UnityAction call) { Add(call); }
-		public void RemoveListener (UnityAction call) { Remove(call); }
 		public void Invoke () { Raise(); }
 	}
 
@@ -60,7 +58,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener (UnityAction<T0> call) { Add(call); }
-		public void RemoveListener (UnityAction<T0> call) { Remove(call); }
 		public void Invoke (T0 arg0) { Raise(arg0); }
 	}
 
@@ -68,7 +65,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener (UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener (UnityAction<T0, T1> call) { Remove(call); }
 		public void Invoke (T0 arg0, T1 arg1) { Raise(arg0, arg1); }
 	}
 }

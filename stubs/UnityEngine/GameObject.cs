@@ -323,6 +323,5 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 }

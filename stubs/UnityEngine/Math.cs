@@ -260,7 +260,6 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
-		public static Color green { get { return new Color(0, 1, 0, 1); } }
 		public static Color blue { get { return new Color(0, 0, 1, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
@@ -295,10 +294,6 @@ namespace UnityEngine
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Vector2 size { get { return new Vector2(width, height); } }
 		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
 		public bool Contains (Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 	}
 
@@ -360,22 +355,15 @@ namespace UnityEngine
 		public static float Clamp01 (float v) { return Clamp(v, 0, 1); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float LerpUnclamped (float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp (float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0; }
 		public static float Repeat (float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
 		public static float PingPong (float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-		public static bool Approximately (float a, float b) { return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f); }
-		public static float MoveTowards (float current, float target, float maxDelta) { return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta; }
-		public static float SmoothStep (float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
 	}
 
 	public static class Random
 	{
 		static System.Random generator = new System.Random(1);
-		public static void InitState (int seed) { generator = new System.Random(seed); }
 		public static float value { get { return (float)generator.NextDouble(); } }
 		public static float Range (float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 		public static int Range (int min, int max) { return max <= min ? min : generator.Next(min, max); }
-		public static Vector3 insideUnitSphere { get { return new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized * value; } }
-		public static Vector2 insideUnitCircle { get { return new Vector2(Range(-1f, 1f), Range(-1f, 1f)).normalized * value; } }
 	}
 }

@@ -122,8 +122,6 @@ namespace UnityEngine.Assertions
 	public static class Assert
 	{
 		public static void IsTrue (bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Assertion failed"); }
-		public static void IsFalse (bool condition, string message = null) { IsTrue(!condition, message); }
-		public static void IsNotNull (object value, string message = null) { IsTrue(value != null && !(value is Object o && !o), message); }
 		public static void AreEqual<T> (T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
 	}
 }

@@ -127,7 +127,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
-		public bool useGUILayout { get; set; }
 
 		public static void print (object message) { Debug.Log(message); }
 
@@ -192,11 +191,8 @@ namespace UnityEngine
 			invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
 		}
 
-		public void CancelInvoke () { invokes.Clear(); }
 
-		public void CancelInvoke (string methodName) { invokes.RemoveAll(i => i.Key == methodName); }
 
-		public bool IsInvoking (string methodName) { return invokes.Exists(i => i.Key == methodName); }
 
 		internal void RunCoroutines (bool endOfFrame)
 		{

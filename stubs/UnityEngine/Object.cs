@@ -18,7 +18,6 @@ namespace UnityEngine
 		string objectName = string.Empty;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID () { return instanceID; }
 		public override string ToString () { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode () { return instanceID; }

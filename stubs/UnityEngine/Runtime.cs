@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
 		internal static float levelLoadTime;
 
@@ -33,7 +31,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log (object message) { Console.WriteLine(message); }
 		public static void Log (object message, Object context) { Log(message); }
 		public static void LogWarning (object message) { Console.WriteLine("Warning: " + message); }
@@ -44,7 +41,6 @@ namespace UnityEngine
 		public static void DrawLine (Vector3 start, Vector3 end) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay (Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public enum KeyCode
@@ -77,8 +73,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return buttons[0] || buttonsBefore[0] ? 1 : 0; } }
-		public static bool multiTouchEnabled { get; set; }
-		public static string inputString { get; set; } = string.Empty;
 
 		public static Touch GetTouch (int index)
 		{
@@ -104,7 +98,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool GetMouseButton (int button) { return buttons[button]; }
 		public static bool GetMouseButtonDown (int button) { return buttons[button] && !buttonsBefore[button]; }
 		public static bool GetMouseButtonUp (int button) { return !buttons[button] && buttonsBefore[button]; }
 		public static bool GetKey (KeyCode key) { return held.Contains(key); }
@@ -124,7 +117,6 @@ namespace UnityEngine
 	{
 		public static int width = 1080;
 		public static int height = 1920;
-		public static float dpi { get { return 326; } }
 		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
 
@@ -145,8 +137,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static bool isShowingSplashScreen { get { return false; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string version { get { return "1.0"; } }
 		public static string persistentDataPath
@@ -158,7 +148,6 @@ namespace UnityEngine
 				return path;
 			}
 		}
-		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
 		public static bool isQuitting { get; private set; }
 
 		public static readonly List<string> openedURLs = new List<string>();
@@ -180,7 +169,6 @@ namespace UnityEngine
 	{
 		public static string deviceModel = "PC";
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
 	}
 
 	public static class QualitySettings
@@ -247,7 +235,6 @@ namespace UnityEngine
 		/// <summary>Forgets what was read, so the next call reads the file again (a restart of the program).</summary>
 		public static void Reload () { values = null; }
 
-		public static bool HasKey (string key) { return Values.ContainsKey(key); }
 		public static int GetInt (string key, int defaultValue = 0)
 		{
 			string v;
@@ -268,7 +255,6 @@ namespace UnityEngine
 		public static void SetInt (string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
 		public static void SetFloat (string key, float value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
 		public static void SetString (string key, string value) { Values[key] = value ?? string.Empty; Save(); }
-		public static void DeleteKey (string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll () { Values.Clear(); Save(); }
 
 		public static void Save ()

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
-		public bool hasChanged { get; set; }
 
 		public Transform parent
 		{
@@ -194,7 +193,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public int GetSiblingIndex () { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
 
 		public void SetSiblingIndex (int index)
 		{
@@ -205,8 +203,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetAsFirstSibling () { SetSiblingIndex(0); }
-		public void SetAsLastSibling () { SetSiblingIndex(int.MaxValue); }
 
 		public void DetachChildren ()
 		{
@@ -241,7 +237,6 @@ namespace UnityEngine
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
 
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float alpha = 1;
 		public bool interactable = true;
 		public bool blocksRaycasts = true;
-		public bool ignoreParentGroups;
 	}
 
 	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
@@ -47,10 +46,6 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
-		public int sortingOrder;
-		public float scaleFactor = 1;
 	}
 }
 
@@ -60,11 +55,8 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public void CrossFadeAlpha (float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
-		public void SetAllDirty () { }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -74,11 +66,7 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public Type type;
-		public FillMethod fillMethod;
-		public float fillAmount = 1;
-		public bool preserveAspect;
 		public void SetNativeSize () { }
 	}
 
@@ -95,13 +83,7 @@ namespace UnityEngine.UI
 		public string text = string.Empty;
 		public int fontSize = 14;
 		public Font font;
-		public TextAnchor alignment;
-		public FontStyle fontStyle;
 		public float lineSpacing = 1;
-		public bool supportRichText = true;
-		public bool resizeTextForBestFit;
-		public HorizontalWrapMode horizontalOverflow;
-		public VerticalWrapMode verticalOverflow;
 
 		public TextGenerationSettings GetGenerationSettings (Vector2 extents)
 		{
@@ -132,7 +114,6 @@ namespace UnityEngine.UI
 	{
 		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
 		public Mode mode;
-		public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
 	}
 
 	public class Selectable : Behaviour
@@ -196,8 +177,6 @@ namespace UnityEngine.UI
 
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public ContentType contentType;
-		public int characterLimit;
 		public Text textComponent;
 		public bool isFocused { get; private set; }
 		string value = string.Empty;
@@ -216,8 +195,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public void ActivateInputField () { isFocused = true; }
-		public void DeactivateInputField () { isFocused = false; }
 		public void OnPointerClick (PointerEventData eventData) { isFocused = true; }
 		public override void Select () { base.Select(); isFocused = true; }
 	}
@@ -230,30 +207,23 @@ namespace UnityEngine.UI
 		public bool vertical = true;
 		public Vector2 velocity;
 		public Vector2 normalizedPosition;
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
-		public void StopMovement () { velocity = Vector2.zero; }
 	}
 
-	public class Mask : Behaviour { public bool showMaskGraphic = true; }
 	public class RectMask2D : Behaviour { }
 
 	public class LayoutElement : Behaviour
 	{
-		public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
-		public bool ignoreLayout;
+		public float minHeight = -1;
 	}
 
 	public class LayoutGroup : Behaviour
 	{
 		public RectOffset padding = new RectOffset();
-		public TextAnchor childAlignment;
 	}
 
 	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing;
-		public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth, childControlHeight;
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
@@ -263,7 +233,6 @@ namespace UnityEngine.UI
 
 	public static class LayoutRebuilder
 	{
-		public static void ForceRebuildLayoutImmediate (RectTransform layoutRoot) { }
 	}
 }
 

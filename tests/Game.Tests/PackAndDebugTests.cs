@@ -175,9 +175,7 @@ public class PackAndDebugTests
 		using (Session s = new Session(debug: true, before: Session.Level(0, 5)))
 		{
 			s.Do("wait 3");
-			s.Slide(1, 2, -1, 0);
-			s.Do("wait 1");
-			s.TapRoom(2, 2);
+			PlayTests.ToExit(s);
 			s.Do("wait 12", "click ResultDebugButton");
 			Assert.NotNull(Find<ResultScreenDebugMenu>());
 			s.Do("click CloseResultDebug");

@@ -9,6 +9,14 @@ public class PlayTests
 	// Chapter 1, level 6: the top row shows exit, spawn, corridor; one slide left puts it in order.
 	static readonly System.Action RowLevel = Session.Level(0, 5);
 
+	/// <summary>Solves the row level: one slide back into order, then a tap on the exit.</summary>
+	public static void ToExit (Session s)
+	{
+		s.Slide(1, 2, -1, 0);
+		s.Do("wait 1");
+		s.TapRoom(2, 2);
+	}
+
 	static Room RoomAt (int col, int row) { return Session.Rooms.GetRoom(col, row); }
 	static Character Hero { get { return Object.FindObjectOfType<Character>(); } }
 
@@ -152,18 +160,14 @@ public class PlayTests
 		using (Session s = new Session(before: RowLevel))
 		{
 			s.Do("wait 3");
-			s.Slide(1, 2, -1, 0);
-			s.Do("wait 1");
-			s.TapRoom(2, 2);
+			ToExit(s);
 			s.Do("wait 1.4", "tap 10 10", "wait 1");
 			Assert.Null(Hero);
 		}
 		using (Session s = new Session(before: RowLevel))
 		{
 			s.Do("wait 3");
-			s.Slide(1, 2, -1, 0);
-			s.Do("wait 1");
-			s.TapRoom(2, 2);
+			ToExit(s);
 			s.Do("wait 2.4");
 			Assert.NotNull(Hero);
 		}
@@ -211,14 +215,10 @@ public class PlayTests
 		using (Session s = new Session(before: RowLevel))
 		{
 			s.Do("wait 3");
-			s.Slide(1, 2, -1, 0);
-			s.Do("wait 1");
-			s.TapRoom(2, 2);
+			ToExit(s);
 			s.Do("wait 12", "click RetryButton", "wait 3");
 			Assert.Contains("text LevelName: Levels/Chapter1/Level06", s.Screen);
-			s.Slide(1, 2, -1, 0);
-			s.Do("wait 1");
-			s.TapRoom(2, 2);
+			ToExit(s);
 			s.Do("wait 12", "click NextButton", "wait 3");
 			Assert.Contains("text LevelName: Levels/Chapter1/Level07", s.Screen);
 			s.Slide(0, 0, 0, 1);
