@@ -209,9 +209,7 @@ namespace DG.Tweening
 		public static void Pause (this Tween t) { if (t != null) t.playing = false; }
 		public static void Rewind (this Tween t) { if (t != null) t.DoRewind(); }
 		public static void Restart (this Tween t) { if (t != null) { t.DoRewind(); t.playing = true; } }
-		public static bool IsActive (this Tween t) { return t != null && t.active; }
 		public static bool IsPlaying (this Tween t) { return t != null && t.active && t.playing && !t.completed; }
-		public static bool IsComplete (this Tween t) { return t != null && t.completed; }
 	}
 
 	/// <summary>A tween of one value, read from a getter when it starts and written through a setter.</summary>
@@ -270,13 +268,6 @@ namespace DG.Tweening
 		public Sequence AppendCallback (TweenCallback callback)
 		{
 			callbacks.Add(new KeyValuePair<float, TweenCallback>(length, callback));
-			return this;
-		}
-
-		public Sequence InsertCallback (float atPosition, TweenCallback callback)
-		{
-			callbacks.Add(new KeyValuePair<float, TweenCallback>(atPosition, callback));
-			length = Math.Max(length, atPosition);
 			return this;
 		}
 

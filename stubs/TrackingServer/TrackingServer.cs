@@ -43,12 +43,9 @@ public sealed class TrackingServer : IDisposable
 			{
 				client = listener.AcceptTcpClient();
 			}
-			catch (SocketException)
+			catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
 			{
-				return;
-			}
-			catch (ObjectDisposedException)
-			{
+				// stopped, possibly before the first accept
 				return;
 			}
 			using (client)

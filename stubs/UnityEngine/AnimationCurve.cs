@@ -45,11 +45,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0, slope), new Keyframe(timeEnd, valueEnd, slope, 0));
 		}
 
-		public static AnimationCurve EaseInOut (float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
 		public Keyframe[] keys
 		{
 			get { return keyList.ToArray(); }
@@ -86,7 +81,6 @@ namespace UnityEngine
 			keyList.RemoveAt(index);
 			return AddKey(key);
 		}
-
 
 		/// <summary>Sets both tangents of a key to the slope between its neighbours.</summary>
 		public void SmoothTangents (int index, float weight)

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	/// <summary>A perspective (or orthographic) camera over a fixed-size screen.</summary>
 	public class Camera : Behaviour
 	{
@@ -48,23 +46,12 @@ namespace UnityEngine
 			return new Vector3(vx * Screen.width, vy * Screen.height, local.z);
 		}
 
-		public Vector3 WorldToViewportPoint (Vector3 world)
-		{
-			Vector3 s = WorldToScreenPoint(world);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-
 		public Vector3 ScreenToWorldPoint (Vector3 screen)
 		{
 			float halfH = HalfHeightAt(screen.z);
 			float halfW = halfH * aspect;
 			Vector3 local = new Vector3((screen.x / Screen.width - 0.5f) * 2 * halfW, (screen.y / Screen.height - 0.5f) * 2 * halfH, screen.z);
 			return transform.position + transform.TransformDirection(local);
-		}
-
-		public Vector3 ViewportToWorldPoint (Vector3 viewport)
-		{
-			return ScreenToWorldPoint(new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z));
 		}
 
 		public Ray ScreenPointToRay (Vector3 screen)
@@ -174,15 +161,10 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider { public Mesh sharedMesh; }
 
-	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
-		public float mass = 1;
 		public Vector3 centerOfMass;
 	}
 
@@ -528,7 +510,6 @@ namespace UnityEngine
 			Play(stateName, next, next != null ? normalizedTime * next.length : 0);
 		}
 
-
 		/// <summary>Jumps the playing clip to a time; the events it skips are not sent.</summary>
 		public void CrossFadeInFixedTime (int stateHashName, float transitionDuration, int layer, float fixedTime)
 		{
@@ -544,8 +525,6 @@ namespace UnityEngine
 			return new AnimatorStateInfo { stateName = state, length = length, normalizedTime = clip != null ? time / length : 1 };
 		}
 	}
-
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
 	public class AnimationState
 	{
@@ -683,14 +662,6 @@ namespace UnityEngine.Audio
 				snapshots[name] = s;
 			}
 			return s;
-		}
-
-		public void TransitionToSnapshots (AudioMixerSnapshot[] snaps, float[] weights, float timeToReach)
-		{
-			if (snaps.Length > 0)
-			{
-				currentSnapshot = snaps[0];
-			}
 		}
 	}
 }

@@ -159,8 +159,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		public string name { get; internal set; }

@@ -211,18 +211,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag (string tag)
-		{
-			foreach (GameObject go in all)
-			{
-				if (go.tag == tag && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
 		internal override void DestroyNow ()
 		{
 			if (destroyed)
@@ -322,6 +310,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
 	}
 }

@@ -127,7 +127,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
-
 		public static void print (object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine (IEnumerator routine)
@@ -190,9 +189,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
 		}
-
-
-
 
 		internal void RunCoroutines (bool endOfFrame)
 		{

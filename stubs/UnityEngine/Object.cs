@@ -8,8 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int nextID = 1;

@@ -139,15 +139,6 @@ namespace UnityEngine
 		public static bool isShowingSplashScreen { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static string version { get { return "1.0"; } }
-		public static string persistentDataPath
-		{
-			get
-			{
-				string path = Path.Combine(Directory.GetCurrentDirectory(), "persistentData");
-				Directory.CreateDirectory(path);
-				return path;
-			}
-		}
 		public static bool isQuitting { get; private set; }
 
 		public static readonly List<string> openedURLs = new List<string>();

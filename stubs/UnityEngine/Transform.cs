@@ -180,37 +180,6 @@ namespace UnityEngine
 			}
 			return current;
 		}
-
-		public bool IsChildOf (Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (t == other)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-
-		public void SetSiblingIndex (int index)
-		{
-			if (parentTransform != null)
-			{
-				parentTransform.children.Remove(this);
-				parentTransform.children.Insert(Mathf.Clamp(index, 0, parentTransform.children.Count), this);
-			}
-		}
-
-
-		public void DetachChildren ()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
 	}
 
 	/// <summary>A UI transform: the anchored position is the local x and y; the size is kept as given.</summary>
@@ -236,7 +205,6 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-
 
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
 

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public bool blocksRaycasts = true;
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
 	public static class RectTransformUtility
 	{
 		public static Vector2 WorldToScreenPoint (Camera cam, Vector3 worldPoint)
@@ -64,16 +62,12 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite;
 		public Type type;
 		public void SetNativeSize () { }
 	}
 
 	public class RawImage : MaskableGraphic { public Texture texture; }
-
-	public enum HorizontalWrapMode { Wrap, Overflow }
-	public enum VerticalWrapMode { Truncate, Overflow }
 
 	public class Font : Object { }
 
@@ -149,20 +143,6 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		bool value;
-
-		public bool isOn
-		{
-			get { return value; }
-			set
-			{
-				if (this.value != value)
-				{
-					this.value = value;
-					onValueChanged.Invoke(value);
-				}
-			}
-		}
 	}
 
 	/// <summary>A text field: the host types into it, and end of edit raises onEndEdit.</summary>
@@ -172,8 +152,6 @@ namespace UnityEngine.UI
 		public class SubmitEvent : UnityEvent<string> { }
 		[Serializable]
 		public class OnChangeEvent : UnityEvent<string> { }
-
-		public enum ContentType { Standard, IntegerNumber, DecimalNumber, Alphanumeric, Name }
 
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -202,11 +180,9 @@ namespace UnityEngine.UI
 	public class ScrollRect : Behaviour
 	{
 		public RectTransform content;
-		public RectTransform viewport;
 		public bool horizontal = true;
 		public bool vertical = true;
 		public Vector2 velocity;
-		public Vector2 normalizedPosition;
 	}
 
 	public class RectMask2D : Behaviour { }
@@ -230,17 +206,10 @@ namespace UnityEngine.UI
 	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class ContentSizeFitter : Behaviour { }
-
-	public static class LayoutRebuilder
-	{
-	}
 }
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
 	[Serializable]
 	public class RectOffset
 	{
