@@ -10,7 +10,7 @@ public class PlayTests
 	static readonly System.Action RowLevel = Session.Level(0, 5);
 
 	/// <summary>Solves the row level: one slide back into order, then a tap on the exit.</summary>
-	public static void ToExit (Session s)
+	internal static void ToExit (Session s)
 	{
 		s.Slide(1, 2, -1, 0);
 		s.Do("wait 1");
