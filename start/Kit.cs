@@ -55,11 +55,6 @@ public static class Kit
 		target.GetType().GetField(field).SetValue(target, value);
 	}
 
-	public static T Add<T> (GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	/// <summary>A template object: it lives under an inactive holder, so it never wakes; Instantiate copies it.</summary>
 	public static GameObject Prefab (string name)
 	{

@@ -20,26 +20,26 @@ public static class LevelScene
 
 		GameObject system = Kit.Root("System");
 		SoundManager sound = Sound(system);
-		Kit.Add<QualityManager>(system);
-		ObjectPooler pooler = Kit.Add<ObjectPooler>(system);
+		system.AddComponent<QualityManager>();
+		ObjectPooler pooler = system.AddComponent<ObjectPooler>();
 		pooler.objects = new[] {
 			Pool("CharacterEnterFX", EnterFXPrefab()),
 			Pool("ElectricSparks", SparksPrefab())
 		};
 
 		GameObject light = Kit.Root("Directional Light");
-		Light mainLight = Kit.Add<Light>(light);
+		Light mainLight = light.AddComponent<Light>();
 
 		GameObject rig = Kit.Root("CameraRig");
 		Camera cam = Kit.Camera("Main Camera", rig.transform, true);
 		Transform bgHolder = Kit.Go("Background", cam.transform).transform;
-		ProceduralCamera procCam = Kit.Add<ProceduralCamera>(rig);
+		ProceduralCamera procCam = rig.AddComponent<ProceduralCamera>();
 		procCam.bgHolder = bgHolder;
 		procCam.trackingObjects = new Transform[0];
 		Kit.Set(procCam, "mainCamera", cam);
 
 		GameObject levelGo = Kit.Root("LevelManager");
-		RoomManager roomManager = Kit.Add<RoomManager>(levelGo);
+		RoomManager roomManager = levelGo.AddComponent<RoomManager>();
 		roomManager.roomPrefab = prefabRoom;
 		roomManager.hideCurve = Kit.Curve();
 		roomManager.roomHolders = new Transform[8];
@@ -47,17 +47,17 @@ public static class LevelScene
 		{
 			roomManager.roomHolders[i] = Kit.Go("RowHolder" + i, levelGo.transform).transform;
 		}
-		LevelManager levelManager = Kit.Add<LevelManager>(levelGo);
+		LevelManager levelManager = levelGo.AddComponent<LevelManager>();
 		levelManager.roomManager = roomManager;
 		levelManager.proceduralCamera = procCam;
 		levelManager.LvlPackTestData = DefaultPack();
 		procCam.levelManager = levelManager;
-		Kit.Add<InputManager>(levelGo).roomManager = roomManager;
-		TrackingManager tracking = Kit.Add<TrackingManager>(levelGo);
+		levelGo.AddComponent<InputManager>().roomManager = roomManager;
+		TrackingManager tracking = levelGo.AddComponent<TrackingManager>();
 		tracking.levelManager = levelManager;
-		AnalyticsManager analytics = Kit.Add<AnalyticsManager>(levelGo);
+		AnalyticsManager analytics = levelGo.AddComponent<AnalyticsManager>();
 
-		ChapterHandler chapters = Kit.Add<ChapterHandler>(levelGo);
+		ChapterHandler chapters = levelGo.AddComponent<ChapterHandler>();
 		chapters.soundManager = sound;
 		chapters.levelManager = levelManager;
 		chapters.backgroundHolder = bgHolder;
@@ -68,21 +68,21 @@ public static class LevelScene
 		}
 		chapters.levelPackBackgroundPrefab = BackgroundPrefab("LevelPackBackground");
 
-		CameraFXManager camFX = Kit.Add<CameraFXManager>(cam.gameObject);
+		CameraFXManager camFX = cam.gameObject.AddComponent<CameraFXManager>();
 		camFX.bgHolder = bgHolder;
 		camFX.roomManager = roomManager;
 		camFX.target = Kit.Go("DollyTarget", levelGo.transform).transform;
 
 		GameObject canvas = Kit.Root("Canvas");
 		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
-		Kit.Add<Canvas>(canvas);
+		canvas.AddComponent<Canvas>();
 
 		LoadingFader fader = Fader(canvas.transform, cam);
 		HintUIManager hints = Hints(canvas.transform, cam, roomManager, mainLight, chapters);
 		levelManager.hintManager = hints;
 		levelManager.fader = fader;
 
-		UIManager ui = Kit.Add<UIManager>(canvas);
+		UIManager ui = canvas.AddComponent<UIManager>();
 		ui.fader = fader;
 		ui.HUD = Hud(canvas.transform, hints);
 		ui.Editor = EditorUi.Build(canvas.transform, levelManager, procCam);
@@ -114,11 +114,11 @@ public static class LevelScene
 		mixer.SetFloat("masterVolume", 0);
 		mixer.SetFloat("musicVolume", 0);
 		mixer.SetFloat("sfxVolume", 0);
-		SoundManager sound = Kit.Add<SoundManager>(go);
+		SoundManager sound = go.AddComponent<SoundManager>();
 		sound.mixer = mixer;
-		sound.musicPlayer = Kit.Add<AudioSource>(Kit.Go("Music", go.transform));
-		sound.ambiancePlayer = Kit.Add<AudioSource>(Kit.Go("Ambiance", go.transform));
-		sound.sfxPlayer = Kit.Add<AudioSource>(Kit.Go("SFX", go.transform));
+		sound.musicPlayer = Kit.Go("Music", go.transform).AddComponent<AudioSource>();
+		sound.ambiancePlayer = Kit.Go("Ambiance", go.transform).AddComponent<AudioSource>();
+		sound.sfxPlayer = Kit.Go("SFX", go.transform).AddComponent<AudioSource>();
 		sound.DefaultSnapshot = mixer.FindSnapshot("DefaultSnapshot");
 		sound.HintsSnapshot = mixer.FindSnapshot("HintsSnapshot");
 		sound.ChapterMusicClips = new AudioClip[Defines.totalChapters];
@@ -145,7 +145,7 @@ public static class LevelScene
 	static GameObject BackgroundPrefab (string name)
 	{
 		GameObject bg = Kit.Prefab(name);
-		BGHolder holder = Kit.Add<BGHolder>(bg);
+		BGHolder holder = bg.AddComponent<BGHolder>();
 		holder.backRenderQueue = Queue("Back", bg.transform);
 		holder.middleRenderQueue = Queue("Middle", bg.transform);
 		holder.frontRenderQueue = Queue("Front", bg.transform);
@@ -211,13 +211,13 @@ public static class LevelScene
 	{
 		GameObject go = Kit.Prefab("Room");
 		Material innerWall = Kit.Material("innerWall_mat");
-		BoxCollider box = Kit.Add<BoxCollider>(go);
+		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = Vector3.one;
-		Kit.Add<Rigidbody>(go).isKinematic = true;
-		RoomSoundHandler sound = Kit.Add<RoomSoundHandler>(go);
-		sound.audioSource = Kit.Add<AudioSource>(go);
+		go.AddComponent<Rigidbody>().isKinematic = true;
+		RoomSoundHandler sound = go.AddComponent<RoomSoundHandler>();
+		sound.audioSource = go.AddComponent<AudioSource>();
 		sound.swishes = new[] { Kit.Clip("Swish") };
-		Room room = Kit.Add<Room>(go);
+		Room room = go.AddComponent<Room>();
 		room.roomSound = sound;
 		room.holder = Kit.Go("Holder", go.transform).transform;
 		room.innerWallMaterial = innerWall;
@@ -245,7 +245,7 @@ public static class LevelScene
 	static GameObject WallPrefab ()
 	{
 		GameObject go = Kit.Prefab("Wall");
-		Wall wall = Kit.Add<Wall>(go);
+		Wall wall = go.AddComponent<Wall>();
 		wall.wallTypes = new WallBase[] {
 			WallType<WallBase>(go.transform, WallData.Type.Solid),
 			WallType<WallBase>(go.transform, WallData.Type.Opening),
@@ -267,7 +267,7 @@ public static class LevelScene
 		wall.variations = new[] { variation };
 		if (wall is Door door)
 		{
-			door.doorAnimator = Kit.Add<Animator>(go);
+			door.doorAnimator = go.AddComponent<Animator>();
 		}
 		else if (wall is EnergyField field)
 		{
@@ -291,19 +291,19 @@ public static class LevelScene
 	static GameObject ItemPrefab ()
 	{
 		GameObject go = Kit.Prefab("Item");
-		Item item = Kit.Add<Item>(go);
+		Item item = go.AddComponent<Item>();
 		Transform t = go.transform;
 		ItemButton lever = ItemType<ItemButton>(t, ItemData.Type.Button);
-		lever.itemAnimation = Kit.Add<Animation>(lever.gameObject);
+		lever.itemAnimation = lever.gameObject.AddComponent<Animation>();
 		lever.audioHandler = AudioHandler(lever.transform);
 		lever.wallMaterialRenderers = new Renderer[0];
 		ItemTeleporter teleporter = ItemType<ItemTeleporter>(t, ItemData.Type.Teleporter);
-		teleporter.itemAnimation = Kit.Add<Animation>(teleporter.gameObject);
+		teleporter.itemAnimation = teleporter.gameObject.AddComponent<Animation>();
 		teleporter.activationObjects = new[] { Kit.Go("Portal", teleporter.transform) };
 		teleporter.deactivationObjects = new GameObject[0];
 		teleporter.wallMaterialRenderers = new Renderer[0];
 		ItemExit exit = ItemType<ItemExit>(t, ItemData.Type.Exit);
-		exit.itemAnimation = Kit.Add<Animation>(exit.gameObject);
+		exit.itemAnimation = exit.gameObject.AddComponent<Animation>();
 		exit.particleHolder = Kit.Go("Particles", exit.transform);
 		exit.glow = Kit.Go("Glow", exit.transform);
 		exit.cube = Kit.Go("Cube", exit.transform).transform;
@@ -314,9 +314,9 @@ public static class LevelScene
 		exit.wallMaterialRenderers = new Renderer[0];
 		ItemType<ItemBase>(t, ItemData.Type.SpawnPoint);
 		ItemPickup core = ItemType<ItemPickup>(t, ItemData.Type.PowerCore);
-		CubeCharAnim cube = Kit.Add<CubeCharAnim>(Kit.Go("CubeChar", core.transform));
+		CubeCharAnim cube = Kit.Go("CubeChar", core.transform).AddComponent<CubeCharAnim>();
 		cube.holder = core;
-		cube.animator = Kit.Add<Animator>(cube.gameObject);
+		cube.animator = cube.gameObject.AddComponent<Animator>();
 		Animations.PowerCore(cube.animator);
 		core.activationCallback = new UnityEngine.Events.UnityEvent();
 		core.activationCallback.AddListener(cube.CubeActivated);
@@ -329,14 +329,14 @@ public static class LevelScene
 		cube.outAnimEase = Kit.Curve();
 		cube.audioHandler = AudioHandler(cube.transform);
 		TeleporterButton portalSwitch = ItemType<TeleporterButton>(t, ItemData.Type.PortalButton);
-		portalSwitch.itemAnimation = Kit.Add<Animation>(portalSwitch.gameObject);
-		portalSwitch.particle = Kit.Add<ParticleSystem>(portalSwitch.gameObject);
+		portalSwitch.itemAnimation = portalSwitch.gameObject.AddComponent<Animation>();
+		portalSwitch.particle = portalSwitch.gameObject.AddComponent<ParticleSystem>();
 		portalSwitch.lightGroup = Kit.Go("Lights", portalSwitch.transform);
 		portalSwitch.audioHandler = AudioHandler(portalSwitch.transform);
 		portalSwitch.wallMaterialRenderers = new Renderer[0];
 		ItemType<ItemCollectible>(t, ItemData.Type.Collectible);
 		item.itemTypes = go.GetComponentsInChildren<ItemBase>(true);
-		Kit.Add<ItemProperty>(go);
+		go.AddComponent<ItemProperty>();
 		return go;
 	}
 
@@ -350,8 +350,8 @@ public static class LevelScene
 	static GameObject DetailPrefab ()
 	{
 		GameObject go = Kit.Prefab("Detail");
-		Detail detail = Kit.Add<Detail>(go);
-		Kit.Add<DetailProperty>(go);
+		Detail detail = go.AddComponent<Detail>();
+		go.AddComponent<DetailProperty>();
 		DetailData.Type[] types = (DetailData.Type[])System.Enum.GetValues(typeof(DetailData.Type));
 		detail.detailTypes = new DetailBase[types.Length - 1];
 		for (int i = 1; i < types.Length; i++)
@@ -367,14 +367,14 @@ public static class LevelScene
 	static GameObject CharacterPrefab ()
 	{
 		GameObject go = Kit.Prefab("Character");
-		Animator animator = Kit.Add<Animator>(go);
-		CharacterAudio audio = Kit.Add<CharacterAudio>(go);
-		audio.audioSource = Kit.Add<AudioSource>(go);
+		Animator animator = go.AddComponent<Animator>();
+		CharacterAudio audio = go.AddComponent<CharacterAudio>();
+		audio.audioSource = go.AddComponent<AudioSource>();
 		audio.moveSFX = new[] { Kit.Clip("Step") };
 		audio.idleLoop = Kit.Clip("IdleLoop");
 		audio.electrocution = Kit.Clip("Electrocution");
-		Character character = Kit.Add<Character>(go);
-		CharacterAnimation anim = Kit.Add<CharacterAnimation>(go);
+		Character character = go.AddComponent<Character>();
+		CharacterAnimation anim = go.AddComponent<CharacterAnimation>();
 		character.characterAnimation = anim;
 		anim.animator = animator;
 		anim.character = character;
@@ -382,8 +382,8 @@ public static class LevelScene
 		anim.hipBone = Kit.Go("Hip", go.transform).transform;
 		anim.characterGeo = Kit.Go("Geo", go.transform);
 		anim.ponyTail = Kit.Go("PonyTail", go.transform);
-		Kit.Add<Cloth>(anim.ponyTail);
-		Kit.Add<CharacterPonyTail>(anim.ponyTail);
+		anim.ponyTail.AddComponent<Cloth>();
+		anim.ponyTail.AddComponent<CharacterPonyTail>();
 		anim.glow = Kit.Go("Character Glow", go.transform);
 		anim.glowPlane = Kit.Go("Character Glow Plane", go.transform);
 		anim.glow.AddComponent<ObjectEnableAdder>().label = "Character Glow";
@@ -395,7 +395,7 @@ public static class LevelScene
 	static GameObject ExitSwirlPrefab ()
 	{
 		GameObject go = Kit.Prefab("LevelExitSwirl");
-		LevelExitParticle swirl = Kit.Add<LevelExitParticle>(go);
+		LevelExitParticle swirl = go.AddComponent<LevelExitParticle>();
 		swirl.cloud = Kit.Go("Cloud", go.transform).transform;
 		swirl.totalTime = 2f;
 		return go;
@@ -404,17 +404,17 @@ public static class LevelScene
 	static GameObject EnterFXPrefab ()
 	{
 		GameObject go = Kit.Prefab("CharacterEnterFX");
-		CharacterEnterWorldFX fx = Kit.Add<CharacterEnterWorldFX>(go);
-		fx.aura = Kit.Add<ParticleSystem>(go);
+		CharacterEnterWorldFX fx = go.AddComponent<CharacterEnterWorldFX>();
+		fx.aura = go.AddComponent<ParticleSystem>();
 		return go;
 	}
 
 	static GameObject SparksPrefab ()
 	{
 		GameObject go = Kit.Prefab("ElectricSparks");
-		ElectricSparks sparks = Kit.Add<ElectricSparks>(go);
-		sparks.particles = new[] { Kit.Add<ParticleSystem>(go) };
-		sparks.lightAnim = Kit.Add<Animation>(go);
+		ElectricSparks sparks = go.AddComponent<ElectricSparks>();
+		sparks.particles = new[] { go.AddComponent<ParticleSystem>() };
+		sparks.lightAnim = go.AddComponent<Animation>();
 		return go;
 	}
 
@@ -432,14 +432,14 @@ public static class LevelScene
 		HintSwipeIcon swipe = Kit.Ui("SwipeIcon", go.transform).AddComponent<HintSwipeIcon>();
 		swipe.rectTR = (RectTransform)swipe.transform;
 		swipe.swipeIconRectTR = (RectTransform)Kit.Ui("Finger", swipe.transform).transform;
-		swipe.swipeIconAnim = Kit.Add<Animator>(swipe.swipeIconRectTR.gameObject);
+		swipe.swipeIconAnim = swipe.swipeIconRectTR.gameObject.AddComponent<Animator>();
 		swipe.centerImage = Kit.Image("Center", swipe.transform);
 		swipe.lineImage = Kit.Image("Line", swipe.transform);
 		swipe.lineRectTR = swipe.lineImage.rectTransform;
 		hints.moveRoomIcon = swipe;
 		HintClickIcon click = Kit.Ui("ClickIcon", go.transform).AddComponent<HintClickIcon>();
 		click.rectTR = (RectTransform)click.transform;
-		click.anim = Kit.Add<Animator>(click.gameObject);
+		click.anim = click.gameObject.AddComponent<Animator>();
 		hints.moveCharacterIcon = click;
 		return hints;
 	}

@@ -48,26 +48,26 @@ public static class MenuScene
 		Kit.Begin();
 		LevelPackData[] packs = Packs();
 		GameObject system = Kit.Root("System");
-		Kit.Add<CloudServiceManager>(system);
+		system.AddComponent<CloudServiceManager>();
 		SoundManager sound = LevelScene.Sound(system, sfxIds);
-		Kit.Add<QualityManager>(system);
-		ObjectPooler pooler = Kit.Add<ObjectPooler>(system);
+		system.AddComponent<QualityManager>();
+		ObjectPooler pooler = system.AddComponent<ObjectPooler>();
 		pooler.objects = new ObjectPooler.PooledObject[10];
 		for (int i = 0; i < 10; i++)
 		{
 			GameObject digit = Kit.Prefab("num_" + i);
-			Kit.Add<MeshFilter>(digit);
-			Kit.Add<MeshRenderer>(digit);
+			digit.AddComponent<MeshFilter>();
+			digit.AddComponent<MeshRenderer>();
 			pooler.objects[i] = new ObjectPooler.PooledObject { identifier = "num_" + i, pooledObject = digit, pooledAmount = 4 };
 		}
-		MainMenuAudioManager menuAudio = Kit.Add<MainMenuAudioManager>(system);
+		MainMenuAudioManager menuAudio = system.AddComponent<MainMenuAudioManager>();
 		menuAudio.mixer = sound.mixer;
 		menuAudio.MusicSource = sound.musicPlayer;
 		menuAudio.SFXSource = sound.sfxPlayer;
 		menuAudio.swishes = new[] { Kit.Clip("Swish") };
-		MainMenuAnalyticsManager analytics = Kit.Add<MainMenuAnalyticsManager>(system);
-		analytics.fpsCounter = Kit.Add<IsbitFPSCounter>(system);
-		VideoPlayer video = Kit.Add<VideoPlayer>(system);
+		MainMenuAnalyticsManager analytics = system.AddComponent<MainMenuAnalyticsManager>();
+		analytics.fpsCounter = system.AddComponent<IsbitFPSCounter>();
+		VideoPlayer video = system.AddComponent<VideoPlayer>();
 		video.introURL = "Intro.mp4";
 		video.outroURL = "Outro.mp4";
 		video.outroExtentionURL = "OutroExtension.mp4";
@@ -76,7 +76,7 @@ public static class MenuScene
 		video.cutsceneDoneCallback = new UnityEngine.Events.UnityEvent();
 
 		GameObject cameraGroup = Kit.Root("CameraGroup");
-		MainMenuCameraManager cameras = Kit.Add<MainMenuCameraManager>(cameraGroup);
+		MainMenuCameraManager cameras = cameraGroup.AddComponent<MainMenuCameraManager>();
 		cameras.mainCamera = Kit.Camera("Main Camera", cameraGroup.transform, true);
 		cameras.mainCamera.transform.localPosition = new Vector3(0, 0, -25);
 		cameras.chapterYPosCurve = new AnimationCurve();
@@ -85,19 +85,19 @@ public static class MenuScene
 		cameras.testQuad = Kit.Go("TestQuad", cameraGroup.transform).transform;
 
 		GameObject world = Kit.Root("WorldHolder");
-		WorldHolder worldHolder = Kit.Add<WorldHolder>(world);
+		WorldHolder worldHolder = world.AddComponent<WorldHolder>();
 		Transform levelHolder = Kit.Go("LevelHolder", world.transform).transform;
 		Transform scalePlane = Kit.Go("ScalePlane", world.transform).transform;
-		BoxCollider background = Kit.Add<BoxCollider>(Kit.Root("BackgroundTrigger"));
+		BoxCollider background = Kit.Root("BackgroundTrigger").AddComponent<BoxCollider>();
 		background.transform.position = new Vector3(0, 0, 60);
 		background.size = new Vector3(1000, 1000, 1);
-		BackgroundMouseTrigger back = Kit.Add<BackgroundMouseTrigger>(background.gameObject);
+		BackgroundMouseTrigger back = background.gameObject.AddComponent<BackgroundMouseTrigger>();
 		back.mainMenuLevelData = packs[0];
 		back.isMainMenu = !pack;
 
 		GameObject canvas = Kit.Root("Canvas");
 		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
-		Kit.Add<Canvas>(canvas);
+		canvas.AddComponent<Canvas>();
 		CameraFader fader = Kit.Ui("CameraFader", canvas.transform, Screen.width, Screen.height).AddComponent<CameraFader>();
 		fader.img = Kit.Image("Fade", fader.transform);
 		fader.solidImg = Kit.Image("Solid", fader.transform);
@@ -108,28 +108,28 @@ public static class MenuScene
 		blockers.gameObject.AddComponent<Text>();
 		if (pack)
 		{
-			LevelPackPillarManager packPillar = Kit.Add<LevelPackPillarManager>(pillarGo);
+			LevelPackPillarManager packPillar = pillarGo.AddComponent<LevelPackPillarManager>();
 			packPillar.LvlPackTestData = packs[1];
-			LevelPackPillarManagerDebugHelper helper = Kit.Add<LevelPackPillarManagerDebugHelper>(pillarGo);
+			LevelPackPillarManagerDebugHelper helper = pillarGo.AddComponent<LevelPackPillarManagerDebugHelper>();
 			helper.m_levelCount = simulatedLevels;
 			helper.m_starsPerLevel = simulatedStars;
-			LevelPackNavigationManager navigation = Kit.Add<LevelPackNavigationManager>(pillarGo);
+			LevelPackNavigationManager navigation = pillarGo.AddComponent<LevelPackNavigationManager>();
 			navigation.scalePlane = scalePlane;
 			navigation.blockerLabel = blockers;
 			back.levelPackPillarManager = packPillar;
-			LevelPackCircleHolder circles = Kit.Add<LevelPackCircleHolder>(Kit.Go("Circles", world.transform));
-			circles.circleAnims = new[] { new LevelPackCircleHolder.CircleAnimData { circleAnimator = Kit.Add<Animator>(circles.gameObject), startDelay = 0.5f } };
+			LevelPackCircleHolder circles = Kit.Go("Circles", world.transform).AddComponent<LevelPackCircleHolder>();
+			circles.circleAnims = new[] { new LevelPackCircleHolder.CircleAnimData { circleAnimator = circles.gameObject.AddComponent<Animator>(), startDelay = 0.5f } };
 			pillar = packPillar;
 		}
 		else
 		{
-			PillarManager mainPillar = Kit.Add<PillarManager>(pillarGo);
-			PillarManagerDebugHelper helper = Kit.Add<PillarManagerDebugHelper>(pillarGo);
+			PillarManager mainPillar = pillarGo.AddComponent<PillarManager>();
+			PillarManagerDebugHelper helper = pillarGo.AddComponent<PillarManagerDebugHelper>();
 			helper.m_levelCount = simulatedLevels;
 			helper.m_starsPerLevel = simulatedStars;
 			helper.m_simulateCommingFromLevel = simulateComingFromLevel;
 			helper.m_simulateRunChapterAnimation = simulateChapterAnimation;
-			MainMenuNavigationManager navigation = Kit.Add<MainMenuNavigationManager>(pillarGo);
+			MainMenuNavigationManager navigation = pillarGo.AddComponent<MainMenuNavigationManager>();
 			navigation.scalePlane = scalePlane;
 			navigation.blockerLabel = blockers;
 			mainPillar.hatchHolder = Hatch();
@@ -149,7 +149,7 @@ public static class MenuScene
 		Kit.Assign(pillar, "videoPlayer", video);
 		Kit.Assign(pillar, "pillarPartPrefab", PillarPartPrefab());
 		GameObject holder = Kit.Prefab("PillarPartHolder");
-		Kit.Add<PillarPartCombiner>(holder);
+		holder.AddComponent<PillarPartCombiner>();
 		Kit.Assign(pillar, "pillarPartHolderPrefab", holder);
 		Kit.Assign(pillar, "pillarRoofPrefab", RoofPrefab());
 		Kit.Assign(pillar, "chapterUIPrefab", ChapterPlatePrefab());
@@ -163,7 +163,7 @@ public static class MenuScene
 	static BgHolder Backdrops ()
 	{
 		GameObject go = Kit.Root("BgHolder");
-		BgHolder bg = Kit.Add<BgHolder>(go);
+		BgHolder bg = go.AddComponent<BgHolder>();
 		bg.verticalHolder = Kit.Go("Vertical", go.transform).transform;
 		bg.platform = Kit.Go("Platform", go.transform).transform;
 		bg.chapterPositions = Kit.Curve();
@@ -184,7 +184,7 @@ public static class MenuScene
 	static HatchHolder Hatch ()
 	{
 		GameObject go = Kit.Root("HatchHolder");
-		HatchHolder hatch = Kit.Add<HatchHolder>(go);
+		HatchHolder hatch = go.AddComponent<HatchHolder>();
 		hatch.hatch = Kit.Go("Hatch", go.transform).transform;
 		hatch.door1 = Kit.Go("Door1", hatch.hatch).transform;
 		hatch.door2 = Kit.Go("Door2", hatch.hatch).transform;
@@ -212,9 +212,9 @@ public static class MenuScene
 	static GameObject PillarPartPrefab ()
 	{
 		GameObject go = Kit.Prefab("PillarPart");
-		BoxCollider box = Kit.Add<BoxCollider>(go);
+		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = new Vector3(0.8f, 1, 0.8f);
-		PillarPart part = Kit.Add<PillarPart>(go);
+		PillarPart part = go.AddComponent<PillarPart>();
 		part.segmentPositions = Segments(20);
 		part.nextLevelMaterial = Kit.Material("NextLevel_mat");
 		part.sides = new PillarPartSide[4];
@@ -241,7 +241,7 @@ public static class MenuScene
 	static GameObject RoofPrefab ()
 	{
 		GameObject go = Kit.Prefab("PillarRoof");
-		PillarRoof roof = Kit.Add<PillarRoof>(go);
+		PillarRoof roof = go.AddComponent<PillarRoof>();
 		roof.center = Kit.Renderer("Center", go.transform, Kit.Material("Roof_mat"));
 		roof.segmentData = Segments(20);
 		return go;
@@ -250,8 +250,8 @@ public static class MenuScene
 	static GameObject ChapterPlatePrefab ()
 	{
 		GameObject go = Kit.Prefab("ChapterUIPlate");
-		ChapterUIPlate plate = Kit.Add<ChapterUIPlate>(go);
-		plate.boxCollider = Kit.Add<BoxCollider>(go);
+		ChapterUIPlate plate = go.AddComponent<ChapterUIPlate>();
+		plate.boxCollider = go.AddComponent<BoxCollider>();
 		plate.boxCollider.size = new Vector3(5, 15, 5);
 		plate.boxCollider.center = new Vector3(0, 7.5f, 0);
 		plate.rectTransform = (RectTransform)Kit.Ui("Plate", go.transform).transform;
@@ -275,9 +275,9 @@ public static class MenuScene
 	static GameObject EmptyChapterPrefab ()
 	{
 		GameObject go = Kit.Prefab("EmptyChapterCube");
-		Kit.Add<MeshFilter>(go);
-		EmptyChapterCube cube = Kit.Add<EmptyChapterCube>(go);
-		cube.uvHelper = Kit.Add<UVHelper>(go);
+		go.AddComponent<MeshFilter>();
+		EmptyChapterCube cube = go.AddComponent<EmptyChapterCube>();
+		cube.uvHelper = go.AddComponent<UVHelper>();
 		cube.uvHelper.excludes = new int[0];
 		return go;
 	}
@@ -285,7 +285,7 @@ public static class MenuScene
 	static GameObject LevelSelectorPrefab ()
 	{
 		GameObject go = Kit.Prefab("LevelSelector");
-		LevelSelector selector = Kit.Add<LevelSelector>(go);
+		LevelSelector selector = go.AddComponent<LevelSelector>();
 		selector.outlineRenderer = Kit.Renderer("Outline", go.transform, Kit.Material("Outline_mat"));
 		selector.struts = Kit.Renderer("Struts", go.transform, Kit.Material("Struts_mat"));
 		selector.glassRenderer = Kit.Renderer("Glass", go.transform, Kit.Material("Glass_mat"));
