@@ -58,20 +58,7 @@ namespace UnityEngine
 					LifeCycle.Call(mb, "Update");
 				}
 			}
-			foreach (GameObject go in GameObject.all.ToArray())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				foreach (Component c in go.components.ToArray())
-				{
-					if (c is MonoBehaviour mb && !mb.destroyed)
-					{
-						mb.RunCoroutines(false);
-					}
-				}
-			}
+			RunCoroutines(false);
 			foreach (Animator animator in Animator.playing.ToArray())
 			{
 				if (!animator)
@@ -88,16 +75,7 @@ namespace UnityEngine
 					LifeCycle.Call(mb, "LateUpdate");
 				}
 			}
-			foreach (GameObject go in GameObject.all.ToArray())
-			{
-				foreach (Component c in go.components.ToArray())
-				{
-					if (c is MonoBehaviour mb && !mb.destroyed && go.activeInHierarchy)
-					{
-						mb.RunCoroutines(true);
-					}
-				}
-			}
+			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> pending in pendingDestroy.ToArray())
 			{
 				if (Time.time >= pending.Value)
@@ -107,6 +85,21 @@ namespace UnityEngine
 				}
 			}
 			Input.EndFrame();
+		}
+
+		/// <summary>Resumes the coroutines of active behaviours: those waiting a frame, or those waiting for its end.</summary>
+		static void RunCoroutines (bool endOfFrame)
+		{
+			foreach (GameObject go in GameObject.all.ToArray())
+			{
+				foreach (Component c in go.components.ToArray())
+				{
+					if (c is MonoBehaviour mb && !mb.destroyed && go.activeInHierarchy)
+					{
+						mb.RunCoroutines(endOfFrame);
+					}
+				}
+			}
 		}
 
 		/// <summary>Runs frames for the given seconds of unscaled time.</summary>
