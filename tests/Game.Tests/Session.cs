@@ -35,7 +35,8 @@ public sealed class Session : IDisposable
 			value.value = value.defaultValue;
 			ConfigurationManager.properties[key] = value;
 		}
-		string language = Localization.Language;
+		// Reading the language loads the localization data that the setter needs.
+		_ = Localization.Language;
 		Localization.Language = "English";
 		PlayerPrefs.DeleteAll();
 		if (before != null)
