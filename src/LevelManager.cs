@@ -377,8 +377,8 @@ public class LevelManager : MonoBehaviour
 	}
 
 	public bool LevelExists(int chapter, int level) {
-		// Negative chapters pass this check and are resolved by GetChapter counting from the end.
-		if (chapter < ChapterManager.instance.Chapters) {
+		// A negative chapter does not exist here, though GetChapter would count it from the end.
+		if (chapter >= 0 && chapter < ChapterManager.instance.Chapters) {
 			LevelManifestData.ChapterInfo chapterData = ChapterManager.instance.GetChapter(chapter);
 
 			if(!includeUserCreatedLevels && chapterData.name == "UserCreatedLevels")

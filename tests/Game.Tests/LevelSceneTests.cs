@@ -70,6 +70,17 @@ public class LevelSceneTests
 	}
 
 	[Fact]
+	public void PreviousOnTheFirstLevelLoadsItAgain ()
+	{
+		using (Session s = new Session())
+		{
+			s.Do("wait 14", "click PreviousLevelButton", "wait 3");
+			Assert.Contains("text LevelName: Levels/Chapter1/Level01", s.Screen);
+			Assert.Equal(2, TrackingManager.tracker.tries);
+		}
+	}
+
+	[Fact]
 	public void PauseMenuPausesMutesKeepsSettingsAndLeavesThroughTheLoadingScene ()
 	{
 		using (Session s = new Session(before: () => ChapterManager.instance.overridenLevel = 3))
