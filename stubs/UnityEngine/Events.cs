@@ -2,6 +2,7 @@
 // GameObject tree gets copies whose listeners point at the copied components.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -24,7 +25,14 @@ namespace UnityEngine.Events
 		{
 			foreach (Delegate d in listeners.ToArray())
 			{
-				d.DynamicInvoke(args);
+				try
+				{
+					d.DynamicInvoke(args);
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
 			}
 		}
 

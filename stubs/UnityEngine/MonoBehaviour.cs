@@ -52,7 +52,19 @@ namespace UnityEngine
 			while (!finished)
 			{
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext())
+				bool moved;
+				try
+				{
+					moved = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					// As under the engine: the exception is logged and this coroutine ends.
+					Debug.LogException(e);
+					finished = true;
+					return;
+				}
+				if (!moved)
 				{
 					stack.Pop();
 					if (stack.Count == 0)
