@@ -99,8 +99,9 @@ public class InputManager : MonoBehaviour
 			return;
 		}
 
-		// A blocker arriving mid-drag ends the drag without a release, as in the menu.
-		if (blockers.Count > 0)
+		// A blocker arriving mid-drag ends the drag without a release, as in the menu. Rooms take
+		// taps and drags only in play, not in the editor, the pause menu or the result screen.
+		if (blockers.Count > 0 || Defines.gameState != GameEvents.GameState.Playing)
 		{
 			mouseIsDown = false;
 			return;

@@ -125,6 +125,18 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void TapsInTheEditorOnlyShowPropertiesAndNeverPlayTheLevel ()
+	{
+		using (Session s = new Session(debug: true, before: Session.EditorConfig(Session.Level(0, 1))))
+		{
+			s.Do("wait 13", "click EditorButton", "wait 3", "tap 540 960", "tap 766 960", "wait 6");
+			Assert.Contains("text PropertyName: Exit", s.Screen);
+			Assert.Equal(0, TrackingManager.tracker.moves);
+			Assert.Equal(string.Empty, PlayerPrefs.GetString("completedLevels", string.Empty));
+		}
+	}
+
+	[Fact]
 	public void StarThresholdsStayStrictlyIncreasing ()
 	{
 		using (Session s = NewLevel("3", "1"))
