@@ -3,6 +3,7 @@
 // the editor parts of the room prefab (its editor walls and property components).
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class EditorUi
@@ -168,6 +169,7 @@ public static class EditorUi
 		detailList.checkMarkSprite = Kit.Sprite("Check");
 		detailList.dashSprite = Kit.Sprite("Dash");
 		detailList.rowHolder = Kit.Ui("Rows", detailList.transform).transform;
+		Kit.IconButton("AllRowsToggle", detailList.transform, detailList.ToggleIsChecked);
 		GameObject detailRow = Kit.Prefab("DetailRow");
 		detailRow.AddComponent<RectTransform>();
 		DetailListRow dRow = detailRow.AddComponent<DetailListRow>();
@@ -186,6 +188,11 @@ public static class EditorUi
 		position.xPos = Stepper("PosX", position, 0);
 		position.yPos = Stepper("PosY", position, 1);
 		position.zPos = Stepper("PosZ", position, 2);
+		// A snap button for each of the 25 snap positions that the field holds.
+		for (int i = 0; i < 25; i++)
+		{
+			Kit.IconButton("Snap" + i, position.transform, Snap(position, i));
+		}
 		panel.PositionFieldPrefab = position.gameObject;
 	}
 
@@ -198,7 +205,24 @@ public static class EditorUi
 		stepper.Listener.AddListener(field.UpdateAxisValue);
 		Kit.IconButton(name + "Up", stepper.transform, stepper.Increase);
 		Kit.IconButton(name + "Down", stepper.transform, stepper.Decrease);
+		// A press on the stepper starts scrubbing its value, the release ends it.
+		EventTrigger trigger = stepper.gameObject.AddComponent<EventTrigger>();
+		trigger.triggers.Add(Entry(EventTriggerType.PointerDown, data => stepper.StartDrag()));
+		trigger.triggers.Add(Entry(EventTriggerType.PointerUp, data => stepper.StopDrag()));
 		return stepper;
+	}
+
+	static EventTrigger.Entry Entry (EventTriggerType type, UnityAction<BaseEventData> call)
+	{
+		EventTrigger.Entry entry = new EventTrigger.Entry();
+		entry.eventID = type;
+		entry.callback.AddListener(call);
+		return entry;
+	}
+
+	static UnityAction Snap (PositionPropertyField field, int side)
+	{
+		return () => field.SnappToSide(side);
 	}
 
 	/// <summary>The room's editor parts: a wall to click on each side, and what tells each part's properties.</summary>

@@ -125,9 +125,9 @@ public static class Host
 		return null;
 	}
 
-	static void Press (Vector3 at, bool down)
+	static void Press (Vector3 at, bool down, bool overUI = false)
 	{
-		EventSystem.pointerOverUI = false;
+		EventSystem.pointerOverUI = overUI;
 		Input.mousePosition = at;
 		Input.SetMouseButton(0, down);
 		EngineLoop.Step();
@@ -143,6 +143,7 @@ public static class Host
 	{
 		Vector3 from, to;
 		int next;
+		EventTrigger trigger = null;
 		if (IsNumber(words[1]))
 		{
 			from = new Vector3(Number(words[1]), Number(words[2]), 0);
@@ -158,17 +159,28 @@ public static class Host
 			int dx = timed ? count - 3 : count - 2;
 			string name = string.Join(" ", words, 1, dx - 1);
 			from = Point(words, words.Length, name);
+			// A drag on UI that takes pointer presses, such as a position stepper, goes to it.
+			trigger = Find(name).GetComponent<EventTrigger>();
 			to = from + new Vector3(Number(words[dx]), Number(words[dx + 1]), 0);
 		}
 		float seconds = next < words.Length ? Number(words[next]) : 0.5f;
 		int frames = Mathf.Max(1, Mathf.CeilToInt(seconds / Time.step));
+		bool overUI = trigger != null;
 		// The finger lifts as it reaches the end, still moving, as on a touch screen.
-		Press(from, true);
+		Press(from, true, overUI);
+		if (overUI)
+		{
+			trigger.OnPointerDown(new PointerEventData(EventSystem.current));
+		}
 		for (int i = 1; i < frames; i++)
 		{
-			Press(Vector3.Lerp(from, to, i / (float)frames), true);
+			Press(Vector3.Lerp(from, to, i / (float)frames), true, overUI);
 		}
-		Press(to, false);
+		Press(to, false, overUI);
+		if (overUI)
+		{
+			trigger.OnPointerUp(new PointerEventData(EventSystem.current));
+		}
 	}
 
 	static void Key (KeyCode key)

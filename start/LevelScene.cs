@@ -336,7 +336,7 @@ public static class LevelScene
 		portalSwitch.wallMaterialRenderers = new Renderer[0];
 		ItemType<ItemCollectible>(t, ItemData.Type.Collectible);
 		item.itemTypes = go.GetComponentsInChildren<ItemBase>(true);
-		go.AddComponent<ItemProperty>();
+		ZoomIn(go.AddComponent<ItemProperty>(), -0.25f);
 		return go;
 	}
 
@@ -351,17 +351,30 @@ public static class LevelScene
 	{
 		GameObject go = Kit.Prefab("Detail");
 		Detail detail = go.AddComponent<Detail>();
-		go.AddComponent<DetailProperty>();
+		ZoomIn(go.AddComponent<DetailProperty>(), 0.25f);
 		DetailData.Type[] types = (DetailData.Type[])System.Enum.GetValues(typeof(DetailData.Type));
 		detail.detailTypes = new DetailBase[types.Length - 1];
 		for (int i = 1; i < types.Length; i++)
 		{
 			DetailBase d = Kit.Go(types[i].ToString(), go.transform).AddComponent<DetailBase>();
 			d.data = new DetailData { type = types[i] };
-			d.children = new[] { Kit.Renderer("Part", d.transform, Kit.Material("detail_mat")).gameObject };
+			d.children = new[] { Kit.Renderer("Part1", d.transform, Kit.Material("detail_mat")).gameObject, Kit.Renderer("Part2", d.transform, Kit.Material("detail_mat")).gameObject };
 			detail.detailTypes[i - 1] = d;
 		}
 		return go;
+	}
+
+	/// <summary>
+	/// A part edited up close: a small box where its art stands inside the room (so in play the
+	/// room is hit first) takes the editor's clicks, and the editor zooms in on it.
+	/// </summary>
+	static void ZoomIn (PropertyBase property, float height)
+	{
+		BoxCollider box = property.gameObject.AddComponent<BoxCollider>();
+		box.center = new Vector3(0, height, 0);
+		box.size = new Vector3(0.4f, 0.3f, 0.4f);
+		property.zoomIn = true;
+		property.zoomObject = property.transform;
 	}
 
 	static GameObject CharacterPrefab ()

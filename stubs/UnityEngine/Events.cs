@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
@@ -45,6 +46,13 @@ namespace UnityEngine.Events
 				if (d.Target is Object target && map.TryGetValue(target, out mapped))
 				{
 					copy.listeners.Add(Delegate.CreateDelegate(d.GetType(), mapped, d.Method));
+				}
+				else if (d.Target != null && d.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+				{
+					// A call with a fixed argument, held as a lambda over a component, calls the copied component.
+					object closure = Activator.CreateInstance(d.Target.GetType(), true);
+					Cloner.CopyFields(d.Target, closure, map);
+					copy.listeners.Add(Delegate.CreateDelegate(d.GetType(), closure, d.Method));
 				}
 				else
 				{

@@ -2,6 +2,7 @@
 // runs its onClick when the host clicks it. Nothing is laid out or drawn, except that a Text reports a
 // preferred size from its characters.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -232,6 +233,38 @@ namespace UnityEngine.EventSystems
 		public PointerEventData (EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
+	}
+
+	public enum EventTriggerType { PointerDown, PointerUp }
+
+	/// <summary>Runs the callbacks of its entries for the pointer events that the host sends it.</summary>
+	public class EventTrigger : MonoBehaviour
+	{
+		[Serializable]
+		public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+		[Serializable]
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+
+		public void OnPointerDown (PointerEventData eventData) { Run(EventTriggerType.PointerDown, eventData); }
+		public void OnPointerUp (PointerEventData eventData) { Run(EventTriggerType.PointerUp, eventData); }
+
+		void Run (EventTriggerType type, BaseEventData eventData)
+		{
+			foreach (Entry entry in triggers)
+			{
+				if (entry.eventID == type)
+				{
+					entry.callback.Invoke(eventData);
+				}
+			}
+		}
 	}
 
 	/// <summary>The current UI event system: the selected object, and whether the pointer is over UI (set by the host).</summary>

@@ -10,7 +10,12 @@ public class EditorTests
 
 	static void Tap (Session s, Transform target)
 	{
-		Vector3 p = Camera.main.WorldToScreenPoint(target.position);
+		Tap(s, target.position);
+	}
+
+	static void Tap (Session s, Vector3 at)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(at);
 		s.Do("tap " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture));
 	}
 
@@ -133,6 +138,37 @@ public class EditorTests
 			Assert.Contains("text PropertyName: Exit", s.Screen);
 			Assert.Equal(0, TrackingManager.tracker.moves);
 			Assert.Equal(string.Empty, PlayerPrefs.GetString("completedLevels", string.Empty));
+		}
+	}
+
+	[Fact]
+	public void AClickedItemIsZoomedOnSnapsAndScrubsWhileADetailListTogglesAllItsRows ()
+	{
+		using (Session s = NewLevel("3", "1"))
+		{
+			Transform room = Session.Rooms.GetRoom(0, 0).transform;
+			s.Do("click ItemsToggle", "click Collectible");
+			Tap(s, room);
+			s.Do("click DetailsToggle", "click GreenFoliage");
+			Tap(s, room);
+			s.Do("click DetailsToggle", "click GreenFoliage", "wait 2");
+			float distance = Vector3.Distance(Camera.main.transform.position, room.position);
+			Tap(s, room.position + new Vector3(0, -0.25f, 0));
+			s.Do("wait 2");
+			Assert.Contains("text PropertyName: Collectible", s.Screen);
+			Assert.True(Vector3.Distance(Camera.main.transform.position, room.position) < distance - 1);
+			Transform collectible = Object.FindObjectOfType<Item>().GetItem().transform;
+			s.Do("click Snap12");
+			Assert.Equal(new Vector3(0, 0, 0.378f), collectible.localPosition);
+			s.Do("drag PosX 100 0");
+			Assert.True(collectible.localPosition.x > 0.9f);
+
+			Tap(s, room.position + new Vector3(0, 0.25f, 0));
+			GameObject[] parts = Object.FindObjectOfType<Detail>().GetDetail().children;
+			s.Do("click RowToggle");
+			Assert.False(parts[0].activeSelf);
+			s.Do("click AllRowsToggle");
+			Assert.True(parts[0].activeSelf && parts[1].activeSelf);
 		}
 	}
 
