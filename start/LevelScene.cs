@@ -530,6 +530,7 @@ public static class LevelScene
 		Kit.IconButton("MenuButton", panel, pause.BackToMainMenu);
 		pause.musicToggleButton = Kit.Toggle("MusicToggle", panel, pause.MuteMusic);
 		pause.sfxToggleButton = Kit.Toggle("SfxToggle", panel, pause.MuteSfx);
+		Kit.Toggle("MuteToggle", panel, on => pause.MuteAudio());
 		pause.qualityToggleButton = Kit.ToggleText("QualityToggle", panel, "ID_HIGH_QUALITY", pause.ToggleQuality);
 		pause.debugScreenHolder = DebugScreen(holder.transform, pause);
 		DebugOnly(Kit.IconButton("DebugButton", panel, pause.OpenDebugMenu));

@@ -91,6 +91,10 @@ public class LevelSceneTests
 			Assert.Contains("button NextLevelButton (disabled)", s.Screen);
 			s.Do("click MusicToggle", "click SfxToggle", "click High quality");
 			Assert.Equal(0, QualitySettings.GetQualityLevel());
+			s.Do("click MuteToggle");
+			Assert.True(SoundManager.currentlyMuted);
+			s.Do("click MuteToggle");
+			Assert.False(SoundManager.currentlyMuted);
 			s.Do("click ResumeButton", "wait 1");
 			Assert.Equal(1, Time.timeScale);
 			Assert.Contains("button PauseButton", s.Screen);
