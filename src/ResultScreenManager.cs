@@ -56,6 +56,7 @@ public class ResultScreenManager : MonoBehaviour {
 		if(resultScreenShowing) {
 
             buttonPressed = false;
+            nextGoesToCutscene = nextGoesToMainMenu = false;
 
             foreach(BigStarDisplay s in stars) {
 				if(s.UpdateDisplay()) {

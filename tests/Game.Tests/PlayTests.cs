@@ -245,6 +245,24 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AfterTheChapterEndAnEarlierLevelsNextGoesToTheLevelAfterIt ()
+	{
+		using (Session s = new Session(before: Session.Level(0, 14)))
+		{
+			s.Do("wait 3");
+			s.Slide(2, 0, 0, 1);
+			s.Do("wait 1");
+			s.TapRoom(2, 2);
+			s.Do("wait 12", "click RetryButton", "wait 3", "click PreviousLevelButton", "wait 3");
+			s.Slide(1, 1, -1, 0);
+			s.Do("wait 1");
+			s.TapRoom(2, 1);
+			s.Do("wait 12", "click NextButton", "wait 3");
+			Assert.Contains("text LevelName: Levels/Chapter1/Level15", s.Screen);
+		}
+	}
+
+	[Fact]
 	public void HintsPlayTheRecordedSolutionAndRollBackAWrongMove ()
 	{
 		using (Session s = new Session(before: RowLevel))
