@@ -197,9 +197,10 @@ public static class LevelScene
 		row.AddComponent<RectTransform>();
 		ObjectEnableRow enableRow = row.AddComponent<ObjectEnableRow>();
 		enableRow.selectedObject = new ObjectEnableList.ObjectEnableListObject();
-		enableRow.objectLabel = Kit.PlainLabel("ObjectName", row.transform);
+		// The label is inside the row's button, so each row is clicked by its label.
+		IconButton toggle = Kit.IconButton("ToggleObject", row.transform, enableRow.ToggleEnabled);
+		enableRow.objectLabel = Kit.PlainLabel("ObjectName", toggle.transform);
 		enableRow.checkmark = Kit.Ui("Enabled", row.transform);
-		Kit.IconButton("ToggleObject", row.transform, enableRow.ToggleEnabled);
 		list.rowPrefab = row;
 		go.SetActive(false);
 		return go;

@@ -149,11 +149,9 @@ public class PackAndDebugTests
 			Assert.Equal(string.Empty, PlayerPrefs.GetString("completedLevels"));
 			GameObject glow = Find<CharacterAnimation>().glow;
 			bool shown = glow.activeSelf;
-			ObjectEnableRow row = System.Array.Find(Object.FindObjectsOfType<ObjectEnableRow>(), r => r.objectLabel.text == "Character Glow");
-			row.GetComponentInChildren<UnityEngine.UI.Button>().Press();
+			s.Do("click Character Glow");
 			Assert.NotEqual(shown, glow.activeSelf);
-			ObjectEnableRow texts = System.Array.Find(Object.FindObjectsOfType<ObjectEnableRow>(), r => r.objectLabel.text == "Debug Texts Enabled");
-			texts.GetComponentInChildren<UnityEngine.UI.Button>().Press();
+			s.Do("click Debug Texts Enabled");
 			Assert.False(Defines.showDebugText);
 		}
 	}
