@@ -125,7 +125,7 @@ public static class MenuUi
 			radio.GetComponent<Button>().onClick.AddListener(() => language.LanguageSelected(index));
 			language.buttons[i] = radio;
 		}
-		Kit.IconButton("CloseLanguage", language.transform, settings.HideLanguage);
+		Kit.IconButton("CloseLanguage", language.transform, settings.HideLanguage).gameObject.AddComponent<BackEventTrigger>();
 
 		settings.creditsPanel = Credits(parent, settings);
 		Kit.Assign(pillar, "creditsPanel", settings.creditsPanel);
@@ -187,11 +187,13 @@ public static class MenuUi
 	static MainMenuCinematicsScreen Cinematics (Transform parent, VideoPlayer video, SoundManager sound)
 	{
 		GameObject go = Kit.Ui("Cinematics", parent, Screen.width, Screen.height);
-		MainMenuCinematicsScreen cinematics = go.AddComponent<MainMenuCinematicsScreen>();
+		UIPanel panel = Panel("CinematicsPanel", go.transform);
+		// The screen is on its panel, inactive until shown, so it wakes once the pillar is built.
+		MainMenuCinematicsScreen cinematics = panel.gameObject.AddComponent<MainMenuCinematicsScreen>();
 		cinematics.videoPlayer = video;
 		cinematics.audioManager = sound;
 		cinematics.bgHider = Kit.Hider(Kit.Ui("CinematicsBackground", go.transform));
-		cinematics.uiPanel = Panel("CinematicsPanel", go.transform);
+		cinematics.uiPanel = panel;
 		Transform content = Content(cinematics.uiPanel);
 		cinematics.introButton = Kit.TextButton<UIButton>("IntroMovie", content, "ID_INTRO", cinematics.ShowIntro);
 		cinematics.outroButton = Kit.TextButton<UIButton>("OutroMovie", content, "ID_OUTRO", () => cinematics.ShowOutro(false));
@@ -213,6 +215,7 @@ public static class MenuUi
 		cinematics.fragmentButton4 = fragments[3];
 		cinematics.fragmentButton5 = fragments[4];
 		cinematics.closeButton = Kit.IconButton("CloseCinematics", content, cinematics.ClosePanel);
+		cinematics.closeButton.gameObject.AddComponent<BackEventTrigger>();
 		cinematics.uiPanel.gameObject.SetActive(false);
 		return cinematics;
 	}

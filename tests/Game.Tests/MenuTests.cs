@@ -179,7 +179,7 @@ public class MenuTests
 	{
 		using (Session s = new Session("MainMenu", before: Session.Progress(3)))
 		{
-			s.Do("wait 6", ToChapters, "wait 3", "click SettingsButton", "wait 1", "click Language", "wait 1", "click French", "wait 1", "click CloseLanguage", "wait 1");
+			s.Do("wait 6", ToChapters, "wait 3", "click SettingsButton", "wait 1", "click Language", "wait 1", "click French", "wait 1", "key Escape", "wait 1");
 			Assert.Contains("text Label: Langue", s.Screen);
 			s.Restart("MainMenu");
 			s.Do("wait 6");
@@ -209,9 +209,6 @@ public class MenuTests
 	{
 		using (Session s = new Session("MainMenu", before: Session.Progress(Session.Stars(16, 3))))
 		{
-			// The screen reads the chapters reached when it wakes, so from the second menu load on.
-			s.Do("wait 6");
-			s.Restart("MainMenu");
 			s.Do("wait 6", ToChapters, "wait 3", "click CinematicsButton", "wait 1");
 			Assert.Contains("button ID_INTRO \"Intro\"", s.Screen);
 			Assert.Contains("button ID_OUTRO \"Outro\" (disabled)", s.Screen);
@@ -219,6 +216,8 @@ public class MenuTests
 			Assert.Contains("button Fragment2 \"2\" (disabled)", s.Screen);
 			s.Do("click Fragment1", "wait 2");
 			Assert.Equal("Cutscene_1.mp4", Handheld.moviesPlayed[Handheld.moviesPlayed.Count - 1]);
+			s.Do("key Escape", "wait 1");
+			Assert.DoesNotContain("button CloseCinematics", s.Screen);
 		}
 	}
 
