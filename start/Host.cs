@@ -15,6 +15,17 @@ public static class Host
 		"commands: tap X Y | tap NAME | drag X1 Y1 X2 Y2 [SECONDS] | drag NAME DX DY [SECONDS] | click NAME | " +
 		"key KEY | type NAME TEXT | wait SECONDS | screen | quit";
 
+	/// <summary>The scenes that the start builds, by name.</summary>
+	public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
+	{
+		{ "LoadingScene", LoadingScene.Build },
+		{ "Level", LevelScene.Build },
+		{ "MainMenu", MenuScene.Build },
+		{ "LevelPackScene", MenuScene.BuildPack },
+		{ "SaveChanger", SaveChangerScene.Build },
+		{ "CutscenePlayer", CutsceneScene }
+	};
+
 	public static void Boot (string scene, bool debug)
 	{
 		if (debug)
@@ -23,12 +34,10 @@ public static class Host
 			Defines.showDebugText = true;
 			Defines.showGenericDebugObjects = true;
 		}
-		SceneManager.Register("LoadingScene", LoadingScene.Build);
-		SceneManager.Register("Level", LevelScene.Build);
-		SceneManager.Register("MainMenu", MenuScene.Build);
-		SceneManager.Register("LevelPackScene", MenuScene.BuildPack);
-		SceneManager.Register("SaveChanger", SaveChangerScene.Build);
-		SceneManager.Register("CutscenePlayer", CutsceneScene);
+		foreach (KeyValuePair<string, Action> pair in Scenes)
+		{
+			SceneManager.Register(pair.Key, pair.Value);
+		}
 		SceneManager.LoadNow(scene);
 		EngineLoop.Step();
 	}

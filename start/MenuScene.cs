@@ -13,11 +13,13 @@ public static class MenuScene
 		"TowerSpinFar_0", "TowerSpinFar_1", "TowerSpinFar_2", "TowerSpinNear_0", "TowerSpinNear_1", "TowerSpinNear_2"
 	};
 
-	// The pillar debug helper's inspector values, as a designer sets them to simulate progress.
+	// The pillar debug helpers' inspector values, as a designer sets them to simulate progress
+	// (the start's --simulate option).
 	public static int simulatedLevels = -1;
 	public static int simulatedStars = -1;
 	public static bool simulateComingFromLevel;
 	public static bool simulateChapterAnimation;
+	public static bool createPackData;
 
 	/// <summary>The level packs: the default levels, a free pack playing chapter 2, a paid one.</summary>
 	public static LevelPackData[] Packs ()
@@ -113,6 +115,7 @@ public static class MenuScene
 			LevelPackPillarManagerDebugHelper helper = pillarGo.AddComponent<LevelPackPillarManagerDebugHelper>();
 			helper.m_levelCount = simulatedLevels;
 			helper.m_starsPerLevel = simulatedStars;
+			helper.createDataAtStart = createPackData;
 			LevelPackNavigationManager navigation = pillarGo.AddComponent<LevelPackNavigationManager>();
 			navigation.scalePlane = scalePlane;
 			navigation.blockerLabel = blockers;

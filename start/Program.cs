@@ -1,5 +1,6 @@
-// The start program: `dotnet run --project start -- [SCENE] [--debug]`, then typed commands on
-// standard input (see Host.Help). End of input quits.
+// The start program: `dotnet run --project start -- [SCENE] [--debug] [--simulate LEVELS STARS
+// [from-level] [chapter-animation] [create-data]]`, then typed commands on standard input (see
+// Host.Help). End of input quits.
 using System;
 using UnityEngine;
 
@@ -14,16 +15,40 @@ public static class Program
 		}
 		string scene = "MainMenu";
 		bool debug = false;
-		foreach (string arg in args)
+		for (int i = 0; i < args.Length; i++)
 		{
+			string arg = args[i];
 			if (arg == "--debug")
 			{
 				debug = true;
+			}
+			else if (arg == "--simulate")
+			{
+				// The pillar debug helpers' inspector values: level count and stars per level.
+				MenuScene.simulatedLevels = int.Parse(args[++i]);
+				MenuScene.simulatedStars = int.Parse(args[++i]);
+			}
+			else if (arg == "from-level")
+			{
+				MenuScene.simulateComingFromLevel = true;
+			}
+			else if (arg == "chapter-animation")
+			{
+				MenuScene.simulateChapterAnimation = true;
+			}
+			else if (arg == "create-data")
+			{
+				MenuScene.createPackData = true;
 			}
 			else
 			{
 				scene = arg;
 			}
+		}
+		if (!Host.Scenes.ContainsKey(scene))
+		{
+			Console.WriteLine("no scene '" + scene + "'; the scenes are: " + string.Join(", ", Host.Scenes.Keys));
+			return 1;
 		}
 		Host.Boot(scene, debug);
 		string line;

@@ -132,6 +132,12 @@ public class PackAndDebugTests
 			Assert.Contains("text TotalStars: 40", s.Screen);
 			Assert.Equal(21, Object.FindObjectsOfType<PillarPart>().Length);
 		}
+		using (Session s = new Session("LevelPackScene", true, () => { MenuScene.simulatedLevels = 5; MenuScene.simulatedStars = 3; }))
+		{
+			MenuScene.simulatedLevels = MenuScene.simulatedStars = -1;
+			s.Do("wait 6");
+			Assert.Contains("text TotalStars: 15", s.Screen);
+		}
 	}
 
 	[Fact]
