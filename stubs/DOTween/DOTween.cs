@@ -95,12 +95,6 @@ namespace DG.Tweening
 			return Make(() => start = getter(), f => setter(f == 1 ? endValue : start + (endValue - start) * f), () => (endValue - start).magnitude, duration);
 		}
 
-		public static Tweener To (DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-		{
-			Vector3 start = Vector3.zero;
-			return Make(() => start = getter(), f => setter(f == 1 ? endValue : start + (endValue - start) * f), () => (endValue - start).magnitude, duration);
-		}
-
 		public static Tweener To (DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
 		{
 			Color start = Color.clear;
@@ -125,9 +119,7 @@ namespace DG.Tweening
 		public static T SetLoops<T> (this T t, int loops) where T : Tween { t.loops = loops; return t; }
 		public static T SetLoops<T> (this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
 		public static T OnStart<T> (this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-		public static T OnUpdate<T> (this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
 		public static T OnComplete<T> (this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-		public static T OnKill<T> (this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
 	}
 
 	/// <summary>The standard easing equations, or a curve given with SetEase.</summary>
@@ -154,20 +146,12 @@ namespace DG.Tweening
 				case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 3) / 2;
 				case Ease.InQuart: return t * t * t * t;
 				case Ease.OutQuart: return 1 - (float)Math.Pow(1 - t, 4);
-				case Ease.InOutQuart: return t < 0.5f ? 8 * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 4) / 2;
-				case Ease.InQuint: return t * t * t * t * t;
 				case Ease.OutQuint: return 1 - (float)Math.Pow(1 - t, 5);
-				case Ease.InOutQuint: return t < 0.5f ? 16 * t * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 5) / 2;
 				case Ease.InCirc: return 1 - (float)Math.Sqrt(1 - t * t);
 				case Ease.OutCirc: return (float)Math.Sqrt(1 - (t - 1) * (t - 1));
 				case Ease.InOutCirc: return t < 0.5f ? (1 - (float)Math.Sqrt(1 - 4 * t * t)) / 2 : ((float)Math.Sqrt(1 - Math.Pow(-2 * t + 2, 2)) + 1) / 2;
 				case Ease.InBack: return (back + 1) * t * t * t - back * t * t;
 				case Ease.OutBack: return 1 + (back + 1) * (float)Math.Pow(t - 1, 3) + back * (float)Math.Pow(t - 1, 2);
-				case Ease.InOutBack:
-					float c2 = back * 1.525f;
-					return t < 0.5f
-						? (float)(Math.Pow(2 * t, 2) * ((c2 + 1) * 2 * t - c2)) / 2
-						: (float)(Math.Pow(2 * t - 2, 2) * ((c2 + 1) * (t * 2 - 2) + c2) + 2) / 2;
 				default: return 1 - (1 - t) * (1 - t);
 			}
 		}

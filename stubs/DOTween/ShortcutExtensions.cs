@@ -72,7 +72,7 @@ namespace DG.Tweening
 			};
 			Action<float> apply = f =>
 			{
-				if (mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd)
+				if (mode == RotateMode.LocalAxisAdd)
 				{
 					set(startRot * Quaternion.Euler(end * f));
 				}
@@ -84,18 +84,18 @@ namespace DG.Tweening
 			return DOTween.Make(capture, apply, null, duration).SetTarget(t);
 		}
 
-		public static Tweener DOPath (this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+		public static Tweener DOPath (this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
 		{
-			return Path(t, () => t.position, v => t.position = v, path, duration, pathType);
+			return Path(t, () => t.position, v => t.position = v, path, duration);
 		}
 
-		public static Tweener DOLocalPath (this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
+		public static Tweener DOLocalPath (this Transform t, Vector3[] path, float duration, PathType pathType, PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
 		{
-			return Path(t, () => t.localPosition, v => t.localPosition = v, path, duration, pathType);
+			return Path(t, () => t.localPosition, v => t.localPosition = v, path, duration);
 		}
 
 		/// <summary>Moves from the current position through the waypoints, at even speed along the segments.</summary>
-		static Tweener Path (Transform t, Func<Vector3> get, Action<Vector3> set, Vector3[] waypoints, float duration, PathType pathType)
+		static Tweener Path (Transform t, Func<Vector3> get, Action<Vector3> set, Vector3[] waypoints, float duration)
 		{
 			List<Vector3> points = new List<Vector3>();
 			float[] lengths = null;
@@ -127,7 +127,7 @@ namespace DG.Tweening
 					seg++;
 				}
 				float u = lengths[seg] > 0 ? Mathf.Clamp01(along / lengths[seg]) : 1;
-				set(pathType == PathType.CatmullRom ? CatmullRom(points, seg, u) : Vector3.LerpUnclamped(points[seg], points[seg + 1], u));
+				set(CatmullRom(points, seg, u));
 			};
 			return DOTween.Make(capture, apply, () => total, duration).SetTarget(t);
 		}
@@ -168,7 +168,6 @@ namespace DG.Tweening
 		public static Tweener DOFade (this AudioSource s, float end, float duration) { return Float(s, () => s.volume, v => s.volume = v, end, duration); }
 
 		public static int DOKill (this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-		public static int DOKill (this Material target, bool complete = false) { return DOTween.Kill(target, complete); }
 		public static int DOComplete (this Component target) { return DOTween.Complete(target); }
 	}
 }

@@ -11,14 +11,14 @@ namespace DG.Tweening
 
 	public enum Ease
 	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InCirc, OutCirc, InOutCirc, InBack, OutBack, InOutBack
+		Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
+		InQuart, OutQuart, OutQuint, InCirc, OutCirc, InOutCirc, InBack, OutBack
 	}
 
-	public enum LoopType { Restart, Yoyo, Incremental }
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-	public enum PathType { Linear, CatmullRom }
-	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+	public enum LoopType { Restart, Yoyo }
+	public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
+	public enum PathType { CatmullRom }
+	public enum PathMode { Full3D }
 
 	public abstract class Tween
 	{
@@ -33,13 +33,12 @@ namespace DG.Tweening
 		internal bool speedBased;
 		internal bool unscaled;
 		internal bool active = true;
-		internal bool playing = true;
 		internal bool started;
 		internal bool completed;
 		internal Sequence parent;
 		internal float delayElapsed;
 		internal float position;
-		internal TweenCallback onStart, onUpdate, onComplete, onKill;
+		internal TweenCallback onStart, onComplete;
 
 		protected Tween ()
 		{
@@ -87,7 +86,7 @@ namespace DG.Tweening
 
 		internal void Advance (float dt)
 		{
-			if (!active || !playing || completed)
+			if (!active || completed)
 			{
 				return;
 			}
@@ -121,7 +120,6 @@ namespace DG.Tweening
 				position = time;
 				bool ends = position >= FullDuration;
 				Apply(ends ? FullDuration : position);
-				Call(onUpdate);
 				if (ends && !completed)
 				{
 					completed = true;
@@ -174,7 +172,6 @@ namespace DG.Tweening
 			}
 			active = false;
 			DOTween.Remove(this);
-			Call(onKill);
 		}
 
 		internal void DoComplete ()
@@ -186,18 +183,6 @@ namespace DG.Tweening
 			delayElapsed = delay;
 			SetPosition(FullDuration);
 		}
-
-		internal void DoRewind ()
-		{
-			if (started)
-			{
-				Apply(0);
-			}
-			position = 0;
-			delayElapsed = 0;
-			completed = false;
-			playing = false;
-		}
 	}
 
 	/// <summary>Control of a tween; as in DOTween, a call on a null tween does nothing.</summary>
@@ -205,11 +190,7 @@ namespace DG.Tweening
 	{
 		public static void Kill (this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
 		public static void Complete (this Tween t) { if (t != null) t.DoComplete(); }
-		public static void Play (this Tween t) { if (t != null) t.playing = true; }
-		public static void Pause (this Tween t) { if (t != null) t.playing = false; }
-		public static void Rewind (this Tween t) { if (t != null) t.DoRewind(); }
-		public static void Restart (this Tween t) { if (t != null) { t.DoRewind(); t.playing = true; } }
-		public static bool IsPlaying (this Tween t) { return t != null && t.active && t.playing && !t.completed; }
+		public static bool IsPlaying (this Tween t) { return t != null && t.active && !t.completed; }
 	}
 
 	/// <summary>A tween of one value, read from a getter when it starts and written through a setter.</summary>

@@ -35,9 +35,9 @@ namespace GooglePlayGames.Native.PInvoke
 namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration { }
-	public enum CommonStatusCodes { Success = 0 }
+	public enum CommonStatusCodes { }
 	public class PlayerStats { }
-	public enum ResponseStatus { Success = 1, SuccessWithStale = 2, LicenseCheckFailed = -1, InternalError = -2, NotAuthorized = -3, VersionUpdateRequired = -4, Timeout = -5 }
+	public enum ResponseStatus { }
 }
 
 namespace GooglePlayGames.BasicApi.Events

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
 
 		public static Camera main
 		{
@@ -65,41 +64,26 @@ namespace UnityEngine
 		}
 	}
 
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody>() : null; } }
-	}
-
-	public struct LayerMask
-	{
-		public int value;
-		public static implicit operator int (LayerMask m) { return m.value; }
-		public static implicit operator LayerMask (int v) { return new LayerMask { value = v }; }
 	}
 
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = -5;
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(ray, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal); }
-
-		/// <summary>The nearest enabled, active BoxCollider the ray meets, on a layer in the mask.</summary>
-		public static bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query)
+		/// <summary>The nearest enabled, active BoxCollider the ray meets, on a layer that ray casts reach.</summary>
+		public static bool Raycast (Ray ray, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
-			float best = maxDistance;
+			float best = Mathf.Infinity;
 			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
 			{
-				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0 || (box.isTrigger && query == QueryTriggerInteraction.Ignore))
+				if (!box.enabled || (DefaultRaycastLayers & (1 << box.gameObject.layer)) == 0)
 				{
 					continue;
 				}
@@ -117,8 +101,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class BoxCollider : Collider
@@ -159,12 +141,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider { public Mesh sharedMesh; }
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public Vector3 velocity;
 		public Vector3 centerOfMass;
 	}
 
@@ -175,15 +154,12 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find (string name) { return new Shader { name = name }; }
 	}
 
-	public class Texture : Object { public int width, height; }
-	public class Texture2D : Texture { }
+	public class Texture : Object { }
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
 		public Rect rect = new Rect(0, 0, 100, 100);
 		public Vector2 pivot = new Vector2(50, 50);
 	}
@@ -214,9 +190,6 @@ namespace UnityEngine
 
 		public void SetColor (string name, Color value) { properties[name] = value; }
 		public Color GetColor (string name) { return Get(name, Color.white); }
-		public void SetFloat (string name, float value) { properties[name] = value; }
-		public float GetFloat (string name) { return Get(name, 0f); }
-		public void SetInt (string name, int value) { properties[name] = (float)value; }
 		public void SetTextureOffset (string name, Vector2 value) { properties[name + "_ST"] = value; }
 		public void SetTextureScale (string name, Vector2 value) { properties[name + "_Scale"] = value; }
 		public bool IsKeywordEnabled (string keyword) { return properties.ContainsKey(keyword); }
@@ -230,7 +203,6 @@ namespace UnityEngine
 		public int[] triangles = new int[0];
 		public Color[] colors = new Color[0];
 		public Vector3[] normals = new Vector3[0];
-		public Bounds bounds;
 		public int vertexCount { get { return vertices.Length; } }
 
 		protected override Object CloneAsset ()
@@ -243,8 +215,6 @@ namespace UnityEngine
 			copy.normals = (Vector3[])normals.Clone();
 			return copy;
 		}
-
-		public void Clear () { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
 
 		/// <summary>Appends the meshes' vertices, moved by their matrices, and their triangles.</summary>
 		public void CombineMeshes (CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
@@ -282,7 +252,6 @@ namespace UnityEngine
 		Quaternion rotation;
 		bool set;
 		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) { return new Matrix4x4 { position = pos, rotation = q, scale = s, set = true }; }
-		public static Matrix4x4 identity { get { return TRS(Vector3.zero, Quaternion.identity, Vector3.one); } }
 		public Vector3 MultiplyPoint3x4 (Vector3 v) { return set ? rotation * Vector3.Scale(scale, v) + position : v; }
 	}
 
@@ -307,7 +276,6 @@ namespace UnityEngine
 		public bool useLightProbes = true;
 		public Rendering.ReflectionProbeUsage reflectionProbeUsage = Rendering.ReflectionProbeUsage.BlendProbes;
 		public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		public Material sharedMaterial
 		{
@@ -345,75 +313,32 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-	public class LineRenderer : Renderer { }
-
-	public enum LightType { Spot, Directional, Point }
 
 	public class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float range = 10;
-		public LightType type = LightType.Directional;
 	}
-
-	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
 	/// <summary>Plays nothing: keeps whether it was told to play, and logs it.</summary>
 	public class ParticleSystem : Component
 	{
 		bool playing;
-		public MainModule main { get { return new MainModule(this); } }
-		public bool isPlaying { get { return playing; } }
 		public int particleCount { get; private set; }
-		internal float simulationSpeedValue = 1;
-		internal Color startColorValue = Color.white;
-		internal bool loopValue = true;
-		internal bool emissionEnabled = true;
 		public float duration = 1f;
 		public float startDelay;
 		public float time;
 
 		public void Play () { Play(true); }
 		public void Play (bool withChildren) { playing = true; }
-		public void Stop () { Stop(true); }
 		public void Stop (bool withChildren) { playing = false; particleCount = 0; }
-		public void Stop (bool withChildren, ParticleSystemStopBehavior behavior) { Stop(withChildren); }
-		public void Pause () { playing = false; }
 		public void Clear () { particleCount = 0; }
 		public void Clear (bool withChildren) { Clear(); }
 		public void Emit (int count) { particleCount += count; }
 		public bool IsAlive () { return IsAlive(true); }
-		public bool IsAlive (bool withChildren) { return playing && loopValue; }
-
-		public struct MainModule
-		{
-			readonly ParticleSystem system;
-			internal MainModule (ParticleSystem system) { this.system = system; }
-			public MinMaxGradient startColor { get { return new MinMaxGradient(system.startColorValue); } set { system.startColorValue = value.color; } }
-			public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
-			public float duration { get { return 1f; } }
-		}
-
-		public struct EmissionModule
-		{
-			readonly ParticleSystem system;
-			internal EmissionModule (ParticleSystem system) { this.system = system; }
-			public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
-		}
-
-		public struct MinMaxGradient
-		{
-			public Color color;
-			public MinMaxGradient (Color color) { this.color = color; }
-			public static implicit operator MinMaxGradient (Color c) { return new MinMaxGradient(c); }
-		}
+		public bool IsAlive (bool withChildren) { return playing; }
 	}
 
-	public class ParticleSystemRenderer : Renderer { }
-
-	public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+	public enum AnimatorUpdateMode { Normal, UnscaledTime }
 	public struct AnimatorStateInfo
 	{
 		internal string stateName;
@@ -500,9 +425,6 @@ namespace UnityEngine
 		public void SetInteger (string name, int value) { parameters[name] = value; }
 		public int GetInteger (string name) { object v; return parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
 		public void SetFloat (string name, float value) { parameters[name] = value; }
-		public float GetFloat (string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0; }
-		public void Play (string stateName) { Play(stateName, 0, 0f); }
-		public void Play (string stateName, int layer) { Play(stateName, layer, 0f); }
 
 		public void Play (string stateName, int layer, float normalizedTime)
 		{
@@ -532,9 +454,7 @@ namespace UnityEngine
 		public float normalizedSpeed = 1;
 		public float time;
 		public float normalizedTime;
-		public float length = 1;
 		public bool enabled;
-		public float weight;
 		public string name;
 	}
 
@@ -564,21 +484,15 @@ namespace UnityEngine
 				return s;
 			}
 		}
-
-		public bool isPlaying { get { return lastPlayed != null; } }
 		public bool Play () { return Play(clip != null ? clip.name : "default"); }
 		public bool Play (string animation) { lastPlayed = animation; this[animation].enabled = true; return true; }
 		public void Stop () { lastPlayed = null; }
-		public void Stop (string name) { if (lastPlayed == name) lastPlayed = null; }
 		public void Sample () { }
 		public void Rewind () { foreach (AnimationState s in states.Values) s.time = 0; }
-		public void Rewind (string name) { this[name].time = 0; }
-		public bool IsPlaying (string name) { return lastPlayed == name; }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length = 1;
 		public bool LoadAudioData () { return true; }
 		public bool UnloadAudioData () { return true; }
 	}
@@ -593,25 +507,15 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
 		public bool loop;
-		public bool mute;
-		public float time;
 		public bool isPlaying { get; private set; }
 
 		public void Play () { isPlaying = clip != null; }
-		public void Play (ulong delay) { Play(); }
 		public void Stop () { isPlaying = false; }
 		public void Pause () { isPlaying = false; }
 		public void UnPause () { isPlaying = clip != null; }
 		public void PlayOneShot (AudioClip oneShot) { }
 		public void PlayOneShot (AudioClip oneShot, float volumeScale) { }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1;
-		public static bool pause;
 	}
 
 	public class ScriptableObject : Object
@@ -622,13 +526,12 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
-	public enum ReflectionProbeUsage { Off, BlendProbes, BlendProbesAndSkybox, Simple }
+	public enum ShadowCastingMode { Off, On }
+	public enum ReflectionProbeUsage { Off, BlendProbes }
 }
 
 namespace UnityEngine.Audio
 {
-	public class AudioMixerGroup : Object { }
 
 	public class AudioMixerSnapshot : Object
 	{

@@ -120,7 +120,7 @@ namespace UnityEngine
 				mouseDownTarget = null;
 				Camera cam = Camera.main;
 				RaycastHit hit;
-				if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Collide))
+				if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
 				{
 					mouseDownTarget = hit.collider.gameObject;
 					mouseDownTarget.SendMessage("OnMouseDown");
@@ -178,8 +178,6 @@ namespace UnityEngine.SceneManagement
 			}
 			pendingScene = sceneName;
 		}
-
-		public static void LoadScene (int sceneBuildIndex) { throw new NotSupportedException("scenes load by name here"); }
 
 		public static AsyncOperation LoadSceneAsync (string sceneName)
 		{

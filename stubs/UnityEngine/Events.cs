@@ -10,7 +10,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction ();
 	public delegate void UnityAction<T0> (T0 arg0);
 	public delegate void UnityAction<T0, T1> (T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2> (T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -20,7 +19,6 @@ namespace UnityEngine.Events
 		public void RemoveAllListeners () { listeners.Clear(); }
 
 		protected void Add (Delegate d) { listeners.Add(d); }
-		protected void Remove (Delegate d) { listeners.Remove(d); }
 
 		protected void Raise (params object[] args)
 		{

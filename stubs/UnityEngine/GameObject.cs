@@ -21,14 +21,6 @@ namespace UnityEngine
 
 		public GameObject (string name) : this(name, true) { }
 
-		public GameObject (string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		internal GameObject (string name, bool active)
 		{
 			this.name = name;
@@ -37,8 +29,6 @@ namespace UnityEngine
 			AttachComponent(ownTransform);
 			all.Add(this);
 		}
-
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return ownTransform; } }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy
@@ -48,8 +38,6 @@ namespace UnityEngine
 				return selfActive && !destroyed && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy);
 			}
 		}
-
-		public bool CompareTag (string otherTag) { return tag == otherTag; }
 
 		public void SetActive (bool value)
 		{
@@ -199,18 +187,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static GameObject Find (string name)
-		{
-			foreach (GameObject go in all)
-			{
-				if (go.name == name && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
 		internal override void DestroyNow ()
 		{
 			if (destroyed)
@@ -253,12 +229,9 @@ namespace UnityEngine
 
 		public bool CompareTag (string tag) { return gameObjectRef.tag == tag; }
 		public T GetComponent<T> () { return gameObjectRef.GetComponent<T>(); }
-		public Component GetComponent (Type type) { return gameObjectRef.GetComponent(type); }
-		public T[] GetComponents<T> () { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T> () { return gameObjectRef.GetComponentInParent<T>(); }
-		public void SendMessage (string methodName, object value = null) { gameObjectRef.SendMessage(methodName, value); }
 
 		internal override void DestroyNow ()
 		{

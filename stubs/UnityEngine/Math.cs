@@ -10,21 +10,12 @@ namespace UnityEngine
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 one { get { return new Vector2(1, 1); } }
-		public static Vector2 up { get { return new Vector2(0, 1); } }
-		public static Vector2 right { get { return new Vector2(1, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public float this[int i] { get { return i == 0 ? x : y; } set { if (i == 0) x = value; else y = value; } }
-		public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static Vector2 Lerp (Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 		public static Vector2 Scale (Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-		public static Vector2 LerpUnclamped (Vector2 a, Vector2 b, float t) { return a + (b - a) * t; }
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator * (float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator / (Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
@@ -44,11 +35,9 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -57,14 +46,11 @@ namespace UnityEngine
 			get { return i == 0 ? x : i == 1 ? y : z; }
 			set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
 		}
-		public void Set (float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
-		public void Normalize () { this = normalized; }
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp (Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 LerpUnclamped (Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
 		public static Vector3 Slerp (Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -85,7 +71,6 @@ namespace UnityEngine
 		}
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator * (float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -94,13 +79,6 @@ namespace UnityEngine
 		public override bool Equals (object o) { return o is Vector3 v && x == v.x && y == v.y && z == v.z; }
 		public override int GetHashCode () { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
 		public override string ToString () { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")"; }
-	}
-
-	[Serializable]
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4 (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	[Serializable]
@@ -164,32 +142,6 @@ namespace UnityEngine
 
 		public static float Dot (Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
-		public static Quaternion Slerp (Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float dot = Dot(a, b);
-			if (dot < 0)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				dot = -dot;
-			}
-			if (dot > 0.9995f)
-			{
-				return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-			}
-			double theta = Math.Acos(dot);
-			float sa = (float)(Math.Sin((1 - t) * theta) / Math.Sin(theta));
-			float sb = (float)(Math.Sin(t * theta) / Math.Sin(theta));
-			return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
-		}
-		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
-
-		static Quaternion Normalize (Quaternion q)
-		{
-			float m = (float)Math.Sqrt(Dot(q, q));
-			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-		}
-
 		public Vector3 eulerAngles
 		{
 			get
@@ -250,30 +202,15 @@ namespace UnityEngine
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0, 1); } }
 		public static Color blue { get { return new Color(0, 0, 1, 1); } }
-		public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color Lerp (Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
 		public static Color operator * (Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
-		public static Color operator * (Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
 		public static Color operator + (Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color operator - (Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
 		public static bool operator == (Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator != (Color a, Color b) { return !(a == b); }
-		public static implicit operator Color (Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 		public override bool Equals (object o) { return o is Color c && this == c; }
 		public override int GetHashCode () { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 		public override string ToString () { return "RGBA(" + r.ToString("F3") + ", " + g.ToString("F3") + ", " + b.ToString("F3") + ", " + a.ToString("F3") + ")"; }
-	}
-
-	[Serializable]
-	public struct Color32
-	{
-		public byte r, g, b, a;
-		public Color32 (byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	}
 
 	[Serializable]
@@ -282,8 +219,6 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Vector2 size { get { return new Vector2(width, height); } }
-		public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
-		public bool Contains (Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 	}
 
 	[Serializable]
@@ -291,7 +226,6 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds (Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-		public Vector3 size { get { return extents * 2; } set { extents = value / 2; } }
 		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
 		public void SetMinMax (Vector3 min, Vector3 max) { extents = (max - min) / 2; center = min + extents; }
@@ -316,17 +250,9 @@ namespace UnityEngine
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs (float f) { return Math.Abs(f); }
-		public static int Abs (int i) { return Math.Abs(i); }
-		public static float Sin (float f) { return (float)Math.Sin(f); }
-		public static float Cos (float f) { return (float)Math.Cos(f); }
 		public static float Tan (float f) { return (float)Math.Tan(f); }
 		public static float Atan (float f) { return (float)Math.Atan(f); }
-		public static float Atan2 (float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt (float f) { return (float)Math.Sqrt(f); }
-		public static float Pow (float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
 		public static float Ceil (float f) { return (float)Math.Ceiling(f); }
 		public static float Floor (float f) { return (float)Math.Floor(f); }
 		public static float Round (float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
@@ -335,17 +261,12 @@ namespace UnityEngine
 		public static int RoundToInt (float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static int Min (int a, int b) { return a < b ? a : b; }
-		public static float Min (params float[] values) { float m = values[0]; foreach (float v in values) m = Math.Min(m, v); return m; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
 		public static int Max (int a, int b) { return a > b ? a : b; }
-		public static float Max (params float[] values) { float m = values[0]; foreach (float v in values) m = Math.Max(m, v); return m; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-		public static int Clamp (int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01 (float v) { return Clamp(v, 0, 1); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float LerpUnclamped (float a, float b, float t) { return a + (b - a) * t; }
 		public static float Repeat (float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
-		public static float PingPong (float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
 	}
 
 	public static class Random

@@ -10,8 +10,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute () { } public SpaceAttribute (float height) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute () { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu (string itemName) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
@@ -21,14 +20,12 @@ namespace UnityEngine
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent (Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent (Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	public class WWWForm
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField (string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField (string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	/// <summary>A real HTTP request (POST with a form); yield on it waits for the answer. The http_proxy
@@ -40,10 +37,7 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public string text { get; private set; }
-		public bool isDone { get { return task.IsCompleted; } }
 		public override bool keepWaiting { get { return !task.IsCompleted; } }
-
-		public WWW (string url) : this(url, null) { }
 
 		public WWW (string url, WWWForm form)
 		{
@@ -89,13 +83,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled }
+	public enum AnalyticsResult { Ok }
 
 	/// <summary>Logs each custom event with its data.</summary>
 	public static class Analytics
 	{
-		public static readonly List<string> sent = new List<string>();
-
 		public static AnalyticsResult CustomEvent (string customEventName, IDictionary<string, object> eventData)
 		{
 			List<string> parts = new List<string>();
@@ -106,31 +98,22 @@ namespace UnityEngine.Analytics
 					parts.Add(pair.Key + "=" + pair.Value);
 				}
 			}
-			sent.Add(customEventName);
 			Debug.Log("Analytics.CustomEvent: " + customEventName + " {" + string.Join(", ", parts) + "}");
 			return AnalyticsResult.Ok;
 		}
-
-		public static AnalyticsResult CustomEvent (string customEventName) { return CustomEvent(customEventName, null); }
 	}
 }
 
 namespace UnityEngine.Assertions
 {
-	public class AssertionException : Exception { public AssertionException (string message) : base(message) { } }
-
-	public static class Assert
-	{
-		public static void IsTrue (bool condition, string message = null) { if (!condition) throw new AssertionException(message ?? "Assertion failed"); }
-		public static void AreEqual<T> (T expected, T actual, string message = null) { IsTrue(Equals(expected, actual), message); }
-	}
+	// Holds the namespace that a script names in a using; nothing in it is called.
+	internal static class AssertionsStandIn { }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate (Action<bool> callback);
 	}
 }

@@ -14,12 +14,6 @@ namespace UnityEngine
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
 
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime (float seconds) { this.seconds = seconds; }
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
@@ -84,10 +78,6 @@ namespace UnityEngine
 				{
 					resumeAt = Time.time + wait.seconds;
 				}
-				else if (current is WaitForSecondsRealtime real)
-				{
-					resumeAt = Time.realtimeSinceStartup + real.seconds;
-				}
 				return;
 			}
 		}
@@ -106,10 +96,6 @@ namespace UnityEngine
 			if (w is WaitForSeconds)
 			{
 				return Time.time >= resumeAt;
-			}
-			if (w is WaitForSecondsRealtime)
-			{
-				return Time.realtimeSinceStartup >= resumeAt;
 			}
 			if (w is Coroutine other)
 			{
@@ -137,7 +123,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal readonly List<KeyValuePair<string, float>> invokes = new List<KeyValuePair<string, float>>();
 
 		public static void print (object message) { Debug.Log(message); }
 
@@ -167,17 +152,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopCoroutine (IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (c.routine == routine)
-				{
-					StopCoroutine(c);
-				}
-			}
-		}
-
 		public void StopCoroutine (string methodName)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
@@ -197,11 +171,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Invoke (string methodName, float time)
-		{
-			invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time));
-		}
-
 		internal void RunCoroutines (bool endOfFrame)
 		{
 			foreach (Coroutine c in coroutines.ToArray())
@@ -214,16 +183,6 @@ namespace UnityEngine
 				if (c.finished)
 				{
 					coroutines.Remove(c);
-				}
-			}
-			if (!endOfFrame)
-			{
-				foreach (KeyValuePair<string, float> pending in invokes.ToArray())
-				{
-					if (Time.time >= pending.Value && invokes.Remove(pending))
-					{
-						LifeCycle.Call(this, pending.Key);
-					}
 				}
 			}
 		}
@@ -259,8 +218,6 @@ namespace UnityEngine
 			cache[(type, name)] = m;
 			return m;
 		}
-
-		internal static bool Has (MonoBehaviour mb, string name) { return Find(mb.GetType(), name) != null; }
 
 		internal static object Call (MonoBehaviour mb, string name, object arg = null)
 		{

@@ -57,22 +57,6 @@ namespace UnityEngine
 			return (T)asset;
 		}
 
-		public static T Instantiate<T> (T original, Transform parent) where T : Object
-		{
-			return Instantiate(original, parent, false);
-		}
-
-		public static T Instantiate<T> (T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			T copy = Instantiate(original);
-			Transform t = TransformOf(copy);
-			if (t != null)
-			{
-				t.SetParent(parent, worldPositionStays);
-			}
-			return copy;
-		}
-
 		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return Instantiate(original, position, rotation, null);

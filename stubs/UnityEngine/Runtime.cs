@@ -32,26 +32,20 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log (object message) { Console.WriteLine(message); }
-		public static void Log (object message, Object context) { Log(message); }
 		public static void LogWarning (object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning (object message, Object context) { LogWarning(message); }
 		public static void LogError (object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError (object message, Object context) { LogError(message); }
 		public static void LogException (Exception e) { Console.WriteLine("Exception: " + e); }
-		public static void DrawLine (Vector3 start, Vector3 end) { }
 		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine (Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		UpArrow, DownArrow, LeftArrow, RightArrow, LeftShift, RightShift, LeftControl, RightControl
+		Tab, Return, Escape, A, D, E, J, Q, S, W, LeftShift, RightShift
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
@@ -117,19 +111,12 @@ namespace UnityEngine
 	{
 		public static int width = 1080;
 		public static int height = 1920;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
-
-	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum DeviceOrientation { }
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		English
 	}
 
 	public static class Application
@@ -137,8 +124,6 @@ namespace UnityEngine
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static bool isShowingSplashScreen { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string version { get { return "1.0"; } }
 		public static bool isQuitting { get; private set; }
 
 		public static readonly List<string> openedURLs = new List<string>();
@@ -171,8 +156,8 @@ namespace UnityEngine
 		public static void SetQualityLevel (int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { CancelOnInput, Hidden }
+	public enum FullScreenMovieScalingMode { AspectFill }
 
 	public static class Handheld
 	{
@@ -184,13 +169,6 @@ namespace UnityEngine
 			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
 			return true;
 		}
-
-		public static bool PlayFullScreenMovie (string path, Color bgColor, FullScreenMovieControlMode controlMode)
-		{
-			return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit);
-		}
-
-		public static void Vibrate () { Debug.Log("Handheld.Vibrate"); }
 	}
 
 	/// <summary>Settings kept in a plain file (PlayerPrefs.txt) in the working folder.</summary>
@@ -232,19 +210,12 @@ namespace UnityEngine
 			int i;
 			return Values.TryGetValue(key, out v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? i : defaultValue;
 		}
-		public static float GetFloat (string key, float defaultValue = 0)
-		{
-			string v;
-			float f;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : defaultValue;
-		}
 		public static string GetString (string key, string defaultValue = "")
 		{
 			string v;
 			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 		public static void SetInt (string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
-		public static void SetFloat (string key, float value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
 		public static void SetString (string key, string value) { Values[key] = value ?? string.Empty; Save(); }
 		public static void DeleteAll () { Values.Clear(); Save(); }
 
@@ -263,7 +234,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 		public TextAsset (byte[] data) { this.data = data; }
-		public TextAsset (string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 		public byte[] bytes { get { return data; } }
 	}
@@ -285,7 +255,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static T Load<T> (string path) where T : Object { return Load(path) as T; }
 	}
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
@@ -99,8 +97,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint (Vector3 p)
 		{
@@ -120,72 +116,15 @@ namespace UnityEngine
 		public Vector3 TransformDirection (Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection (Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate (Vector3 v, Space space = Space.Self)
-		{
-			position += space == Space.Self ? TransformDirection(v) : v;
-		}
-
-		public void Translate (float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-		public void Rotate (Vector3 euler, Space space = Space.Self)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self)
-			{
-				localRotation = localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate (float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Rotate (Vector3 axis, float angle, Space space = Space.Self)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (space == Space.Self)
-			{
-				localRotation = localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
+		public void Rotate (Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 
 		public void LookAt (Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
-		public void LookAt (Transform target) { LookAt(target.position); }
-
-		public Transform Find (string path)
-		{
-			Transform current = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in current.children)
-				{
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (next == null)
-				{
-					return null;
-				}
-				current = next;
-			}
-			return current;
-		}
 	}
 
 	/// <summary>A UI transform: the anchored position is the local x and y; the size is kept as given.</summary>
 	public class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
+		public enum Axis { Vertical }
 
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
@@ -222,14 +161,7 @@ namespace UnityEngine
 
 		public void SetSizeWithCurrentAnchors (Axis axis, float size)
 		{
-			if (axis == Axis.Horizontal)
-			{
-				sizeDelta = new Vector2(size, sizeDelta.y);
-			}
-			else
-			{
-				sizeDelta = new Vector2(sizeDelta.x, size);
-			}
+			sizeDelta = new Vector2(sizeDelta.x, size);
 		}
 	}
 }

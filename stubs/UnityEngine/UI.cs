@@ -53,31 +53,22 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public Material material;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 	}
 
 	public class MaskableGraphic : Graphic { }
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
 		public void SetNativeSize () { }
 	}
-
-	public class RawImage : MaskableGraphic { public Texture texture; }
-
-	public class Font : Object { }
 
 	/// <summary>Keeps its string; its preferred size assumes each character is half the font size wide.</summary>
 	public class Text : MaskableGraphic
 	{
 		public string text = string.Empty;
 		public int fontSize = 14;
-		public Font font;
 		public float lineSpacing = 1;
 
 		public TextGenerationSettings GetGenerationSettings (Vector2 extents)
@@ -104,19 +95,9 @@ namespace UnityEngine.UI
 		}
 	}
 
-	[Serializable]
-	public struct Navigation
-	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-		public Mode mode;
-	}
-
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public Navigation navigation;
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
 		public virtual void Select () { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
 		public bool IsInteractable () { return interactable && enabled; }
 	}
@@ -136,14 +117,6 @@ namespace UnityEngine.UI
 				onClick.Invoke();
 			}
 		}
-	}
-
-	public class Toggle : Selectable
-	{
-		[Serializable]
-		public class ToggleEvent : UnityEvent<bool> { }
-
-		public ToggleEvent onValueChanged = new ToggleEvent();
 	}
 
 	/// <summary>A text field: the host types into it, and end of edit raises onEndEdit.</summary>
@@ -180,13 +153,8 @@ namespace UnityEngine.UI
 
 	public class ScrollRect : Behaviour
 	{
-		public RectTransform content;
-		public bool horizontal = true;
 		public bool vertical = true;
-		public Vector2 velocity;
 	}
-
-	public class RectMask2D : Behaviour { }
 
 	public class LayoutElement : Behaviour
 	{
@@ -195,7 +163,6 @@ namespace UnityEngine.UI
 
 	public class LayoutGroup : Behaviour
 	{
-		public RectOffset padding = new RectOffset();
 	}
 
 	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
@@ -204,20 +171,6 @@ namespace UnityEngine.UI
 	}
 
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class ContentSizeFitter : Behaviour { }
-}
-
-namespace UnityEngine
-{
-	[Serializable]
-	public class RectOffset
-	{
-		public int left, right, top, bottom;
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
-	}
 }
 
 namespace UnityEngine.EventSystems
@@ -225,14 +178,11 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		public BaseEventData (EventSystem eventSystem) { }
-		public GameObject selectedObject { get; set; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData (EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
 	}
 
 	public enum EventTriggerType { PointerDown, PointerUp }
@@ -295,7 +245,6 @@ namespace UnityEngine.EventSystems
 		public GameObject currentSelectedGameObject { get; private set; }
 
 		public bool IsPointerOverGameObject () { return pointerOverUI; }
-		public bool IsPointerOverGameObject (int pointerId) { return pointerOverUI; }
 		public void SetSelectedGameObject (GameObject selected) { currentSelectedGameObject = selected; }
 		public void SetSelectedGameObject (GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
 	}
