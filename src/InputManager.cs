@@ -21,8 +21,6 @@ public class InputManager : MonoBehaviour
 
 	public RoomManager roomManager;
 
-	public bool logActiveInputBlockers;
-
 	// Pixels the pointer must travel before a press becomes a drag, as in the menu.
 	public float dragThreshold = 20f;
 
@@ -51,20 +49,8 @@ public class InputManager : MonoBehaviour
 		InputEvents.blockInputEvent -= HandleBlockInputEvent;
 	}
 
-	void Awake ()
-	{
-		if (roomManager == null)
-		{
-			roomManager = GetComponent<RoomManager>();
-		}
-	}
-
 	void HandleBlockInputEvent(bool isBlocked, string identifier, string message)
 	{
-		if (logActiveInputBlockers)
-		{
-			Debug.LogWarning("Blocked input called Identifier : " + identifier + " message : " + message);
-		}
 		if (isBlocked)
 		{
 			blockers[identifier] = message;

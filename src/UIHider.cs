@@ -5,8 +5,8 @@ using DG.Tweening;
 
 /// <summary>
 /// Shows and hides a piece of UI by fading its CanvasGroup (and, with fadeImage, its Image) and
-/// reports each state change through stateEvent. Fades run on unscaled time, so they also play
-/// while the game is paused.
+/// reports each state change through stateEvent. It starts hidden. Fades run on unscaled time, so
+/// they also play while the game is paused.
 /// </summary>
 [RequireComponent(typeof(CanvasGroup))]
 public class UIHider : MonoBehaviour
@@ -18,9 +18,6 @@ public class UIHider : MonoBehaviour
 
 	public float showTime = 0.3f;
 	public float hideTime = 0.3f;
-	public float showDelay = 0f;
-	public float hideDelay = 0f;
-	public bool startHidden = true;
 
 	// Fades the Image's alpha together with the CanvasGroup.
 	public bool fadeImage = false;
@@ -30,8 +27,7 @@ public class UIHider : MonoBehaviour
 	[SerializeField]
 	private float startAlpha = 1f;
 
-	[HideInInspector]
-	public UIHiderStates state = UIHiderStates.none;
+	private UIHiderStates state = UIHiderStates.none;
 
 	private CanvasGroup canvasGroup;
 	private Image image;
@@ -57,7 +53,7 @@ public class UIHider : MonoBehaviour
 	void Awake ()
 	{
 		Init();
-		if (startHidden && state == UIHiderStates.none)
+		if (state == UIHiderStates.none)
 		{
 			SetAlpha(0f);
 			SetInteractive(false);
@@ -75,19 +71,19 @@ public class UIHider : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A negative time or delay uses the hider's own; a time of 0 shows at once.
+	/// A negative time uses the hider's own, a negative delay none; a time of 0 shows at once.
 	/// </summary>
 	public void Show (float time = -1, float delay = -1)
 	{
-		Fade(true, time < 0 ? showTime : time, delay < 0 ? showDelay : delay);
+		Fade(true, time < 0 ? showTime : time, Mathf.Max(delay, 0f));
 	}
 
 	/// <summary>
-	/// A negative time or delay uses the hider's own; a time of 0 hides at once.
+	/// A negative time uses the hider's own, a negative delay none; a time of 0 hides at once.
 	/// </summary>
 	public void Hide (float time = -1, float delay = -1)
 	{
-		Fade(false, time < 0 ? hideTime : time, delay < 0 ? hideDelay : delay);
+		Fade(false, time < 0 ? hideTime : time, Mathf.Max(delay, 0f));
 	}
 
 	void Fade (bool show, float time, float delay)

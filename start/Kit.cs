@@ -95,10 +95,13 @@ public static class Kit
 	}
 
 	/// <summary>A UI group that a UIHider fades (hidden until shown).</summary>
-	public static UIHider Hider (GameObject go, bool startHidden = true)
+	public static UIHider Hider (GameObject go)
 	{
-		UIHider hider = go.GetComponent<UIHider>() ?? go.AddComponent<UIHider>();
-		hider.startHidden = startHidden;
+		UIHider hider = go.GetComponent<UIHider>();
+		if (hider == null)
+		{
+			hider = go.AddComponent<UIHider>();
+		}
 		return hider;
 	}
 
