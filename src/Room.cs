@@ -1352,7 +1352,7 @@ public class Room : MonoBehaviour
     bool ShouldShowFrontWall()
     {
         bool show = true;
-        // The front wall shows only for an empty room whose walls are all None except a solid
+        // The front wall shows only for an empty room whose walls are all none except a solid
         // bottom.
         show = (((data.leftWallData.type == WallData.Type.none &&
             data.rightWallData.type == WallData.Type.none &&
