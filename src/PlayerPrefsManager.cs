@@ -31,7 +31,8 @@ public class PlayerPrefsManager
 	}
 
 	/// <summary>
-	/// The stars of every completed level of a pack, in the order the levels were completed.
+	/// The stars of every completed level of a pack, in the order the levels were completed. The
+	/// flag that its callers pass (always false) is not read.
 	/// </summary>
 	public int[] GetStarList(bool unused, string packID)
 	{

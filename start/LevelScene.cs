@@ -266,11 +266,13 @@ public static class LevelScene
 		T wall = go.AddComponent<T>();
 		wall.data = new WallData { type = type };
 		wall.variations = new[] { variation };
-		if (wall is Door door)
+		Door door = wall as Door;
+		EnergyField field = wall as EnergyField;
+		if (door != null)
 		{
 			door.doorAnimator = go.AddComponent<Animator>();
 		}
-		else if (wall is EnergyField field)
+		else if (field != null)
 		{
 			field.energyField = Kit.Go("Field", go.transform);
 			field.gateFlasher = Kit.Renderer("Flasher", go.transform, Kit.Material("flasher_mat")).gameObject;

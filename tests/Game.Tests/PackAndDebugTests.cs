@@ -12,7 +12,7 @@ public class PackAndDebugTests
 
 	static Session Menu (bool debug = false, System.Action before = null)
 	{
-		Session s = new Session("MainMenu", debug, before ?? Session.Progress(3));
+		Session s = new Session("MainMenu", debug, before != null ? before : Session.Progress(3));
 		s.Do("wait 6", "click PressStartButton", "wait 3");
 		return s;
 	}

@@ -35,8 +35,8 @@ public sealed class Session : IDisposable
 			value.value = value.defaultValue;
 			ConfigurationManager.properties[key] = value;
 		}
-		// Reading the language loads the localization data that the setter needs.
-		_ = Localization.Language;
+		// A first lookup loads the localization data that the language setter needs.
+		Localization.GetLocalizedString("ID_TOUCH_TO_START");
 		Localization.Language = "English";
 		PlayerPrefs.DeleteAll();
 		if (before != null)
