@@ -127,10 +127,8 @@ namespace UnityEngine
 	{
 		class LocalUser : ILocalUser
 		{
-			public bool authenticated { get; set; }
 			public void Authenticate (Action<bool> callback)
 			{
-				authenticated = true;
 				Debug.Log("Social.localUser.Authenticate");
 				callback(true);
 			}
@@ -140,6 +138,9 @@ namespace UnityEngine
 
 		/// <summary>Achievement ids with the progress reported, in the order reported.</summary>
 		public static readonly Dictionary<string, double> reported = new Dictionary<string, double>();
+
+		/// <summary>How many times the achievements were shown.</summary>
+		public static int achievementsShown;
 
 		public static ILocalUser localUser { get { return user; } }
 
@@ -152,6 +153,7 @@ namespace UnityEngine
 
 		public static void ShowAchievementsUI ()
 		{
+			achievementsShown++;
 			Debug.Log("Social.ShowAchievementsUI: " + string.Join(", ", reported.Keys));
 		}
 	}

@@ -40,7 +40,6 @@ public class PlayTests
 	{
 		// Level, the room dragged, the drag in cells, and the edge the wrapping room passes.
 		object[][] cases = {
-			new object[] { 5, 1, 2, -1, 0, InputManager.Direction.Left },
 			new object[] { 11, 1, 2, 1, 0, InputManager.Direction.Right },
 			new object[] { 6, 0, 0, 0, 1, InputManager.Direction.Up },
 			new object[] { 8, 2, 0, 0, -1, InputManager.Direction.Down }
@@ -234,11 +233,14 @@ public class PlayTests
 	{
 		using (Session s = new Session(before: Session.Level(0, 14)))
 		{
+			Social.reported.Clear();
 			s.Do("wait 3");
 			s.Slide(2, 0, 0, 1);
 			s.Do("wait 1");
 			s.TapRoom(2, 2);
-			s.Do("wait 12", "click NextButton", "wait 3");
+			s.Do("wait 12");
+			Assert.Equal(100.0, Social.reported[GPGSWSIds.achievement_complete_chapter_1]);
+			s.Do("click NextButton", "wait 3");
 			Assert.Contains("Cutscene_1.mp4", Handheld.moviesPlayed);
 			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 		}

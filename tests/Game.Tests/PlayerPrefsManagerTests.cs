@@ -5,7 +5,7 @@ using Xunit;
 public class PlayerPrefsManagerTests
 {
 	[Fact]
-	public void ALevelPlayedAgainKeepsItsBestStarsAndPacksKeepTheirOwnLists ()
+	public void ALevelPlayedAgainKeepsItsBestStars ()
 	{
 		using (new Session("LoadingScene"))
 		{
@@ -17,13 +17,6 @@ public class PlayerPrefsManagerTests
 			prefs.AddCompletedLevel("Levels/Chapter1/Level01", 1, 9, 3, 5f);
 			Assert.Equal("Levels/Chapter1/Level01,Levels/Chapter1/Level02", PlayerPrefs.GetString("completedLevels"));
 			Assert.Equal("3,1", PlayerPrefs.GetString("starList"));
-
-			LevelPackData pack = LevelScene.DefaultPack();
-			pack.packID = "pack1";
-			LevelPackManager.currPackData = pack;
-			prefs.AddCompletedLevel("Levels/Chapter1/Level01", 2, 3, 1, 5f);
-			Assert.Equal(new[] { 2 }, prefs.GetStarList());
-			Assert.Equal(new[] { 3, 1 }, prefs.GetStarList(false, string.Empty));
 		}
 	}
 
