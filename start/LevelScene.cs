@@ -339,7 +339,7 @@ public static class LevelScene
 		portalSwitch.wallMaterialRenderers = new Renderer[0];
 		ItemType<ItemCollectible>(t, ItemData.Type.Collectible);
 		item.itemTypes = go.GetComponentsInChildren<ItemBase>(true);
-		ZoomIn(go.AddComponent<ItemProperty>(), -0.25f);
+		ZoomIn(go.AddComponent<ItemProperty>(), -0.3f);
 		return go;
 	}
 
@@ -354,7 +354,7 @@ public static class LevelScene
 	{
 		GameObject go = Kit.Prefab("Detail");
 		Detail detail = go.AddComponent<Detail>();
-		ZoomIn(go.AddComponent<DetailProperty>(), 0.25f);
+		ZoomIn(go.AddComponent<DetailProperty>(), 0.3f);
 		DetailData.Type[] types = (DetailData.Type[])System.Enum.GetValues(typeof(DetailData.Type));
 		detail.detailTypes = new DetailBase[types.Length - 1];
 		for (int i = 1; i < types.Length; i++)
@@ -375,7 +375,7 @@ public static class LevelScene
 	{
 		BoxCollider box = property.gameObject.AddComponent<BoxCollider>();
 		box.center = new Vector3(0, height, 0);
-		box.size = new Vector3(0.4f, 0.3f, 0.4f);
+		box.size = new Vector3(0.4f, 0.2f, 0.4f);
 		property.zoomIn = true;
 		property.zoomObject = property.transform;
 	}

@@ -147,13 +147,14 @@ public class EditorTests
 		using (Session s = NewLevel("3", "1"))
 		{
 			Transform room = Session.Rooms.GetRoom(0, 0).transform;
-			s.Do("click ItemsToggle", "click Collectible");
+			// Choosing a type moves the camera back, so each tap waits for it.
+			s.Do("click ItemsToggle", "click Collectible", "wait 1");
 			Tap(s, room);
-			s.Do("click DetailsToggle", "click GreenFoliage");
+			s.Do("click DetailsToggle", "click GreenFoliage", "wait 1");
 			Tap(s, room);
 			s.Do("click DetailsToggle", "click GreenFoliage", "wait 2");
 			float distance = Vector3.Distance(Camera.main.transform.position, room.position);
-			Tap(s, room.position + new Vector3(0, -0.25f, 0));
+			Tap(s, room.position + new Vector3(0, -0.3f, 0));
 			s.Do("wait 2");
 			Assert.Contains("text PropertyName: Collectible", s.Screen);
 			Assert.True(Vector3.Distance(Camera.main.transform.position, room.position) < distance - 1);
@@ -163,7 +164,7 @@ public class EditorTests
 			s.Do("drag PosX 100 0");
 			Assert.True(collectible.localPosition.x > 0.9f);
 
-			Tap(s, room.position + new Vector3(0, 0.25f, 0));
+			Tap(s, room.position + new Vector3(0, 0.3f, 0));
 			GameObject[] parts = Object.FindObjectOfType<Detail>().GetDetail().children;
 			s.Do("click RowToggle");
 			Assert.False(parts[0].activeSelf);
