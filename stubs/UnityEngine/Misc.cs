@@ -61,9 +61,7 @@ namespace UnityEngine
 			HttpClient client = Client();
 			try
 			{
-				HttpResponseMessage response = form == null
-					? await client.GetAsync(url).ConfigureAwait(false)
-					: await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
+				HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields)).ConfigureAwait(false);
 				text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode)
 				{
