@@ -152,9 +152,7 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class Shader : Object
-	{
-	}
+	public class Shader : Object { }
 
 	public class Texture : Object { }
 

@@ -93,12 +93,10 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
+				Type needed = req.m_Type0;
+				if (needed != null && typeof(Component).IsAssignableFrom(needed) && GetComponent(needed) == null)
 				{
-					if (needed != null && typeof(Component).IsAssignableFrom(needed) && GetComponent(needed) == null)
-					{
-						AddComponent(needed);
-					}
+					AddComponent(needed);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);

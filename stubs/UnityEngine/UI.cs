@@ -161,9 +161,7 @@ namespace UnityEngine.UI
 		public float minHeight = -1;
 	}
 
-	public class LayoutGroup : Behaviour
-	{
-	}
+	public class LayoutGroup : Behaviour { }
 
 	public class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
