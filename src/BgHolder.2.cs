@@ -93,9 +93,10 @@ public class BgHolder : MonoBehaviour {
     {
         foreach (var item in backDrops) 
         {   
-            item.backRenderer.MaterialColor = Color.white;
-            item.centerRenderer.MaterialColor = Color.white;
-            item.frontRenderer.MaterialColor = Color.white;
+            // A slot may be unassigned, as the color animation allows.
+            if (item.backRenderer != null) item.backRenderer.MaterialColor = Color.white;
+            if (item.centerRenderer != null) item.centerRenderer.MaterialColor = Color.white;
+            if (item.frontRenderer != null) item.frontRenderer.MaterialColor = Color.white;
         }
 
         // Every backdrop starts white, which lets the first chapter selection dim all the others.

@@ -35,7 +35,10 @@ public class CameraFXManager: MonoBehaviour
 
     void OnLevelCompleteEvent()
     {
-		// Restores the camera, FOV, background and target to the values captured before the dolly.
+		// Restores the camera, FOV, background and target to the values captured before the dolly;
+		// without a dolly there is nothing to restore.
+		if (cameraTween == null)
+			return;
 		dzEnabled = false;
 		camTrans.position = camStartPos;
 		cam.fieldOfView = startFov;
@@ -88,6 +91,7 @@ public class CameraFXManager: MonoBehaviour
 		// Larger levels run longer, e.g. a 3 by 4 grid gives 7*0.15+1.4 = 2.45 seconds.
 		var duration = (roomManager.width + roomManager.height) * .15f + 1.4f;
 		var targetZpos = camTrans.position.z + 1f;
+		dzEnabled = true;
 		cameraTween = camTrans.DOMoveZ(targetZpos, duration).OnComplete(DollyComplete);
 	}
 

@@ -92,13 +92,16 @@ public class CameraManager : MonoBehaviour
 
     public void ZoomToBounds(Bounds objectBounds, bool animated = false)
     {
-        mainCamera.transform.position = new Vector3(0, 0, -2);
+        // An animated zoom glides from where the camera stands.
+        if (!animated)
+            mainCamera.transform.position = new Vector3(0, 0, -2);
 
-        // In landscape equal extents use the vertical fit; in portrait they use the horizontal
+        // The fit is chosen by the level's shape against the screen's aspect: in landscape a level
+        // of exactly the screen's shape uses the vertical fit; in portrait it uses the horizontal
         // fit.
         if (Screen.width > Screen.height)
         {
-            if (objectBounds.extents.x <= objectBounds.extents.y)
+            if (objectBounds.extents.x <= objectBounds.extents.y * mainCamera.aspect)
             {
                 // vertical fit
                 cameraPosition = FitVertically(objectBounds);
@@ -111,7 +114,7 @@ public class CameraManager : MonoBehaviour
         }
         else
         {
-            if (objectBounds.extents.x < objectBounds.extents.y)
+            if (objectBounds.extents.x < objectBounds.extents.y * mainCamera.aspect)
             {
                 // vertical fit
                 cameraPosition = FitVertically(objectBounds);

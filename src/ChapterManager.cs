@@ -61,7 +61,7 @@ public class ChapterManager
 		}
 
 		// Only logs; a bad index still reaches the array access below and throws.
-		if (levelManifest.chapters == null || index > Chapters) {
+		if (levelManifest.chapters == null || index >= Chapters) {
 			Debug.LogError("No chapters found in manifest, did you remember to update it?");
 		}
 		if (levelManifest.chapters[index].levels == null) {

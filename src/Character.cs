@@ -86,10 +86,11 @@ public class Character : MonoBehaviour {
 	{
 		characterAnimation.FinishItemInteraction ();
 
-		// Any earlier path is dropped; an unreachable room leaves currentPath null and nothing
-		// moves.
+		// Any earlier path is dropped; an unreachable room leaves currentPath null, nothing moves
+		// and an undo request ends.
 		currentPath = PathFinder.GetShortestPath (roomManager.rooms.ToArray (), currentRoom, room);
 		if (currentPath == null) {
+			undoMoves = false;
 			return;
 		}
 
@@ -100,6 +101,7 @@ public class Character : MonoBehaviour {
 				Debug.Log ("Wrong room !");
 				SoundManager.PlaySFXClip("Hint_wrong_char_move", 1);
 				characterAnimation.RunHintError ();
+				undoMoves = false;
 				return;
 			}
 		}
@@ -109,8 +111,12 @@ public class Character : MonoBehaviour {
 		int moves = TrackingManager.tracker.movesLeft;
 
 		// On the last star the path is cut to the moves left, so the character stops at the last
-		// reachable room; with zero moves left the index below would be negative.
+		// reachable room; with zero moves left it does not move.
 		if (L > moves && TrackingManager.tracker.currStar == 2) {
+			if (moves == 0) {
+				undoMoves = false;
+				return;
+			}
 
 			RoomConnection[] tPath = new RoomConnection[moves];
 

@@ -217,6 +217,7 @@ public class CharacterAnimation : MonoBehaviour
         animator.SetInteger("entryVariation", variation);
         animator.SetTrigger("entry");
 
+        lastPosition = character.GetCurrentRoom().transform.position;
         StartCoroutine("SwayUpdate");
     }
 

@@ -185,7 +185,7 @@ public class CubeCharAnim : MonoBehaviour
 			else if(this.currIdle == 2)
 			{
 				animator.SetTrigger("Idle_3");
-				audioHandler.PlayClip(idleClip1Clip);
+				audioHandler.PlayClip(idleClip3Clip);
 				this.currIdle = 0;
 			}
 		}
@@ -193,7 +193,7 @@ public class CubeCharAnim : MonoBehaviour
 		{
 			playingStandardIdle = true;
 			animator.SetTrigger("Idle_1");
-			audioHandler.PlayClip(idleClip3Clip);
+			audioHandler.PlayClip(idleClip1Clip);
 		}
 	}
 	

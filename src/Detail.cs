@@ -15,7 +15,7 @@ public class Detail : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps the matching entry and destroys or hides all others; type None hides or destroys every
+	/// Keeps and shows the matching entry and destroys or hides all others; type None hides or destroys every
 	/// entry and leaves currentDetail unchanged.
 	/// </summary>
 	public void SetDetailType( DetailData.Type type ){
@@ -23,6 +23,7 @@ public class Detail : MonoBehaviour {
 			DetailBase det = detailTypes[i];
 			if( det.Type == type && type != DetailData.Type.None ){
 				currentDetail = det;
+				det.Show();
 			}else{
 				// In edit mode unused types are only hidden, so the prefab keeps them.
 				if (Defines.deleteObsoleteRoomParts && !Defines.editMode)

@@ -63,11 +63,10 @@ public class EditorList : MonoBehaviour {
     }
 
     /// <summary>
-    /// The position comes from the parent list's height, and the world x and z are written into the
-    /// local position.
+    /// The position comes from the parent list's height; the local x and z are kept.
     /// </summary>
     public void ParentListHeightUpdated(float newPos) {
-        Vector3 v = transform.position;
+        Vector3 v = transform.localPosition;
         v.y = -newPos;
         transform.localPosition = v;
     }

@@ -23,7 +23,8 @@ public class EnergyField : WallBase
 	}
 
 	/// <summary>
-	/// Kills a running fade so its callback never touches this destroyed object.
+	/// Kills a running fade so its callback never touches this destroyed object, and releases the
+	/// material instance.
 	/// </summary>
 	private void OnDestroy()
 	{
@@ -31,6 +32,7 @@ public class EnergyField : WallBase
 		{
 			faderTween.Kill();
 		}
+		Destroy(flasherMaterial);
 	}
 
 	/// <summary>

@@ -3,7 +3,8 @@ using UnityEngine.Events;
 
 
 /// <summary>
-/// Power-core pickup: the first matching proximity picks it up and a second one cancels.
+/// Power-core pickup: the first matching proximity picks it up and a second one cancels, so a
+/// third picks it up again.
 /// </summary>
 public class ItemPickup : ItemBase {
 
@@ -22,6 +23,8 @@ public class ItemPickup : ItemBase {
         }
 
         if (isActivated) {
+            isActivated = false;
+
             // A UnityEvent field that has been serialized is normally non-null, so this branch
             // also sends a cancelled pickup.
             if (cancelActivationCallback != null) {

@@ -136,6 +136,8 @@ public class LevelEditor : MonoBehaviour
 			case EditorState.None:
 				editorPanel.SetActive(false);
 				propertyOverlay.SetActive(false);
+				if(newLevelPanel.activeSelf)
+					InputEvents.BlockInputEvent(false, "LevelEditor", "CloseNewLevelPanel");
 				newLevelPanel.SetActive(false);
 				ResetLists();
 

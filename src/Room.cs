@@ -281,14 +281,15 @@ public class Room : MonoBehaviour
             }
         }
 
-        foreach (ItemData itemData in data.itemData)
+        // Copies are walked, since an item or detail of type None clears the room's lists.
+        foreach (ItemData itemData in data.itemData.ToArray())
         {
             this.AddItem(itemData);
             yield return new WaitForEndOfFrame();
         }
 
         if (data.detailData != null){
-            foreach (DetailData detailData in data.detailData)
+            foreach (DetailData detailData in data.detailData.ToArray())
             {
                 this.AddDetail(detailData);
                 yield return new WaitForEndOfFrame();
@@ -520,9 +521,9 @@ public class Room : MonoBehaviour
         details.Remove(detailToRemove);
     }
 
-    public Item GetDetail(int index)
+    public Detail GetDetail(int index)
     {
-        return items[index];
+        return details[index];
     }
 
     public Detail GetDetail(DetailData.Type type)

@@ -78,6 +78,6 @@ public class RoomConnection
 
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return from.GetHashCode() ^ to.GetHashCode();
     }
 }

@@ -26,14 +26,14 @@ public class Wall : MonoBehaviour
 
 	/// <summary>
 	/// Two touching energy fields open each other and close again when they separate. Both walls
-	/// must be energy fields.
+	/// must be energy fields; a back wall, which keeps no current wall, takes no part.
 	/// </summary>
 	private void OnTriggerEnter(Collider collider)
 	{
-		if(collider.tag == "Wall" && currentWall.Type == WallData.Type.EnergyField)
+		if(collider.tag == "Wall" && currentWall != null && currentWall.Type == WallData.Type.EnergyField)
 		{
 			Wall otherWall = collider.gameObject.GetComponent<Wall>();
-			if(otherWall.currentWall.Type == WallData.Type.EnergyField)
+			if(otherWall.currentWall != null && otherWall.currentWall.Type == WallData.Type.EnergyField)
 			{
 				currentWall.State = WallData.State.Open;
 			}
@@ -42,10 +42,10 @@ public class Wall : MonoBehaviour
 
 	private void OnTriggerExit(Collider collider)
 	{
-		if(collider.tag == "Wall" && currentWall.Type == WallData.Type.EnergyField)
+		if(collider.tag == "Wall" && currentWall != null && currentWall.Type == WallData.Type.EnergyField)
 		{
 			Wall otherWall = collider.gameObject.GetComponent<Wall>();
-			if(otherWall.currentWall.Type == WallData.Type.EnergyField)
+			if(otherWall.currentWall != null && otherWall.currentWall.Type == WallData.Type.EnergyField)
 			{
 				currentWall.State = WallData.State.Closed;
 			}
@@ -53,13 +53,13 @@ public class Wall : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting the same type again does nothing, so state and variation are kept. Other types are
+	/// Setting the same type again does nothing once a wall is chosen, so state and variation are kept. Other types are
 	/// destroyed when obsolete parts are deleted outside edit mode, and only hidden otherwise.
 	/// Switching to a destroyed type later finds nothing.
 	/// </summary>
 	public void SetWallType(WallData data)
 	{
-		if(data.type == currentType)
+		if(data.type == currentType && currentWall != null)
 			return;
 		
 		currentType = data.type;

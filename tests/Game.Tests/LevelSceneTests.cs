@@ -39,6 +39,28 @@ public class LevelSceneTests
 	}
 
 	[Fact]
+	public void ARoomBuildsANoneWallAndAClearingItemAndItsConnectionsCompareAlike ()
+	{
+		using (Session s = new Session())
+		{
+			s.Do("wait 3");
+			// An item of type None in a room's data clears the items before it, and the build goes on;
+			// a wall of type none keeps just its none part.
+			Room room = Find<RoomManager>().GetRoom(0, 0);
+			RoomData data = room.data;
+			data.itemData = new List<ItemData> { new ItemData { type = ItemData.Type.None }, new ItemData { type = ItemData.Type.Collectible } };
+			data.topWallData = new WallData { type = WallData.Type.none };
+			System.Collections.IEnumerator build = room.Build(data);
+			while (build.MoveNext()) { }
+			s.Do("wait 0.1");
+			Assert.NotNull(room.GetItem(ItemData.Type.Collectible));
+			Assert.Single(room.GetWall(RoomData.Wall.Top).wallTypes, part => part && part.gameObject.activeSelf);
+			HashSet<RoomConnection> connections = new HashSet<RoomConnection> { new RoomConnection(room, Find<RoomManager>().GetRoom(0, 1)) };
+			Assert.Contains(new RoomConnection(room, Find<RoomManager>().GetRoom(0, 1)), connections);
+		}
+	}
+
+	[Fact]
 	public void RestartReloadsTheLevelAsAnotherTry ()
 	{
 		using (Session s = new Session())

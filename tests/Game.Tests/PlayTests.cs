@@ -119,6 +119,50 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void AnUndoWithNoPathOrNoMovesLeftMovesNothingAndLaterMovesStillCount ()
+	{
+		using (Session s = new Session(before: RowLevel))
+		{
+			s.Do("wait 3");
+			Room spawn = Hero.GetCurrentRoom();
+			// Thresholds whose last two are equal leave the last star with no moves at all.
+			TrackingManager.tracker.stars = new[] { 1, 2, 2 };
+			InputEvents.UndoCharacterMoveEvent(RoomAt(0, 0));
+			s.TapRoom(2, 2);
+			s.Do("wait 2");
+			Assert.Equal(RoomAt(2, 2), Hero.GetCurrentRoom());
+			Assert.Equal(1, TrackingManager.tracker.moves);
+			s.Slide(0, 0, 1, 0);
+			s.Do("wait 1");
+			Assert.Equal(2, TrackingManager.tracker.currStar);
+			Assert.Equal(0, TrackingManager.tracker.movesLeft);
+			s.TapRoom(1, 2);
+			s.Do("wait 2");
+			Assert.Equal(RoomAt(2, 2), Hero.GetCurrentRoom());
+			Assert.NotEqual(spawn, Hero.GetCurrentRoom());
+		}
+	}
+
+	[Fact]
+	public void APowerCorePickupCancelledOnceIsPickedUpAgain ()
+	{
+		using (Session s = new Session(before: Session.Level(0, 4)))
+		{
+			List<bool> pickups = new List<bool>();
+			GameEvents.ItemPickupEventHandler record = (id, type, canceled) => pickups.Add(canceled);
+			GameEvents.itemPickupEvent += record;
+			s.Do("wait 3");
+			ItemPickup core = Object.FindObjectOfType<ItemPickup>();
+			for (int i = 0; i < 3; i++)
+			{
+				GameEvents.ProximityTriggerEvent(ItemData.Type.PowerCore, core.Id, core.UniqueId);
+			}
+			GameEvents.itemPickupEvent -= record;
+			Assert.Equal(new[] { false, true, false }, pickups.ToArray());
+		}
+	}
+
+	[Fact]
 	public void LeversSwitchesAndPowerCoresOpenTheWay ()
 	{
 		// Level 2 a lever and doors, 3 a lever and energy fields, 4 a switch and teleporters, 5 a
@@ -200,6 +244,7 @@ public class PlayTests
 			s.TapRoom(2, 2);
 			s.Do("wait 12");
 			Assert.Contains("text CurrentLevel: 1-6", s.Screen);
+			Assert.True(Camera.main.transform.position.z < -1);
 			BigStarDisplay[] stars = Object.FindObjectsOfType<BigStarDisplay>();
 			Assert.Equal(2, System.Array.FindAll(stars, star => star.fullStarImage.gameObject.activeSelf).Length);
 			s.Restart();
