@@ -91,6 +91,9 @@ public class AnalyticsManager : MonoBehaviour {
         storeData["Level"] = TrackingManager.tracker.currLevel + 1;
         Analytics.CustomEvent("StoreScreen", storeData);
         Debug.Log("Sending Store data to Unity Analytics");
+
+        StoreEvents.startPurchaseEvent -= OnStartPurchaseEvent;
+        StoreEvents.purchaseCompleteEvent -= OnPurchaseCompleteEvent;
     }
 
 }

@@ -56,6 +56,7 @@ public class CharacterAudio : MonoBehaviour
 		audioSource.Stop();
 		audioSource.volume = 1f;
 		moving = false;
+		playingIdleLoop = false;
 	}
 
 	public void PlayIdleLoop()
@@ -63,7 +64,10 @@ public class CharacterAudio : MonoBehaviour
 		ResetAudio();
 		playingIdleLoop = true;
 		SFXTriggersLabel.LogSoundEffect("Character Idle loop");
-		audioSource.PlayOneShot(idleLoop);
+		// The loop plays as the source's clip, since a one-shot never loops; a stop or fade ends it.
+		audioSource.clip = idleLoop;
+		audioSource.loop = true;
+		audioSource.Play();
 	}
 
 	public void StopIdleLoop()

@@ -83,6 +83,7 @@ public class ConfigurationManager : MonoBehaviour {
 
     public static void UpdateConfig() {
         fileLoaded = false;
+        fileExists = true;
         LoadConfig();
     }
 
@@ -130,7 +131,7 @@ public class ConfigurationManager : MonoBehaviour {
         SetProperty(propertyName, value.ToString());
     }
     public static void SetProperty(string propertyName, float value) {
-        SetProperty(propertyName, value.ToString());
+        SetProperty(propertyName, value.ToString(CultureInfo.InvariantCulture));
     }
     public static void SetProperty(string propertyName, int value) {
         SetProperty(propertyName, value.ToString());
@@ -164,6 +165,7 @@ public class ConfigurationManager : MonoBehaviour {
 
         Debug.Log("Saving config.cfg...");
         List<string> propertyList = new List<string>();
+        List<string> propertiesInFile = new List<string>();
         string[] configData = dataToWrite.Split('\n');
         for (int i = 0; i < configData.Length; ++i) {
             string row = configData[i];
@@ -180,17 +182,21 @@ public class ConfigurationManager : MonoBehaviour {
                         if (kvp.Key == propertyName) {
                             Debug.Log("Found property: " + propertyName + ", updating value to: " + kvp.Value.value);
                             row = kvp.Key + keyValueSeparator + kvp.Value.value;
-                        }
-                        // Ignore saving items that use the default value
-                        if (kvp.Value.value != kvp.Value.defaultValue) {
-                            Debug.Log("Value of property: " + kvp.Key + ", has changed to: " + kvp.Value.value);
-                            propertyList.Add(kvp.Key + keyValueSeparator + kvp.Value.value);
+                            propertiesInFile.Add(propertyName);
                         }
                     }
                 }
             }
 
             propertyList.Add(row);
+        }
+
+        // Properties without a row of their own are added once, unless they use the default value
+        foreach (KeyValuePair<string, ConfigurationValue> kvp in properties) {
+            if (!propertiesInFile.Contains(kvp.Key) && kvp.Value.value != kvp.Value.defaultValue) {
+                Debug.Log("Value of property: " + kvp.Key + ", has changed to: " + kvp.Value.value);
+                propertyList.Add(kvp.Key + keyValueSeparator + kvp.Value.value);
+            }
         }
 
         // Write back to file
@@ -252,8 +258,9 @@ public class ConfigurationManager : MonoBehaviour {
         LoadConfig();
         float result = 1;
         ConfigurationValue cowPat;
-        if (properties.TryGetValue(propertyName, out cowPat)) {
-            float.TryParse(cowPat.value, NumberStyles.Any, CultureInfo.InvariantCulture, out result);
+        float parsed;
+        if (properties.TryGetValue(propertyName, out cowPat) && float.TryParse(cowPat.value, NumberStyles.Any, CultureInfo.InvariantCulture, out parsed)) {
+            result = parsed;
         }
         return result;
     }

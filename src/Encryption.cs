@@ -26,7 +26,7 @@ public class Encryption : MonoBehaviour
 
     public static string Encrypt(float[] data, string password)
     {
-        return Encrypt(string.Join(",", new List<float>(data).ConvertAll<string>(delegate (float i) { return i.ToString(); }).ToArray()), password);
+        return Encrypt(string.Join(",", new List<float>(data).ConvertAll<string>(delegate (float i) { return i.ToString(System.Globalization.CultureInfo.InvariantCulture); }).ToArray()), password);
     }
 
     public static string Encrypt(string[] data, string password)

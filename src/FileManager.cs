@@ -80,6 +80,10 @@ public class FileManager : MonoBehaviour {
         }
         catch (System.Exception exception) {
             Debug.LogError("SaveFile filed: " + exception);
+            // The caller learns of the failure, and no part-written file is left behind.
+            fileStreamToSave.Close();
+            File.Delete(GetPath(path));
+            throw;
         }
         fileStreamToSave.Close();
         fileStreamToSave.Dispose();
@@ -87,9 +91,14 @@ public class FileManager : MonoBehaviour {
 
     private static DataBase ReadFile(Stream stream) {
         BinaryFormatter binaryFormatter = new BinaryFormatter();
-        DataBase loadedData = binaryFormatter.Deserialize(stream) as DataBase;
-        stream.Close();
-        stream.Dispose();
+        DataBase loadedData;
+        try {
+            loadedData = binaryFormatter.Deserialize(stream) as DataBase;
+        }
+        finally {
+            stream.Close();
+            stream.Dispose();
+        }
         return loadedData;
     }
 

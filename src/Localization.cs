@@ -50,11 +50,11 @@ public class Localization : MonoBehaviour
 	
 		if (data.ContainsKey(key))
 		{	
-			// On a miss TryGetValue sets answer to null, so a key without this language returns
-			// null rather than the key.
+			// A key without this language returns the key.
 			bool getString = data[key].TryGetValue(language, out answer);
 			if(!getString)
 			{
+				answer = key;
 				Debug.LogWarning("could not find string for key : " + key + " for language : " + language);
 			}
 		}
@@ -78,9 +78,8 @@ public class Localization : MonoBehaviour
 		}
 		if (data.ContainsKey(key))
 		{
-			// Unlike the single-argument overload, this indexer throws when the language column is
-			// missing for the key.
-			string str = data[key][language];			
+			// As in the single-argument overload, a missing language column gives the key.
+			string str = GetLocalizedString(key);
 			str = string.Format(str, parameters);
 			return str;
 		}

@@ -74,8 +74,7 @@ public class MainMenuAnalyticsManager : MonoBehaviour
         // again.
         purchaseComplete = false;
 
-        // These handlers are added on every store visit and never removed here, so repeated visits
-        // stack subscriptions.
+        // These handlers are added on every store visit and removed when the store is left.
         StoreEvents.startPurchaseEvent += OnStartPurchaseEvent;
         StoreEvents.purchaseCompleteEvent += OnPurchaseCompleteEvent;
     }
@@ -108,5 +107,8 @@ public class MainMenuAnalyticsManager : MonoBehaviour
         data["Level"] = -1;
 
         Analytics.CustomEvent("StoreScreen" + idOverrider, data);
+
+        StoreEvents.startPurchaseEvent -= OnStartPurchaseEvent;
+        StoreEvents.purchaseCompleteEvent -= OnPurchaseCompleteEvent;
     }
 }

@@ -245,7 +245,8 @@ public class ObjectEnableList : MonoBehaviour {
 		SystemEvents.levelResetEvent -= ClearList;
 		SystemEvents.nextLevelEvent -= ClearList;
 
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 	#endregion
 }

@@ -35,9 +35,10 @@ public class QualityManager : MonoBehaviour
     public static void SetQuality(bool high)
     {
         int currentQuality = QualitySettings.GetQualityLevel();
-        // Only quality levels 0 and 2 are ever chosen here, and the preference is written only
-        // when the level actually changes.
+        // Only quality levels 0 and 2 are ever chosen here, and the state follows them; the
+        // preference is written only when the level actually changes.
         int newQuality = high ? 2 : 0;
+        qualityState = (QualityState) newQuality;
         if (newQuality != currentQuality)
         {
             QualitySettings.SetQualityLevel(newQuality);

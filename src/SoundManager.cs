@@ -111,13 +111,14 @@ public class SoundManager : MonoBehaviour
     void OnEffectsVolumeChange(float volume)
     {
         currentEffectsVolume = volume;
-        mixer.SetFloat("sfxVolume", currentEffectsVolume);
+        // While muted the volume is only stored, for the unmute.
+        mixer.SetFloat("sfxVolume", sfxMuted ? -80f : currentEffectsVolume);
     }
 
     void OnMusicVolumeChange(float volume)
     {
         currentMusicVolume = volume;
-        mixer.SetFloat("musicVolume", currentMusicVolume);
+        mixer.SetFloat("musicVolume", musicMuted ? -80f : currentMusicVolume);
     }
 
     void onMuteEvent(bool mute = false, AudioType audioType = AudioType.all)

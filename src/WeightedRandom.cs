@@ -33,8 +33,9 @@ public class WeightedRandom
         // 0..maxValue inclusive.
         var randomValue = Mathf.RoundToInt(maxValue * (GetFloat(curve)));
 
+        // A retry records its own result.
         if (IsRepeated(randomValue, repeats))
-            randomValue = Get(curve, maxValue, repeats);
+            return Get(curve, maxValue, repeats);
 
         AddToHistory(randomValue);
         return randomValue;
@@ -49,21 +50,24 @@ public class WeightedRandom
         }
 
         var randomValue = GetFloat(probabilities);
+        var result = probabilities.Length - 1;
 
         // Subtracts each weight until the draw falls inside one. For example, weights 1 and 3 with
         // a draw of 2.5 give index 1.
         for (int i = 0; i < probabilities.Length; i++)
         {
             if (randomValue < probabilities[i])
-                return i;
+            {
+                result = i;
+                break;
+            }
 
             randomValue -= probabilities[i];
         }
 
-        var result = probabilities.Length - 1;
-
+        // A retry records its own result.
         if (IsRepeated(result, repeats))
-            result = Get(probabilities, maxValue, repeats);
+            return Get(probabilities, maxValue, repeats);
 
         AddToHistory(result);
         return result;

@@ -125,6 +125,7 @@ public class LevelSceneTests
 			Assert.Equal(1, PlayerPrefs.GetInt("musicMuted"));
 			Assert.Equal(1, PlayerPrefs.GetInt("sfxMuted"));
 			Assert.Equal(0, PlayerPrefs.GetInt("Quality", 2));
+			Assert.Equal(QualityManager.QualityState.low, QualityManager.qualityState);
 			s.Do("wait 12", "click PauseButton", "wait 1", "click MenuButton", "wait 0.5");
 			Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
 			s.Do("wait 2");
