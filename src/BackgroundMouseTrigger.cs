@@ -115,6 +115,7 @@ public class BackgroundMouseTrigger : MonoBehaviour
         // Presses that land on UI are not counted as background clicks.
         if (EventSystem.current.IsPointerOverGameObject())
         {
+            mouseWasDown = false;
             return;
         }     
         

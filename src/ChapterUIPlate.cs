@@ -41,7 +41,8 @@ public class ChapterUIPlate: MonoBehaviour
     private bool mouseWasDown;
     private bool navigationIsEnabled;
     
-    void OnDisabled()
+    // Released at destroy: a plate is turned off and on as the pillar turns, and keeps listening.
+    void OnDestroy()
     {
         MainMenuEvents.navigationMovedEvent -= CancelClick;
         MainMenuEvents.navigationEnabledEvent -= NavigationEnabled;

@@ -137,6 +137,9 @@ public class HintUIManager : MonoBehaviour
 		GameEvents.onPathFoundEvent -= HandleOnPathFoundEvent;
 		GameEvents.onRowMovedEvent -= HandleRowMovedEvent;
 		GameEvents.onColMovedEvent -= HandleColMovedEvent;
+		// A rollback still waiting for its move to end is dropped with the hints.
+		GameEvents.onCharacterMoveCompleteEvent -= HandleCharacterMoveEvent;
+		GameEvents.onRoomMoveEvent -= HandleOnRoomMoveEvent;
 	}
 
 	/// <summary>

@@ -108,7 +108,7 @@ public class LevelPackNavigationManager : MonoBehaviour {
 			return;
 		}
 	
-		Vector3 mousePosition = Vector3.zero;
+		Vector3 mousePosition = Input.mousePosition;
 		if (Input.touchCount > 0) {
 			mousePosition = Input.GetTouch (0).position;
 		}

@@ -114,13 +114,13 @@ public class MainMenuCreditsScreen : MonoBehaviour
 
 	void Update()
 	{
-		Vector3 touchPos = Vector3.zero;
+		Vector3 touchPos = Input.mousePosition;
 		if(Input.touchCount > 0) {
 			touchPos = Input.GetTouch(0).position;
 		}
 
-		// A touch begin or a mouse press both start a gesture; with a mouse only, touchPos stays
-		// zero.
+		// A touch begin or a mouse press both start a gesture; with a mouse only, touchPos is the
+		// mouse position.
 		if((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetMouseButtonDown(0)) {
 			startTouchPos = touchPos;
 			mouseIsDown = true;

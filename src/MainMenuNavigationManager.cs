@@ -129,12 +129,11 @@ public class MainMenuNavigationManager : MonoBehaviour
             return;
         }
 
-        Vector3 mousePos = Vector3.zero;
+        Vector3 mousePos = Input.mousePosition;
 
         int touches = Input.touchCount;
 
-        // Without touches mousePos stays zero, so mouse drags are read as position 0 and produce
-        // no offset.
+        // Without touches mousePos is the mouse position.
         if (touches > 0)
         {
             mousePos = Input.GetTouch(0).position;

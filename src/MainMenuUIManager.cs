@@ -95,8 +95,7 @@ public class MainMenuUIManager : MonoBehaviour
 	{
 		SettingsScreen.Hide();
 		settingsButton.SetActive(true);
-		// Input is unblocked only outside PressStart, so returning to the title screen leaves the
-		// block from ShowSettings in place.
+		// The title screen or the HUD comes back, and the block from ShowSettings is released.
 		if (currState == MainMenuEvents.MainMenuState.PressStart)
 		{
 			StartScreen.Show();
@@ -104,8 +103,8 @@ public class MainMenuUIManager : MonoBehaviour
 		else
 		{
 			ShowHud();
-			MainMenuEvents.BlockInputEvent(false, "ShowSettings", "Hide Settings");
 		}
+		MainMenuEvents.BlockInputEvent(false, "ShowSettings", "Hide Settings");
 	}
 
 	public void ShowCinematics()

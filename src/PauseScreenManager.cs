@@ -46,6 +46,7 @@ public class PauseScreenManager : MonoBehaviour
 	private void OnDisable()
 	{
 		UIEvents.uiStateEvent -= HandleUIStateEvent;
+		GameEvents.escapePressedEvent -= GoBack;
 	}
 
 	private void Awake()

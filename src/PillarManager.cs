@@ -127,8 +127,8 @@ public class PillarManager : MonoBehaviour {
 
 	/// <summary>
 	/// Handles the first connect event only and then unsubscribes, so the pillar is built once.
-	/// Start calls this directly if the cloud service is already up, which also unsubscribes and
-	/// stops a second build.
+	/// Start calls this directly if the cloud service is already up and no event has built the
+	/// pillar yet, which also unsubscribes and stops a second build.
 	/// </summary>
 	private void HandlecloudServiceConnectionEvent(bool connected) {
 		SystemEvents.cloudServiceConnectionEvent -= HandlecloudServiceConnectionEvent;
@@ -148,7 +148,7 @@ public class PillarManager : MonoBehaviour {
 			MainMenuEvents.UpdateFadeCameraEvent (1f, 0f);
 		}
 
-		if (CloudServiceManager.instance.cloudInitialized) {
+		if (CloudServiceManager.instance.cloudInitialized && parts == null) {
 			HandlecloudServiceConnectionEvent (true);
 		}
 

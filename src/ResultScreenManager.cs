@@ -37,6 +37,7 @@ public class ResultScreenManager : MonoBehaviour {
 	void OnDisable () {
 		UIEvents.uiStateEvent -= HandleUIStateEvent;
 		GameEvents.levelCompleteEvent -= HandleLevelCompleteEvent;
+		GameEvents.escapePressedEvent -= GoBack;
 	}
  
 	void Awake () {

@@ -74,6 +74,12 @@ public class Stepper : MonoBehaviour
 		if (!stepperEnabled)
 		{
 			valueLabel.text = "-";
+			// A held button stops repeating, as its release is not taken while disabled.
+			if (waitRoutine != null)
+			{
+				StopCoroutine(waitRoutine);
+			}
+			mouseDowned = false;
 		}
 		else
 		{

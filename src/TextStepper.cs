@@ -96,6 +96,12 @@ public class TextStepper : MonoBehaviour
 		if (!stepperEnabled)
 		{
 			valueLabel.text = "-";
+			// A held button stops repeating, as its release is not taken while disabled.
+			if (waitRoutine != null)
+			{
+				StopCoroutine(waitRoutine);
+			}
+			mouseDowned = false;
 		}
 		else
 		{

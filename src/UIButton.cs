@@ -34,7 +34,10 @@ public class UIButton : MonoBehaviour
         if(disabledLabel != string.Empty)
         {
             string label = isDisabled ? disabledLabel : this.label;
+            string enabledLabel = this.label;
             SetLabel(label);
+            // The disabled label is only shown; the label kept is the one to show when enabled.
+            this.label = enabledLabel;
         }
         else
         {
@@ -146,9 +149,11 @@ public class UIButton : MonoBehaviour
 
             if (disabledLabel != string.Empty)
             {
-                // this.label is the last label set, so re-enabling restores the text shown before.
+                // this.label is the last label set while enabled, so re-enabling restores it.
                 string label = isDisabled ? disabledLabel : this.label;
+                string enabledLabel = this.label;
                 SetLabel(label);
+                this.label = enabledLabel;
             }
         }
     }

@@ -49,23 +49,24 @@ public class UIManager : MonoBehaviour {
 		case GameEvents.GameState.Paused:
 			UIEvents.UIStateEvent(UIEvents.UIState.pauseMenuShowing);
 			InputEvents.BlockInputEvent (true, "UIManager", "HandleGameStateEvent :: GameState.Paused");
-			break;
+			return;
 
 		case GameEvents.GameState.Cinematic:
 			InputEvents.BlockInputEvent (true, "UIManager", "HandleGameStateEvent :: GameState.Cinematic");
-			break;
+			return;
 
 		case GameEvents.GameState.InResultScreen:
 			UIEvents.UIStateEvent(UIEvents.UIState.resultScreenShowing);
 			InputEvents.BlockInputEvent (true, "UIManager", "HandleGameStateEvent :: GameState.InResultScreen");
-			break;
+			return;
 
 		case GameEvents.GameState.EditMode:
 			UIEvents.UIStateEvent(UIEvents.UIState.editModeShowing);
 			InputEvents.BlockInputEvent (true, "UIManager", "HandleGameStateEvent :: GameState.EditMode");
-			break;
+			return;
 		}
 
+		// The states above keep their block; any other state releases it.
 		InputEvents.BlockInputEvent (false, "UIManager", "HandleGameStateEvent :: " + state.ToString());
 	}
 

@@ -105,6 +105,31 @@ public class PackAndDebugTests
 	}
 
 	[Fact]
+	public void AStepperDisabledWhileHeldStopsRepeating ()
+	{
+		using (Session s = Menu(debug: true))
+		{
+			PillarManager pillar = Find<PillarManager>();
+			s.Do("click SettingsButton", "wait 1", "click DebugButton", "wait 1", "click PopupTesterButton");
+			Stepper offset = System.Array.Find(Object.FindObjectsOfType<Stepper>(), stepper => stepper.name == "SwipeOffsetX");
+			TextStepper language = Find<TextStepper>();
+			float x = pillar.chapterOffsetX;
+			offset.StartIncrement();
+			language.StartIncrement();
+			offset.SetEnabled(false);
+			language.SetEnabled(false);
+			s.Do("wait 1");
+			offset.StopIncrement();
+			language.StopIncrement();
+			offset.SetEnabled(true);
+			language.SetEnabled(true);
+			s.Do("wait 2");
+			Assert.Equal(x, pillar.chapterOffsetX);
+			Assert.Equal("English", Localization.Language);
+		}
+	}
+
+	[Fact]
 	public void ThePopupTesterOpensEachPopup ()
 	{
 		using (Session s = Menu(debug: true))
