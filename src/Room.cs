@@ -1430,6 +1430,7 @@ public class Room : MonoBehaviour
         {
             charEnterFX.Kill();
         }
+        Destroy(innerWallMaterialInstance);
     }
 
 }

@@ -65,10 +65,10 @@ public class StarPicker : MonoBehaviour
 
 	void UpdateValue()
 	{
-		// Values are floored at 0, so decreasing from 0 stays at 0 and the editor is still
-		// notified.
-		if (value < 0)
-			value = 0;
+		// Values are floored at the star's index (0 for the first star), so each star keeps room for
+		// the ones below it; decreasing at the floor stays there and the editor is still notified.
+		if (value < starNumber)
+			value = starNumber;
 
 		valueField.text = value.ToString();
 		levelEditor.StarChanged(starNumber, value);
