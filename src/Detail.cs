@@ -15,8 +15,8 @@ public class Detail : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps and shows the matching entry and destroys or hides all others; type None hides or destroys every
-	/// entry and leaves currentDetail unchanged.
+	/// Keeps and shows the matching entry and destroys or hides all others; type None hides or
+	/// destroys every entry and leaves currentDetail unchanged.
 	/// </summary>
 	public void SetDetailType( DetailData.Type type ){
 		for (int i=0; i<detailTypes.Length; i++){

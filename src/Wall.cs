@@ -53,8 +53,9 @@ public class Wall : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting the same type again does nothing once a wall is chosen, so state and variation are kept. Other types are
-	/// destroyed when obsolete parts are deleted outside edit mode, and only hidden otherwise.
+	/// Setting the same type again does nothing once a wall is chosen, so state and variation are
+	/// kept. Other types are destroyed when obsolete parts are deleted outside edit mode, and only
+	/// hidden otherwise.
 	/// Switching to a destroyed type later finds nothing.
 	/// </summary>
 	public void SetWallType(WallData data)
