@@ -85,9 +85,10 @@ public class InputManager : MonoBehaviour
 			return;
 		}
 
-		// A blocker arriving mid-drag ends the drag without a release, as in the menu. Rooms take
-		// taps and drags only in play, not in the editor, the pause menu or the result screen.
-		if (blockers.Count > 0 || Defines.gameState != GameEvents.GameState.Playing)
+		// A blocker arriving mid-drag ends the drag without a release, as in the menu. UIManager's
+		// blocker keeps taps and drags off the rooms in the editor, the pause menu and the result
+		// screen.
+		if (blockers.Count > 0)
 		{
 			mouseIsDown = false;
 			return;
