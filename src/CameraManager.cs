@@ -56,11 +56,10 @@ public class CameraManager : MonoBehaviour
         float levelRoomSize = Room.roomSize + Room.roomPadding;
         // Rooms sit on a grid spaced roomSize plus roomPadding; the center lies halfway between
         // the first and last room, e.g. 3 wide with spacing 2 gives x = 2.
-        Vector3 centerLevel = new Vector3((float)(levelWidth - 1) * (levelRoomSize / 2f), (float)(levelHeight - 1) * (levelRoomSize / 2f), levelRoomSize / 2f);
+        Vector3 centerLevel = new Vector3((levelWidth - 1) * (levelRoomSize / 2f), (levelHeight - 1) * (levelRoomSize / 2f), levelRoomSize / 2f);
         // Total span minus the padding after the last room, plus edgePadding as a margin.
-        Vector3 sizeLevel = new Vector3((float)levelWidth * levelRoomSize - Room.roomPadding + edgePadding, (float)levelHeight * levelRoomSize - Room.roomPadding + edgePadding, -Room.roomSize);
-        Bounds levelBounds = new Bounds(centerLevel, sizeLevel);
-        return levelBounds;
+        Vector3 sizeLevel = new Vector3(levelWidth * levelRoomSize - Room.roomPadding + edgePadding, levelHeight * levelRoomSize - Room.roomPadding + edgePadding, -Room.roomSize);
+        return new Bounds(centerLevel, sizeLevel);
     }
 
     Vector3 FitVertically(Bounds objectBounds)

@@ -24,13 +24,13 @@ public class CheckboxListField : PropertyFieldBase {
 
         headerLabel.text = checkBoxListData.header;
 
-        // num starts at 1 and ends one past the row count, so the height includes one extra row
+        // lineCount starts at 1 and ends one past the row count, so the height includes one extra row
         // for the header.
-        int num = 1;
+        int lineCount = 1;
 
         rows = new CheckboxListRow[checkBoxListData.rows.Count];
         foreach(var rowData in checkBoxListData.rows) {
-            GameObject rowGO = Instantiate(rowPrefab) as GameObject;
+            GameObject rowGO = Instantiate(rowPrefab);
             Transform rowTR = rowGO.transform;
             rowTR.SetParent(rowHolder);
             rowTR.localScale = Vector3.one;            
@@ -40,12 +40,12 @@ public class CheckboxListField : PropertyFieldBase {
             // Any single row toggle refreshes the header mark.
             row.interactionEvent.AddListener(UpdateCheckMark);
 
-            rows[num-1] = row;
-            ++num;
+            rows[lineCount-1] = row;
+            ++lineCount;
         }
 
         // Each row adds 46 units plus 22 padding: 3 rows give 46 * 4 + 22 = 206.
-        fieldHeight = (50 - 4) * (num) + 22;
+        fieldHeight = (50 - 4) * (lineCount) + 22;
 
         UpdateHeight(fieldHeight);
 

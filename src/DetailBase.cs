@@ -29,19 +29,19 @@ public class DetailBase : MonoBehaviour {
         if (data.activeChildren != null && data.activeChildren.Length > 0) {
 
             int l = children.Length;
-            int l2 = data.activeChildren.Length;
+            int savedCount = data.activeChildren.Length;
 
             for (int i = 0; i < l; i++) {
 
                 GameObject child = children[i];
 
-                bool b = false;
+                bool childActive = false;
                 // Children beyond the saved list count as inactive, so a prefab that gained
                 // children hides the new ones.
-                if (i < l2) {
-                    b = data.activeChildren[i];
+                if (i < savedCount) {
+                    childActive = data.activeChildren[i];
                 }
-                if(b) {
+                if(childActive) {
 
                     Renderer r = child.GetComponent<Renderer>();
                     // The first child's instanced material is reused for all children, so the
@@ -51,7 +51,7 @@ public class DetailBase : MonoBehaviour {
                     }
                     r.material = material;
 
-                    child.SetActive(b);
+                    child.SetActive(childActive);
 
                     Transform t = child.transform;
                     Vector3 scale = t.localScale;

@@ -24,11 +24,11 @@ public class DetailListField : PropertyFieldBase {
 
         headerLabel.text = detailListData.header;
 
-        int num = 1;
+        int lineCount = 1;
 
         rows = new DetailListRow[detailListData.rows.Count];
         foreach(var rowData in detailListData.rows) {
-            GameObject rowGO = Instantiate(rowPrefab) as GameObject;
+            GameObject rowGO = Instantiate(rowPrefab);
             Transform rowTR = rowGO.transform;
             rowTR.SetParent(rowHolder);
             rowTR.localScale = Vector3.one;   
@@ -39,12 +39,12 @@ public class DetailListField : PropertyFieldBase {
             row.SetData(rowData);
             row.interactionEvent.AddListener(UpdateCheckMark);
 
-            rows[num-1] = row;
-            ++num;
+            rows[lineCount-1] = row;
+            ++lineCount;
         }
 
         // Same layout as the checkbox list: 46 units per row plus header and 22 padding.
-        fieldHeight = (50 - 4) * (num) + 22;
+        fieldHeight = (50 - 4) * (lineCount) + 22;
 
         UpdateHeight(fieldHeight);
 

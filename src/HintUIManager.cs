@@ -264,17 +264,17 @@ public class HintUIManager : MonoBehaviour
 			float _startRow = targetRow == -1 ? (roomData.direction == InputManager.Direction.Up ? 0 : levelHeight - 1) : targetRow;
 			// Grid cell to world position, e.g. col 2 with size 1 and padding 0.1 gives x = 2.2.
 			Vector3 pos = new Vector3(_startCol * (Room.roomSize + Room.roomPadding), _startRow * (Room.roomSize + Room.roomPadding), 0);
-			Vector2 v1 = RectTransformUtility.WorldToScreenPoint(UICamera, pos);
+			Vector2 startScreenPoint = RectTransformUtility.WorldToScreenPoint(UICamera, pos);
 			// Converts to coordinates centred on the canvas, which is what the icons expect.
-			Vector3 hintStart = v1 - canvasRectT.sizeDelta/2;
+			Vector3 hintStart = startScreenPoint - canvasRectT.sizeDelta/2;
 			hintStart.x *= screenMultiplier;
 			hintStart.y *= screenMultiplier;
 			// get endPos
 			float _endCol = targetCol == -1 ? (roomData.direction == InputManager.Direction.Right ? levelWidth -1: 0) : targetCol;
 			float _endRow = targetRow == -1 ? (roomData.direction == InputManager.Direction.Up ? levelHeight -1: 0) : targetRow;
 			Vector3 pos2 = new Vector3(_endCol * (Room.roomSize + Room.roomPadding), _endRow * (Room.roomSize + Room.roomPadding), 0);
-			Vector2 v2 = RectTransformUtility.WorldToScreenPoint(UICamera, pos2);
-			Vector3 hintEnd = v2 - canvasRectT.sizeDelta/2;
+			Vector2 endScreenPoint = RectTransformUtility.WorldToScreenPoint(UICamera, pos2);
+			Vector3 hintEnd = endScreenPoint - canvasRectT.sizeDelta/2;
 			hintEnd.x *= screenMultiplier;
 			hintEnd.y *= screenMultiplier;
 
@@ -299,8 +299,8 @@ public class HintUIManager : MonoBehaviour
 			targetCol = charData.toCol;
 			targetRow = charData.toRow;
 			Vector3 pos = new Vector3(targetCol * (Room.roomSize + Room.roomPadding), targetRow * (Room.roomSize + Room.roomPadding), 0);
-			Vector2 v1 = RectTransformUtility.WorldToScreenPoint(UICamera, pos);
-			Vector3 endPos = v1 - canvasRectT.sizeDelta/2;
+			Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(UICamera, pos);
+			Vector3 endPos = screenPoint - canvasRectT.sizeDelta/2;
 			endPos.x *= screenMultiplier;
 			endPos.y *= screenMultiplier;
 

@@ -14,7 +14,6 @@ public class ItemCollectible : ItemBase {
     }
 
     public Vector3 GetScreenPoint() {
-        Vector3 screenPos = Camera.main.WorldToScreenPoint(transform.position);
-        return screenPos;
+        return Camera.main.WorldToScreenPoint(transform.position);
     }
 }

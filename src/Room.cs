@@ -602,8 +602,7 @@ public class Room : MonoBehaviour
 
     public Wall[] GetWalls()
     {
-        Wall[] walls = {leftWall, rightWall, topWall, bottomWall};
-        return walls;
+        return new Wall[] {leftWall, rightWall, topWall, bottomWall};
     }
 
     //-------- Position ------//

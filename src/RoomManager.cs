@@ -196,7 +196,7 @@ public class RoomManager : MonoBehaviour
 				float randomFactor = 0.6f;
 				// 60% of the per-room time is fixed and 40% is scaled by the curve. With 10 rooms
 				// that is 0.1s each: 0.06s plus up to 0.04s, with the curve sampled at count/9.
-				float time = ((timePerRoom) * randomFactor + (timePerRoom) * (1f - randomFactor) * hideCurve.Evaluate(count * 1f / ((roomCount-1) *1f)));
+				float time = ((timePerRoom) * randomFactor + (timePerRoom) * (1f - randomFactor) * hideCurve.Evaluate(count / (roomCount - 1f)));
 				hideTime = ro.Hide(count, time);
 				count++;
 			}

@@ -26,7 +26,7 @@ public class WorldHolder : MonoBehaviour
 
 	private void Awake()
 	{
-		worldHolderTrans = base.transform;
+		worldHolderTrans = transform;
 		startRotationY = worldHolderTrans.localRotation.eulerAngles.y;
 	}
 
@@ -36,7 +36,7 @@ public class WorldHolder : MonoBehaviour
 	/// </summary>
 	public void FastRotate(int index, float time)
 	{
-		currXPercentage = (float)index * 1f;
+		currXPercentage = index;
 		worldHolderTrans.DOKill();
 		float f = startRotationY + currXPercentage * rotationOffset;
 		worldHolderTrans.DOLocalRotate(new Vector3(0f, f % 360f, 0f), time).SetEase(Ease.OutQuart);
