@@ -316,8 +316,7 @@ public class ProceduralCamera : MonoBehaviour
 
 	private void WaitWithResetCamera()
 	{
-		float tm = 1;
-		FocusOnObjects (GetObjectBounds (GetLevelCorners ()), true, tm, Ease.InOutQuad, WaitWithEnableInput);
+		FocusOnObjects (GetObjectBounds (GetLevelCorners ()), true, 1f, Ease.InOutQuad, WaitWithEnableInput);
 	}
 
 	private void WaitWithEnableInput()
