@@ -139,9 +139,9 @@ public class LevelManager : MonoBehaviour
 		if(LevelExists(currentChapterIndex, currentLevelIndex - 1)) {
 			l--;
 		}
-		else if(LevelExists(currentChapterIndex - 1, 14)) {
+		else if(LevelExists(currentChapterIndex - 1, Defines.levelsPerChapters - 1)) {
 			c--;
-			l = 14;
+			l = Defines.levelsPerChapters - 1;
 			fader.FadeOut(0.3f, 0.8f);
 		}
 		else {
