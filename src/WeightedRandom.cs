@@ -157,8 +157,7 @@ public class WeightedRandom
 
     public static int GetInt(AnimationCurve curve, int maxValue = 1)
     {
-        var randomValue = Mathf.RoundToInt(maxValue * (GetFloat(curve)));
-        return randomValue;
+        return Mathf.RoundToInt(maxValue * GetFloat(curve));
     }
 
     public static float GetFloat(AnimationCurve curve)
