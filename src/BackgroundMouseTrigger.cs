@@ -60,7 +60,7 @@ public class BackgroundMouseTrigger : MonoBehaviour
         {
             if(isMainMenu)
             {
-                UIEvents.ShowPopupEventEvent(new PopupData()
+                UIEvents.ShowPopupEvent(new PopupData()
                                                 { 
                                                     header = "ID_POPUP_HEADER_WARNING", 
                                                     text = "ID_QUIT_POPUP", 

@@ -428,11 +428,11 @@ public class UIEvents : MonoBehaviour
 	}
 
 	public delegate void ShowPopupEventHandler (PopupData data);
-	public static event ShowPopupEventHandler showPopupEventEvent;
-	public static void ShowPopupEventEvent (PopupData data)
+	public static event ShowPopupEventHandler showPopupEvent;
+	public static void ShowPopupEvent (PopupData data)
 	{
-		if (UIEvents.showPopupEventEvent != null) {
-			UIEvents.showPopupEventEvent (data);
+		if (UIEvents.showPopupEvent != null) {
+			UIEvents.showPopupEvent (data);
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class MainMenuPopupTester : MonoBehaviour
 	{
 		Debug.Log("Pretending to show a rating popup");
 		// The popup fields hold localization keys; the popup resolves them.
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_RATE_GAME_HEADER",
 			text = "ID_POPUP_RATE_GAME_MESSAGE",
 			okButtonText = "ID_POPUP_RATE_GAME_YES",
@@ -60,7 +60,7 @@ public class MainMenuPopupTester : MonoBehaviour
 	/// </summary>
 	public void OpenResetProgress()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_WARNING",
 			text = "ID_CLEAR_DATA_WARNING",
 			okButtonText = "ID_POPUP_YES",
@@ -70,7 +70,7 @@ public class MainMenuPopupTester : MonoBehaviour
 
 	public void OpenGameCenterNotConnected()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_INFORMATION",
 			text = "ID_POPUP_GAMECENTER_NOT_CONNECTED",
 			okButtonText = "ID_POPUP_OK"
@@ -79,7 +79,7 @@ public class MainMenuPopupTester : MonoBehaviour
 
 	public void OpenGooglePlayNotConnected()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_INFORMATION",
 			text = "ID_POPUP_PLAY_GAMES_NOT_CONNECTED",
 			okButtonText = "ID_POPUP_OK"
@@ -88,7 +88,7 @@ public class MainMenuPopupTester : MonoBehaviour
 
 	public void OpenNoStoreConnection()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_WARNING",
 			text = "ID_POPUP_NO_STORE_CONNECTION",
 			okButtonText = "ID_POPUP_YES",
@@ -98,7 +98,7 @@ public class MainMenuPopupTester : MonoBehaviour
 
 	public void OpenNoNetworkConnection()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_WARNING",
 			text = "ID_POPUP_NO_NETWORK_CONNECTION",
 			okButtonText = "ID_POPUP_OK"
@@ -107,7 +107,7 @@ public class MainMenuPopupTester : MonoBehaviour
 
 	public void OpenNoInternetConnection()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_WARNING",
 			text = "ID_POPUP_NO_INTERNET",
 			okButtonText = "ID_POPUP_OK"
@@ -118,7 +118,7 @@ public class MainMenuPopupTester : MonoBehaviour
 	{
 		// This text is localized here with two arguments, unlike the other popups, which pass
 		// keys.
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPOP_IAP_SUCCESS_HEADER",
 			text = Localization.GetLocalizedString("ID_POPUP_IAP_SUCCESS_MESSAGE", 3, 23),
 			okButtonText = "ID_POPUP_OK"

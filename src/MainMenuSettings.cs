@@ -106,7 +106,7 @@ public class MainMenuSettings : MonoBehaviour
 
 	public void ResetProgress()
 	{
-		UIEvents.ShowPopupEventEvent(new PopupData {
+		UIEvents.ShowPopupEvent(new PopupData {
 			header = "ID_POPUP_HEADER_WARNING",
 			text = "ID_CLEAR_DATA_WARNING",
 			okButtonText = "ID_POPUP_YES",

@@ -209,7 +209,7 @@ public class MovesHolder : MonoBehaviour
 			// a move.
 			StartCoroutine (DelayInput (0.2f));
 		} else {
-			UIEvents.ShowPopupEventEvent (new PopupData () {
+			UIEvents.ShowPopupEvent (new PopupData () {
 				header = "ID_AD_NO_VIDEOS_PUP_HEADER",
 				text = "ID_AD_ERROR_VIDEOS_PUP_MESSAGE",
 				okIcon = reloadIcon,

@@ -711,7 +711,7 @@ public class PillarManager : MonoBehaviour {
 			// not mark the popup as seen, so it can appear again.
 			MainMenuEvents.BlockInputEvent (true, "pillarManager.showRatePopup" , "show Rate Popup");
 			// rate the game, give all the hints
-			UIEvents.ShowPopupEventEvent(new PopupData() {
+			UIEvents.ShowPopupEvent(new PopupData() {
 				header = "ID_POPUP_RATE_GAME_HEADER",
 				text = "ID_POPUP_RATE_GAME_MESSAGE",
 				okButtonText = "ID_POPUP_RATE_GAME_YES",

@@ -54,7 +54,7 @@ public class PopupManager : MonoBehaviour
 
 		initialized = true;
 
-		UIEvents.showPopupEventEvent += OnShowPopup;
+		UIEvents.showPopupEvent += OnShowPopup;
 
 		okButton.SetClickAction(OkButtonClicked);
 		cancelButton.SetClickAction(CancelButtonClicked);
@@ -75,7 +75,7 @@ public class PopupManager : MonoBehaviour
 
 	public void WillBeDestroyed()
 	{
-		UIEvents.showPopupEventEvent -= OnShowPopup;
+		UIEvents.showPopupEvent -= OnShowPopup;
 	}
 
 	private void OnDestroy()

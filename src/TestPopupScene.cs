@@ -13,7 +13,7 @@ public class TestPopupScene : MonoBehaviour {
     public void ShowPopup1()
     {
         // Uses localization IDs for the header and buttons, with callbacks for both buttons.
-        UIEvents.ShowPopupEventEvent(new PopupData
+        UIEvents.ShowPopupEvent(new PopupData
         {
             header = "ID_POPUP_HEADER_WARNING",
             text = "Popup test text. Please read this thoroughly. This information is crusial for your survival.\n\nSee That tree outside the window. It will fall on you!",
@@ -38,7 +38,7 @@ public class TestPopupScene : MonoBehaviour {
     {
         // Plain strings with no IDs and no callbacks, showing how a popup with only an OK button
         // is handled.
-        UIEvents.ShowPopupEventEvent(new PopupData
+        UIEvents.ShowPopupEvent(new PopupData
         {
             header = "Congratulations!",
             text = "You Won!",
@@ -50,7 +50,7 @@ public class TestPopupScene : MonoBehaviour {
     {
         // Mixes an ID with a plain cancel-button label to show how both forms of text are handled
         // together.
-        UIEvents.ShowPopupEventEvent(new PopupData
+        UIEvents.ShowPopupEvent(new PopupData
         {
             header = "ID_POPUP_HEADER_INFORMATION",
             text = "You are running out of time! RUN!",

@@ -248,11 +248,11 @@ public class MenuTests
 		{
 			s.Do("wait 6", ToChapters, "wait 3");
 			List<string> called = new List<string>();
-			UIEvents.ShowPopupEventEvent(new PopupData { header = "ID_POPUP_HEADER_INFORMATION", text = "ID_POPUP_NO_INTERNET", okButtonText = "ID_POPUP_OK", okCallback = () => called.Add("ok") });
+			UIEvents.ShowPopupEvent(new PopupData { header = "ID_POPUP_HEADER_INFORMATION", text = "ID_POPUP_NO_INTERNET", okButtonText = "ID_POPUP_OK", okCallback = () => called.Add("ok") });
 			s.Do("wait 1", "click OK", "wait 1");
-			UIEvents.ShowPopupEventEvent(new PopupData { header = "ID_POPUP_HEADER_WARNING", text = "ID_QUIT_POPUP", okButtonText = "ID_POPUP_YES", cancelButtonText = "ID_POPUP_NO", cancelCallback = () => called.Add("no") });
+			UIEvents.ShowPopupEvent(new PopupData { header = "ID_POPUP_HEADER_WARNING", text = "ID_QUIT_POPUP", okButtonText = "ID_POPUP_YES", cancelButtonText = "ID_POPUP_NO", cancelCallback = () => called.Add("no") });
 			s.Do("wait 1", "click No", "wait 1");
-			UIEvents.ShowPopupEventEvent(new PopupData { header = "ID_POPUP_RATE_GAME_HEADER", text = "ID_POPUP_RATE_GAME_MESSAGE", okButtonText = "ID_POPUP_RATE_GAME_YES", cancelButtonText = "ID_POPUP_RATE_GAME_NO", thirdButtonText = "ID_POPUP_RATE_GAME_LATER", thirdCallback = () => called.Add("later") });
+			UIEvents.ShowPopupEvent(new PopupData { header = "ID_POPUP_RATE_GAME_HEADER", text = "ID_POPUP_RATE_GAME_MESSAGE", okButtonText = "ID_POPUP_RATE_GAME_YES", cancelButtonText = "ID_POPUP_RATE_GAME_NO", thirdButtonText = "ID_POPUP_RATE_GAME_LATER", thirdCallback = () => called.Add("later") });
 			s.Do("wait 1", "click Later", "wait 1");
 			Assert.Equal(new[] { "ok", "no", "later" }, called.ToArray());
 		}
