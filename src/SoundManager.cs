@@ -62,8 +62,8 @@ public class SoundManager : MonoBehaviour
     {
         // A missing key reads as 0, so sound starts unmuted on a first run; mute state is applied
         // in Start, after Awake has read the mixer volumes.
-        onMuteEvent((PlayerPrefs.GetInt("musicMuted") == 1) ? true : false, AudioType.music);
-        onMuteEvent((PlayerPrefs.GetInt("sfxMuted") == 1) ? true : false, AudioType.sfx);
+        onMuteEvent(PlayerPrefs.GetInt("musicMuted") == 1, AudioType.music);
+        onMuteEvent(PlayerPrefs.GetInt("sfxMuted") == 1, AudioType.sfx);
     }
 
     void OnEnable()
