@@ -61,7 +61,7 @@ public class HintUIManager : MonoBehaviour
 		if (data != null) {
 			replayData = data.replayData;
 		}
-		hintButton.SetActive (data == null ? false : true);
+		hintButton.SetActive (data != null);
 	}
 
 	/// <summary>
