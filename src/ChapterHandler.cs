@@ -59,7 +59,7 @@ public class ChapterHandler : MonoBehaviour
 		
 		// Levels not from the default pack always use the single level-pack background, whatever
 		// the chapter.
-		currBackground = (GameObject)Instantiate(LevelPackManager.isDefaultLevels ? backgroundPrefabs[currChapter] : levelPackBackgroundPrefab);
+		currBackground = Instantiate(LevelPackManager.isDefaultLevels ? backgroundPrefabs[currChapter] : levelPackBackgroundPrefab);
 		Transform t = currBackground.transform;
 		t.parent = backgroundHolder;
 		t.localPosition = Vector3.zero;

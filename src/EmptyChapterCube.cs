@@ -24,10 +24,10 @@ public class EmptyChapterCube : MonoBehaviour
 		
         // For height 6, Y scale is 0.4 and the cube moves up 4.5. The UV offset of 0.6 shows the
         // top 40% of the texture.
-        heightPercentage = ((float)height) / 15f;
+        heightPercentage = height / 15f;
         tr.localScale = new Vector3(1, heightPercentage, 1);
         Vector3 p = tr.localPosition;
-        p.y += ((float)(15 - height)) * 0.5f;
+        p.y += (15 - height) * 0.5f;
         tr.localPosition = p;
 
         uvHelper.tiling = new Vector2(1, heightPercentage);

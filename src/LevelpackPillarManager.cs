@@ -218,7 +218,7 @@ public class LevelPackPillarManager : MonoBehaviour
 		int indexInChapter = 0;
 		for (int i = 0; i < levelCount; i++)
 		{
-			GameObject ppObj = Instantiate(pillarPartPrefab) as GameObject;
+			GameObject ppObj = Instantiate(pillarPartPrefab);
 			Transform tr = ppObj.transform;
 			PillarPart pp = ppObj.GetComponent<PillarPart>();
 			pp.Index = i;
@@ -248,7 +248,7 @@ public class LevelPackPillarManager : MonoBehaviour
 				{
 					// The bottom roof is flipped and sits half a unit below the chapter's first
 					// block.
-					PillarRoof bottomRoof = CreateRoof(((float)i) - 0.5f + currChapter * chapterSpacing, true, "NewRoof_Bottom");
+					PillarRoof bottomRoof = CreateRoof(i - 0.5f + currChapter * chapterSpacing, true, "NewRoof_Bottom");
 					pp.ClearUnusedSegments(bottomRoof.GetSegmentData());
 				}
 
@@ -256,12 +256,12 @@ public class LevelPackPillarManager : MonoBehaviour
 				{
 					// The top roof sits just under the half-unit line, so it does not overlap a
 					// chapter top roof that would be placed at the same height.
-					PillarRoof lastpartRoof = CreateRoof(((float)i) + 0.5f + currChapter * chapterSpacing - 0.001f, false, "NewRoof_LastPartTop");
+					PillarRoof lastpartRoof = CreateRoof(i + 0.5f + currChapter * chapterSpacing - 0.001f, false, "NewRoof_LastPartTop");
 					lastpartRoof.ClearUnusedSegments(pp.segmentPositions);
 				}
 				else if (indexInChapter == (chapterSizes[currChapter] -1))
 				{
-					PillarRoof topRoof = CreateRoof(((float)i) + 0.5f + currChapter * chapterSpacing, false, "NewRoof_Top");
+					PillarRoof topRoof = CreateRoof(i + 0.5f + currChapter * chapterSpacing, false, "NewRoof_Top");
 					topRoof.ClearUnusedSegments(pp.segmentPositions);
 				}
 			}
@@ -311,7 +311,7 @@ public class LevelPackPillarManager : MonoBehaviour
 			parts[i] = pp;
 			// The second argument spreads the levels from 0 to 1 across the pillar. Max(..., 1)
 			// keeps it from dividing by zero when there is only one level.
-			cameraManager.AddYPoint(tr.localPosition.y, (((float)i)/(Mathf.Max(((float)levelCount - 1), 1f)*1f)) * 1f, false);
+			cameraManager.AddYPoint(tr.localPosition.y, i / Mathf.Max(levelCount - 1f, 1f), false);
 
 			indexInChapter++;
 			// currChapter advances once the chapter is full. indexInChapter is never reset here,
@@ -323,30 +323,30 @@ public class LevelPackPillarManager : MonoBehaviour
 		}
 		// Integer division happens before the cast, so this is already a whole number of 15-level
 		// chapters, e.g. levelCount 22 gives 1.
-		int emptyChapterStart = Mathf.FloorToInt((float)(levelCount / 15));
+		int emptyChapterStart = Mathf.FloorToInt(levelCount / 15);
 		
 		for (int i = 0; i < chapterCount; i++)
 		{
 			// Chapter plates are laid out assuming 15 levels per chapter plus chapterSpacing
 			// between chapters, and they sit half a unit below the chapter's first block.
-			CreateChapterUI(((float)i) * 15 + (-0.5f) + i * chapterSpacing, i, chaptersStars[i], tempChapterStars);
+			CreateChapterUI(i * 15f - 0.5f + i * chapterSpacing, i, chaptersStars[i], tempChapterStars);
 			// The chapter camera point aims at the middle of the chapter's visible height, which
 			// is capped at 15. The cap shrinks as 74 - i*15 falls, e.g. chapter 4 gets min(14, 15)
 			// * 0.5 = 7.
-			cameraManager.AddYPoint(((float)i) * 15 + i * chapterSpacing + (Mathf.Min(74f - i * 15, 15.0f) * 0.5f), ((float) i) / 5.0f, true);
+			cameraManager.AddYPoint(i * 15f + i * chapterSpacing + (Mathf.Min(74f - i * 15, 15.0f) * 0.5f), i / 5.0f, true);
 		}
 		
 		for (int i = emptyChapterStart; i < chapterCount; i++)
 		{
 			
-			float height = (float)15;
+			float height = 15f;
 			if (i == emptyChapterStart)
 			{
 				// The first empty chapter only covers the unfilled rest of its chapter, e.g.
 				// levelCount 22 gives 15 - 7 = 8 units of height.
-				height = (float)15 - levelCount % 15;
+				height = 15 - levelCount % 15;
 			}
-			GameObject ppObj = Instantiate(emptyChapterPrefab) as GameObject;
+			GameObject ppObj = Instantiate(emptyChapterPrefab);
 			Transform tr = ppObj.transform;
 			
 			tr.parent = levelHolder;
@@ -380,9 +380,7 @@ public class LevelPackPillarManager : MonoBehaviour
 
 	PillarRoof CreateRoof(float yPosition, bool flip = false, string name="Roof")
 	{
-		GameObject roofObj = null;
-		
-		roofObj = Instantiate(pillarRoofPrefab) as GameObject;
+		GameObject roofObj = Instantiate(pillarRoofPrefab);
 
 		Transform tr = roofObj.transform;
 		tr.name = name;
@@ -394,12 +392,11 @@ public class LevelPackPillarManager : MonoBehaviour
 			tr.localScale = new Vector3(1f, -1f, 1f);
 		}
 
-		PillarRoof pr = roofObj.GetComponent<PillarRoof>(); ;
-		return pr;
+		return roofObj.GetComponent<PillarRoof>();
 	}
 	void CreateChapterUI(float yPosition, int chapter, int stars, int totalStars)
 	{
-		GameObject chapterObj = Instantiate(chapterUIPrefab) as GameObject;
+		GameObject chapterObj = Instantiate(chapterUIPrefab);
 
 		Transform tr = chapterObj.transform;
 		tr.parent = levelHolder;
@@ -429,7 +426,7 @@ public class LevelPackPillarManager : MonoBehaviour
 
 	Transform CreatePillarPartHolder()
 	{
-		GameObject ppholderObj = Instantiate(pillarPartHolderPrefab) as GameObject;
+		GameObject ppholderObj = Instantiate(pillarPartHolderPrefab);
 		Transform tr = ppholderObj.transform;
 		tr.parent = levelHolder;
 		tr.localPosition = Vector3.zero;
@@ -441,7 +438,7 @@ public class LevelPackPillarManager : MonoBehaviour
 
 	LevelSelector CreateLevelSelector(string name)
 	{
-		GameObject lsObj = Instantiate(levelSelectorPrefab) as GameObject;
+		GameObject lsObj = Instantiate(levelSelectorPrefab);
 		lsObj.name = name;
 		Transform tr = lsObj.transform;
 		tr.parent = levelHolder;
@@ -532,17 +529,17 @@ public class LevelPackPillarManager : MonoBehaviour
 				overrideChapterSelection = false;
 			}
 
-			float chapterTarget = currChapter * 1f;
+			float chapterTarget = currChapter;
 			DOTween.To(() => this.levelSelector1.Alpha, x => this.levelSelector1.Alpha = x, 0f, dur).SetId("RotationTween").SetEase(Ease.OutQuart);
 			DOTween.To(() => this.levelSelector2.Alpha, x => this.levelSelector2.Alpha = x, 0f, dur).SetId("RotationTween3").SetEase(Ease.OutQuart);
 			// The lambdas read currChapter on each tween step, so they follow any later change to
 			// currChapter while they run.
 			DOTween.To(() => this.chapterUIs[this.currChapter].Percentage, x => this.chapterUIs[this.currChapter].Percentage = x, 1f, dur).SetId("RotationTween2").SetEase(Ease.OutQuart);
-			DOTween.To(() => this.cameraManager.yPosition, x => this.cameraManager.yPosition = x, cameraManager.getChapterTargetPosition(currChapter * 1f), dur).SetId("ReleaseTween").SetEase(Ease.OutQuart).OnComplete(StateChangeComplete);
+			DOTween.To(() => this.cameraManager.yPosition, x => this.cameraManager.yPosition = x, cameraManager.getChapterTargetPosition(currChapter), dur).SetId("ReleaseTween").SetEase(Ease.OutQuart).OnComplete(StateChangeComplete);
 			DOTween.To(() => this.backdropHolder.yPercentage, z => this.backdropHolder.yPercentage = z, chapterTarget, dur).SetId("BgVerticalTween").SetEase(Ease.OutQuart);
 			worldHolder.FastRotate(currChapter, dur);
 			backdropHolder.FastRotate(currChapter, dur);
-			currYPercentage = (currChapter * 1f);
+			currYPercentage = currChapter;
 		}
 		else if (state == MainMenuEvents.MainMenuState.LevelSelect && chooseChapter)
 		{
@@ -569,9 +566,9 @@ public class LevelPackPillarManager : MonoBehaviour
 			}
 			
 			rotateCameraWithPercentage = false;
-			float levelTarget = index * 1f;
+			float levelTarget = index;
 
-			DOTween.To(() => this.cameraManager.yPosition, x => this.cameraManager.yPosition = x, cameraManager.getLevelTargetPosition(index * 1f), time).SetId("ReleaseTween").SetEase(Ease.OutQuart).OnComplete(StateChangeComplete);
+			DOTween.To(() => this.cameraManager.yPosition, x => this.cameraManager.yPosition = x, cameraManager.getLevelTargetPosition(index), time).SetId("ReleaseTween").SetEase(Ease.OutQuart).OnComplete(StateChangeComplete);
 			DOTween.To(() => this.levelSelector1.Alpha, x => this.levelSelector1.Alpha = x, 1f, time).SetId("RotationTween").SetEase(Ease.OutQuart);
 			// Backdrop height maps level index onto a 15-level chapter, e.g. index 7 gives 7 / 14
 			// = 0.5.
@@ -580,7 +577,7 @@ public class LevelPackPillarManager : MonoBehaviour
 			worldHolder.FastRotate(index, time);
 			backdropHolder.FastRotate(index, time);
 			chapterUIs[currChapter].Percentage = 0f;
-			currXPercentage = index * 1f;
+			currXPercentage = index;
 		}
 	}
 
@@ -796,8 +793,8 @@ public class LevelPackPillarManager : MonoBehaviour
 		}
 		// Cross-fade between the two selectors, e.g. perc 3.25 gives 0.75 for level 3 and 0.25 for
 		// level 4.
-		levelSelector1.Alpha = 1f - (perc - currentLevel * 1f);
-		levelSelector2.Alpha = (perc - currentLevel * 1f);
+		levelSelector1.Alpha = 1f - (perc - currentLevel);
+		levelSelector2.Alpha = perc - currentLevel;
 	}
 
 	void UpdateCurrentChapter(float perc)
@@ -831,10 +828,10 @@ public class LevelPackPillarManager : MonoBehaviour
 		}
 		// Plate cross-fade works like the level selectors: the fractional part of perc moves
 		// highlight to the next plate.
-		chapterUIs[currChapter].Percentage = 1f - (perc - currChapter * 1f);
+		chapterUIs[currChapter].Percentage = 1f - (perc - currChapter);
 		if (currChapter + 1 < chapterCount)
 		{
-			chapterUIs[currChapter + 1].Percentage = (perc - currChapter * 1f);
+			chapterUIs[currChapter + 1].Percentage = perc - currChapter;
 
 		}
 	}

@@ -105,9 +105,9 @@ public class MainMenuAudioManager : MonoBehaviour
             _masterVolume = value;
 
             // Linear map: 0 gives -80 dB (silent), 0.5 gives -40 dB, 1 gives 0 dB.
-            float val = -80 + 80 * _masterVolume;
+            float decibels = -80 + 80 * _masterVolume;
 
-            mixer.SetFloat("MasterVolume", val);
+            mixer.SetFloat("MasterVolume", decibels);
         }
     }
 
@@ -121,9 +121,9 @@ public class MainMenuAudioManager : MonoBehaviour
         {
             _musicVolume = value;
 
-            float val = -80 + 80 * _musicVolume;
+            float decibels = -80 + 80 * _musicVolume;
 
-            mixer.SetFloat("MusicVolume", val);
+            mixer.SetFloat("MusicVolume", decibels);
         }
     }
 
@@ -137,9 +137,9 @@ public class MainMenuAudioManager : MonoBehaviour
         {
             _sfxVolume = value;
 
-            float val = -80 + 80 * _sfxVolume;
+            float decibels = -80 + 80 * _sfxVolume;
 
-            mixer.SetFloat("SFXVolume", val);
+            mixer.SetFloat("SFXVolume", decibels);
         }
     }
 

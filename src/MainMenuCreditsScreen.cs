@@ -217,7 +217,7 @@ public class MainMenuCreditsScreen : MonoBehaviour
 
 	GameObject AddItem(GameObject prefab)
 	{
-		GameObject obj = (GameObject)Instantiate(prefab);
+		GameObject obj = Instantiate(prefab);
 		obj.transform.SetParent(holder);
 		obj.transform.localScale = Vector3.one;
 

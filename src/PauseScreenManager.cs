@@ -65,7 +65,7 @@ public class PauseScreenManager : MonoBehaviour
 		sfxToggleButton.DirtyToggled = (PlayerPrefs.GetInt("sfxMuted", 0) == 0);
 
 		// Quality level index 2 shows as high quality.
-		qualityToggleButton.DirtyToggled = (QualitySettings.GetQualityLevel() == 2) ? true : false;
+		qualityToggleButton.DirtyToggled = QualitySettings.GetQualityLevel() == 2;
 		debugScreenHolder.SetActive(false);
 
 		// Listed device models, or the test flag, get a tighter pause screen. The listed extents

@@ -241,7 +241,7 @@ public class PillarManager : MonoBehaviour {
 		int levelInchapter = 0;
 		for(int i =0;i<levelCount;i++) {
 
-			GameObject o = (GameObject)Instantiate (pillarPartPrefab);
+			GameObject o = Instantiate (pillarPartPrefab);
 			Transform t = o.transform;
 
 			PillarPart pp = o.GetComponent<PillarPart>();
@@ -360,7 +360,7 @@ public class PillarManager : MonoBehaviour {
 			// Camera point fraction is i/(levelCount-1), clamped so a single-part pillar divides
 			// by 1 rather than 0. Example: with 31 parts, part 15 maps to 0.5. levelCount may
 			// shrink inside this loop, so later parts use the reduced count.
-			cameraManager.AddYPoint(t.localPosition.y , i * 1f / ((Mathf.Max(levelCount -1f,1f) * 1f)), false);
+			cameraManager.AddYPoint(t.localPosition.y , i / Mathf.Max(levelCount - 1f, 1f), false);
 			levelInchapter++;
 
 			// Moving to a new chapter resets the per-chapter star sum and the index within the
@@ -407,7 +407,7 @@ public class PillarManager : MonoBehaviour {
 			}
 			
 			// create empty chapter room
-			GameObject o = (GameObject)Instantiate (emptyChapterPrefab);
+			GameObject o = Instantiate (emptyChapterPrefab);
 			Transform t = o.transform;
 			t.parent = levelHolder;
 			t.localPosition = new Vector3(0f, i  * 15f + 7 + i * chapterSpacing,0f);
@@ -443,9 +443,7 @@ public class PillarManager : MonoBehaviour {
 	}
 
 	private PillarRoof CreateRoof(float yPosition, bool flip = false, string name = "Roof") {
-		GameObject o = null;
-	
-		o = (GameObject)Instantiate (pillarRoofPrefab);
+		GameObject o = Instantiate (pillarRoofPrefab);
 		
 		Transform t = o.transform;
 		t.name = name;
@@ -463,7 +461,7 @@ public class PillarManager : MonoBehaviour {
 	}
 
 	private void CreateChapterUI(float yPosition, int chapter, int stars, int totalStars) {
-		GameObject o = (GameObject)Instantiate(chapterUIPrefab);
+		GameObject o = Instantiate(chapterUIPrefab);
 		Transform t= o.transform;
 		t.parent = levelHolder;
 		t.localPosition = new Vector3(0f, yPosition,0f);
@@ -504,7 +502,7 @@ public class PillarManager : MonoBehaviour {
 	}
 
 	private Transform CreatePillarPartHolder() {
-		GameObject o = (GameObject)Instantiate (pillarPartHolderPrefab);
+		GameObject o = Instantiate (pillarPartHolderPrefab);
 		Transform t = o.transform;
 		t.parent = levelHolder;
 		t.localPosition = Vector3.zero;
@@ -517,7 +515,7 @@ public class PillarManager : MonoBehaviour {
 	}
 
 	private LevelSelector CreateLevelSelector(string name) {
-		GameObject o = (GameObject)Instantiate (levelSelectorPrefab);
+		GameObject o = Instantiate (levelSelectorPrefab);
 		o.name = name;
 
 		Transform t = o.transform;
@@ -801,16 +799,16 @@ public class PillarManager : MonoBehaviour {
 			
 			DOTween.To(() => {return chapterUIs[currChapter].Percentage;}, y => {chapterUIs[currChapter].Percentage = y;}, 1f, delay).SetEase(Ease.OutQuart).SetId("RotationTween2"); ;
 			
-			DOTween.To(() => {return cameraManager.yPosition;}, x => {cameraManager.yPosition = x;}, cameraManager.getChapterTargetPosition(currChapter*1f), delay).SetEase(Ease.OutQuart).OnComplete(StateChangeComplete).SetId("ReleaseTween");
+			DOTween.To(() => {return cameraManager.yPosition;}, x => {cameraManager.yPosition = x;}, cameraManager.getChapterTargetPosition(currChapter), delay).SetEase(Ease.OutQuart).OnComplete(StateChangeComplete).SetId("ReleaseTween");
 			// Chapters map onto the backdrop's 0..1 range through /4 (five chapters). Levels use
 			// /74 (75 levels), so chapter and level views share the same vertical scale.
-			DOTween.To(() => {return backdropHolder.yPercentage;}, z => {backdropHolder.yPercentage = z;}, currChapter*1f/4f, delay).SetEase(Ease.OutQuart).SetId("BgVerticalTween");
-			DOTween.To(() => {return hatchHolder.yPercentage;}, z => {hatchHolder.yPercentage = z;}, currChapter*1f/4f, delay).SetEase(Ease.OutQuart).SetId("HatchVerticalTween");
+			DOTween.To(() => {return backdropHolder.yPercentage;}, z => {backdropHolder.yPercentage = z;}, currChapter/4f, delay).SetEase(Ease.OutQuart).SetId("BgVerticalTween");
+			DOTween.To(() => {return hatchHolder.yPercentage;}, z => {hatchHolder.yPercentage = z;}, currChapter/4f, delay).SetEase(Ease.OutQuart).SetId("HatchVerticalTween");
 			
 			worldHolder.FastRotate(currChapter, delay);
 			backdropHolder.FastRotate(currChapter, delay);
 			
-			currYPercentage = currChapter*1f;
+			currYPercentage = currChapter;
 		} else if(state == MainMenuEvents.MainMenuState.LevelSelect && chooseChapter) {
 			
 			MainMenuEvents.BlockInputEvent(true, "pillarManager", "Level Select State");
@@ -843,11 +841,11 @@ public class PillarManager : MonoBehaviour {
 			
 			rotateCameraWithPercentage = false;
 			
-			DOTween.To(() => {return cameraManager.yPosition;}, x => {cameraManager.yPosition = x;}, cameraManager.getLevelTargetPosition(index*1f), time).SetEase(Ease.OutQuart).OnComplete(StateChangeComplete).SetId("ReleaseTween");
+			DOTween.To(() => {return cameraManager.yPosition;}, x => {cameraManager.yPosition = x;}, cameraManager.getLevelTargetPosition(index), time).SetEase(Ease.OutQuart).OnComplete(StateChangeComplete).SetId("ReleaseTween");
 			
 			DOTween.To(() => {return levelSelector1.Alpha;}, y => {levelSelector1.Alpha = y;}, 1f, time).SetEase(Ease.OutQuart).SetId("RotationTween");
-			DOTween.To(() => {return backdropHolder.yPercentage;}, z => {backdropHolder.yPercentage = z;}, index*1f/(Mathf.Max(74f, 1f)), time).SetEase(Ease.OutQuart).SetId("BgVerticalTween");
-			DOTween.To(() => {return hatchHolder.yPercentage;}, z => {hatchHolder.yPercentage = z;}, index*1f/(Mathf.Max(74f, 1f)), time).SetEase(Ease.OutQuart).SetId("HatchVerticalTween");
+			DOTween.To(() => {return backdropHolder.yPercentage;}, z => {backdropHolder.yPercentage = z;}, index/Mathf.Max(74f, 1f), time).SetEase(Ease.OutQuart).SetId("BgVerticalTween");
+			DOTween.To(() => {return hatchHolder.yPercentage;}, z => {hatchHolder.yPercentage = z;}, index/Mathf.Max(74f, 1f), time).SetEase(Ease.OutQuart).SetId("HatchVerticalTween");
 			
 			currentLevel = index;
 			
@@ -860,7 +858,7 @@ public class PillarManager : MonoBehaviour {
 			}
 			
 			
-			currXPercentage = index*1f;
+			currXPercentage = index;
 		}
 	}
 
@@ -1067,8 +1065,8 @@ public class PillarManager : MonoBehaviour {
 			}
 		}
 		
-		levelSelector1.Alpha = 1f - (perc - currentLevel*1f);
-		levelSelector2.Alpha = (perc - currentLevel*1f);
+		levelSelector1.Alpha = 1f - (perc - currentLevel);
+		levelSelector2.Alpha = perc - currentLevel;
 	}
 	
 	private void UpdateCurrentChapter(float perc) {
@@ -1101,10 +1099,10 @@ public class PillarManager : MonoBehaviour {
 		
 		// Crossfade between adjacent chapter plates. Example: 1.4 gives plate 1 at 0.6 and plate 2
 		// at 0.4.
-		chapterUIs[currChapter].Percentage = 1f - (perc - currChapter*1f);
+		chapterUIs[currChapter].Percentage = 1f - (perc - currChapter);
 		
 		if(currChapter+1 < chapterCount) {
-			chapterUIs[currChapter+1].Percentage =(perc - currChapter*1f);
+			chapterUIs[currChapter+1].Percentage = perc - currChapter;
 		}
 	}
 

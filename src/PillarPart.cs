@@ -43,13 +43,11 @@ public class PillarPart : MonoBehaviour
 		set
 		{
 			index = value;
-			float f = (float)index * 1f;
-			// Turns a quarter turn per index into degrees in [0, 360): index 1 gives f2 = -0.25,
-			// floor -1, so 270; index 4 wraps back to 0.
-			float f2 = (0f - f) * 1f / 4f;
-			float num = 360f * (f2 - Mathf.Floor(f2));
-			rotationOffset = num;
-			base.transform.name = "PillarPart_" + index;
+			// Turns a quarter turn per index into degrees in [0, 360): index 1 gives quarterTurns =
+			// -0.25, floor -1, so 270; index 4 wraps back to 0.
+			float quarterTurns = -index / 4f;
+			rotationOffset = 360f * (quarterTurns - Mathf.Floor(quarterTurns));
+			transform.name = "PillarPart_" + index;
 		}
 	}
 
@@ -72,28 +70,28 @@ public class PillarPart : MonoBehaviour
 			back.SetStars(starCount);
 			// Odd indices start at the front's second segment list so alternating parts line up
 			// with the rotated sides.
-			int num = index % 2;
+			int listIndex = index % 2;
 			// Four lists of five segments each fill the 20 slots; the walk wraps to the first list
 			// when it runs past the last.
-			SegmentSide.SegmentData[][] array = new SegmentSide.SegmentData[4][]
+			SegmentSide.SegmentData[][] segmentLists = new SegmentSide.SegmentData[4][]
 			{
 				front.GetFirstSegmentPositions(),
 				front.GetSecondSegmentPositions(),
 				back.GetFirstSegmentPositions(),
 				back.GetSecondSegmentPositions()
 			};
-			int num2 = 0;
+			int segmentIndex = 0;
 			for (int i = 0; i < 20; i++)
 			{
-				segmentPositions[i] = array[num][num2];
-				num2++;
-				if (num2 >= array[num].Length)
+				segmentPositions[i] = segmentLists[listIndex][segmentIndex];
+				segmentIndex++;
+				if (segmentIndex >= segmentLists[listIndex].Length)
 				{
-					num2 = 0;
-					num++;
-					if (num >= array.Length)
+					segmentIndex = 0;
+					listIndex++;
+					if (listIndex >= segmentLists.Length)
 					{
-						num = 0;
+						listIndex = 0;
 					}
 				}
 			}
@@ -121,7 +119,7 @@ public class PillarPart : MonoBehaviour
 
 	private void Awake()
 	{
-		TR = base.transform;
+		TR = transform;
 	}
 
 	private void Start()
@@ -186,30 +184,30 @@ public class PillarPart : MonoBehaviour
 	/// </summary>
 	public void SetupSides()
 	{
-		int num = sides.Length;
-		int num2 = index % num;
-		int num3 = (index + 6) % num;
+		int sideCount = sides.Length;
+		int frontIndex = index % sideCount;
+		int backIndex = (index + 6) % sideCount;
 		// Odd parts are turned 90 degrees more than even ones, giving 90 or 180, and the back
 		// faces the opposite way.
-		float f = 90f + 90f * (float)(index % 2);
-		for (int i = 0; i < num; i++)
+		float rotation = 90f + 90f * (index % 2);
+		for (int i = 0; i < sideCount; i++)
 		{
 			PillarPartSide pillarPartSide = sides[i];
-			if (i == num2)
+			if (i == frontIndex)
 			{
 				front = pillarPartSide;
 			}
-			else if (i == num3)
+			else if (i == backIndex)
 			{
 				back = pillarPartSide;
 			}
 			else
 			{
-				Object.Destroy(pillarPartSide.gameObject);
+				Destroy(pillarPartSide.gameObject);
 			}
 		}
-		front.SetRotation(f);
-		back.SetRotation(f + 180f);
+		front.SetRotation(rotation);
+		back.SetRotation(rotation + 180f);
 		// The back side's UVs sit half a texture further across, and odd parts shift another 0.75,
 		// so neighbouring faces don't repeat the texture.
 		float hOffset = ((index % 2 != 0) ? 0.75f : 0f);
@@ -224,29 +222,29 @@ public class PillarPart : MonoBehaviour
 	public void SetIsNextLevel(bool showTopPlate = false)
 	{
 		Stars = 0;
-		Object.Destroy(front.gameObject);
-		Object.Destroy(back.gameObject);
-		GameObject gameObject = Object.Instantiate(nextLevelPrefab);
-		Transform transform = gameObject.transform;
-		transform.parent = base.transform;
-		transform.localPosition = Vector3.zero;
-		transform.localEulerAngles = Vector3.zero;
-		transform.localScale = Vector3.one;
+		Destroy(front.gameObject);
+		Destroy(back.gameObject);
+		GameObject nextLevel = Instantiate(nextLevelPrefab);
+		Transform nextLevelTR = nextLevel.transform;
+		nextLevelTR.parent = transform;
+		nextLevelTR.localPosition = Vector3.zero;
+		nextLevelTR.localEulerAngles = Vector3.zero;
+		nextLevelTR.localScale = Vector3.one;
 		if (showTopPlate)
 		{
-			NewLevelPart component = gameObject.GetComponent<NewLevelPart>();
-			component.ShowTopPlate(showTopPlate);
+			NewLevelPart newLevelPart = nextLevel.GetComponent<NewLevelPart>();
+			newLevelPart.ShowTopPlate(showTopPlate);
 		}
 		RemoveTopPlates();
-		BoxCollider component2 = GetComponent<BoxCollider>();
-		Vector3 size = component2.size;
-		Vector3 center = component2.center;
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
+		Vector3 size = boxCollider.size;
+		Vector3 center = boxCollider.center;
 		// The collider grows to cover the rest of the chapter: indexInChapter 5 gives height 10,
 		// centred at 4.5 so its base stays at -0.5.
-		size.y = 15 - indexInChapter;
-		component2.size = size;
-		center.y = (float)(15 - indexInChapter) * 0.5f - 0.5f;
-		component2.center = center;
+		size.y = Defines.levelsPerChapters - indexInChapter;
+		boxCollider.size = size;
+		center.y = (Defines.levelsPerChapters - indexInChapter) * 0.5f - 0.5f;
+		boxCollider.center = center;
 	}
 
 	public void SetTopPlateMaterial(Material mat = null)
@@ -289,11 +287,11 @@ public class PillarPart : MonoBehaviour
 			{
 				if (segmentPositions[i].bottom != null)
 				{
-					Object.Destroy(segmentPositions[i].bottom);
+					Destroy(segmentPositions[i].bottom);
 				}
 				if (prevPartSegments[i].top != null)
 				{
-					Object.Destroy(prevPartSegments[i].top);
+					Destroy(prevPartSegments[i].top);
 				}
 			}
 		}

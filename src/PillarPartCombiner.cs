@@ -19,8 +19,8 @@ public class PillarPartCombiner : MonoBehaviour
 	private void Awake()
 	{
 		MainMenuEvents.mergeMeshesEvent += CombineMeshes;
-		TR = base.transform;
-		GO = base.gameObject;
+		TR = transform;
+		GO = gameObject;
 		if (disableAtStart)
 		{
 			GO.SetActive(false);
@@ -36,21 +36,21 @@ public class PillarPartCombiner : MonoBehaviour
 		startPosition = TR.position;
 		startRotation = TR.eulerAngles;
 		startScale = TR.localScale;
-		MeshFilter[] componentsInChildren = GetComponentsInChildren<MeshFilter>(includeInactive: true);
-		if (componentsInChildren.Length == 0)
+		MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>(includeInactive: true);
+		if (meshFilters.Length == 0)
 		{
-			Debug.LogWarning("PillarPartCombiner :: " + TR.name + " :: No meshes found in children " + base.transform.childCount);
+			Debug.LogWarning("PillarPartCombiner :: " + TR.name + " :: No meshes found in children " + transform.childCount);
 			MainMenuEvents.mergeMeshesEvent -= CombineMeshes;
 			return;
 		}
-		int num = 0;
-		int num2 = componentsInChildren.Length;
-		for (int i = 0; i < num2; i++)
+		int combineCount = 0;
+		int filterCount = meshFilters.Length;
+		for (int i = 0; i < filterCount; i++)
 		{
-			GameObject gameObject = componentsInChildren[i].gameObject;
-			if (!(gameObject.tag == "IgnoreCombine"))
+			GameObject child = meshFilters[i].gameObject;
+			if (child.tag != "IgnoreCombine")
 			{
-				num++;
+				combineCount++;
 			}
 		}
 		// Reset to identity while baking so the children's world matrices equal their offsets from
@@ -58,23 +58,23 @@ public class PillarPartCombiner : MonoBehaviour
 		TR.position = Vector3.zero;
 		TR.eulerAngles = Vector3.zero;
 		TR.localScale = Vector3.one;
-		CombineInstance[] array = new CombineInstance[num];
-		num = 0;
-		for (int j = 0; j < num2; j++)
+		CombineInstance[] combine = new CombineInstance[combineCount];
+		combineCount = 0;
+		for (int j = 0; j < filterCount; j++)
 		{
-			GameObject gameObject2 = componentsInChildren[j].gameObject;
-			if (!(gameObject2.tag == "IgnoreCombine"))
+			GameObject child = meshFilters[j].gameObject;
+			if (child.tag != "IgnoreCombine")
 			{
 				if (material == null)
 				{
 					// With no material assigned, the first child's material is used for the whole
 					// merged mesh.
-					material = gameObject2.GetComponent<MeshRenderer>().material;
+					material = child.GetComponent<MeshRenderer>().material;
 				}
-				array[num].mesh = componentsInChildren[j].sharedMesh;
-				array[num].transform = componentsInChildren[j].transform.localToWorldMatrix;
-				Object.Destroy(componentsInChildren[j].gameObject);
-				num++;
+				combine[combineCount].mesh = meshFilters[j].sharedMesh;
+				combine[combineCount].transform = meshFilters[j].transform.localToWorldMatrix;
+				Destroy(meshFilters[j].gameObject);
+				combineCount++;
 			}
 		}
 		MeshFilter meshFilter = GO.AddComponent<MeshFilter>();
@@ -83,7 +83,7 @@ public class PillarPartCombiner : MonoBehaviour
 		meshRenderer.useLightProbes = false;
 		meshRenderer.reflectionProbeUsage = UnityEngine.Rendering.ReflectionProbeUsage.Off;
 		meshFilter.mesh = new Mesh();
-		meshFilter.mesh.CombineMeshes(array, mergeSubMeshes: true, useMatrices: true);
+		meshFilter.mesh.CombineMeshes(combine, mergeSubMeshes: true, useMatrices: true);
 		TR.position = startPosition;
 		TR.eulerAngles = startRotation;
 		TR.localScale = startScale;

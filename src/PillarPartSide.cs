@@ -22,12 +22,12 @@ public class PillarPartSide : MonoBehaviour
 	/// </summary>
 	public void SetStars(int stars)
 	{
-		int num = sides.Length;
-		for (int i = 0; i < num; i++)
+		int sideCount = sides.Length;
+		for (int i = 0; i < sideCount; i++)
 		{
 			if (i != stars)
 			{
-				Object.Destroy(sides[i]);
+				Destroy(sides[i]);
 				continue;
 			}
 			sideRenderer = sides[i].GetComponent<Renderer>();
@@ -71,7 +71,7 @@ public class PillarPartSide : MonoBehaviour
 
 	public void SetRotation(float offset)
 	{
-		base.transform.localEulerAngles = new Vector3(0f, offset, 0f);
+		transform.localEulerAngles = new Vector3(0f, offset, 0f);
 	}
 
 	public void SetIndex(int idx, float hOffset)
@@ -82,17 +82,17 @@ public class PillarPartSide : MonoBehaviour
 		{
 			Vector2[] uv = meshFilter.mesh.uv;
 			int vertexCount = meshFilter.mesh.vertexCount;
-			Vector2[] array = new Vector2[vertexCount];
+			Vector2[] offsetUV = new Vector2[vertexCount];
 			for (int i = 0; i < vertexCount; i++)
 			{
 				Vector2 vector = default(Vector2);
 				vector.x = uv[i].x + horizontalOffset;
 				// Halves the V range and moves it up 0.0125 per index, so successive parts sample
 				// different rows of the texture.
-				vector.y = uv[i].y * 0.5f + (float)index * 0.0125f;
-				array[i] = vector;
+				vector.y = uv[i].y * 0.5f + index * 0.0125f;
+				offsetUV[i] = vector;
 			}
-			meshFilter.mesh.uv = array;
+			meshFilter.mesh.uv = offsetUV;
 		}
 	}
 

@@ -26,11 +26,11 @@ public class PillarRoof : MonoBehaviour
 			{
 				if (segmentData[i].bottom != null)
 				{
-					Object.Destroy(segmentData[i].bottom);
+					Destroy(segmentData[i].bottom);
 				}
 				if (prevPartSegments[i].top != null)
 				{
-					Object.Destroy(prevPartSegments[i].top);
+					Destroy(prevPartSegments[i].top);
 				}
 			}
 		}

@@ -23,8 +23,8 @@ public class SegmentPlate : MonoBehaviour
 
 	private void ClearColliders()
 	{
-		Object.Destroy(GetComponent<BoxCollider>());
-		Object.Destroy(GetComponent<Rigidbody>());
+		Destroy(GetComponent<BoxCollider>());
+		Destroy(GetComponent<Rigidbody>());
 		MainMenuEvents.allLevelsBuiltEvent -= AllLevelsBuilt;
 		MainMenuEvents.clearPlateCollidersEvent -= ClearColliders;
 	}
@@ -46,16 +46,16 @@ public class SegmentPlate : MonoBehaviour
 		{
 			if (!isInverse)
 			{
-				Object.Destroy(other.gameObject);
+				Destroy(other.gameObject);
 			}
 			else
 			{
-				Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 		}
 		else if (other.tag != "Segment" && other.tag != "SegmentPlateInverse")
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 }

@@ -29,40 +29,36 @@ public class SegmentSide : MonoBehaviour
 	/// </summary>
 	public void RemoveTopPlates()
 	{
-		SegmentData[] array = side1Segments;
-		foreach (SegmentData segmentData in array)
+		foreach (SegmentData segmentData in side1Segments)
 		{
 			if (segmentData.top != null)
 			{
-				Object.Destroy(segmentData.top);
+				Destroy(segmentData.top);
 			}
 		}
-		array = side2Segments;
-		foreach (SegmentData segmentData2 in array)
+		foreach (SegmentData segmentData in side2Segments)
 		{
-			if (segmentData2.top != null)
+			if (segmentData.top != null)
 			{
-				Object.Destroy(segmentData2.top);
+				Destroy(segmentData.top);
 			}
 		}
 	}
 
 	public void RemoveBottomPlates()
 	{
-		SegmentData[] array = side1Segments;
-		foreach (SegmentData segmentData in array)
+		foreach (SegmentData segmentData in side1Segments)
 		{
 			if (segmentData.bottom != null)
 			{
-				Object.Destroy(segmentData.bottom);
+				Destroy(segmentData.bottom);
 			}
 		}
-		array = side2Segments;
-		foreach (SegmentData segmentData2 in array)
+		foreach (SegmentData segmentData in side2Segments)
 		{
-			if (segmentData2.bottom != null)
+			if (segmentData.bottom != null)
 			{
-				Object.Destroy(segmentData2.bottom);
+				Destroy(segmentData.bottom);
 			}
 		}
 	}

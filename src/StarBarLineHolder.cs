@@ -41,7 +41,7 @@ public class StarBarLineHolder : MonoBehaviour {
         int numStars = TrackingManager.tracker.stars[2];
 
         for(int i = 0; i < numStars; ++i) {
-            GameObject line = Instantiate(LinePrefab) as GameObject;
+            GameObject line = Instantiate(LinePrefab);
             RectTransform lineTR = line.GetComponent<RectTransform>();
             lineTR.SetParent(transform);
             lineTR.localScale = Vector3.one;
@@ -52,7 +52,7 @@ public class StarBarLineHolder : MonoBehaviour {
 
             // Marks are spaced evenly with equal gaps at both ends: with 3 stars t is 0.25, 0.5
             // and 0.75 of the width.
-            float t = (i + 1) * 1f / ((numStars + 1) * 1f);
+            float t = (i + 1f) / (numStars + 1f);
             float xPos = width * t;
             lineTR.transform.localPosition = new Vector3(xPos, 0f, 0f);
 

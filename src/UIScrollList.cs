@@ -34,7 +34,7 @@ public class UIScrollList : MonoBehaviour
         {
             ListItem item = itemList[i];
 
-            GameObject listBtn = (GameObject)Instantiate(listItem);
+            GameObject listBtn = Instantiate(listItem);
             listBtn.transform.SetParent(contentPanel);
             // Position and scale are reset after reparenting, so the parent's scale does not carry
             // over.
