@@ -33,11 +33,7 @@ public class UIButton : MonoBehaviour
         // With a disabled label, the starting text depends on the serialized disabled state.
         if(disabledLabel != string.Empty)
         {
-            string label = isDisabled ? disabledLabel : this.label;
-            string enabledLabel = this.label;
-            SetLabel(label);
-            // The disabled label is only shown; the label kept is the one to show when enabled.
-            this.label = enabledLabel;
+            ShowStateLabel();
         }
         else
         {
@@ -149,13 +145,20 @@ public class UIButton : MonoBehaviour
 
             if (disabledLabel != string.Empty)
             {
-                // this.label is the last label set while enabled, so re-enabling restores it.
-                string label = isDisabled ? disabledLabel : this.label;
-                string enabledLabel = this.label;
-                SetLabel(label);
-                this.label = enabledLabel;
+                ShowStateLabel();
             }
         }
+    }
+
+    /// <summary>
+    /// Shows the disabled label or, when enabled, label. The disabled label is only shown: label
+    /// stays the last label set while enabled, so re-enabling restores it.
+    /// </summary>
+    private void ShowStateLabel()
+    {
+        string enabledLabel = label;
+        SetLabel(isDisabled ? disabledLabel : enabledLabel);
+        label = enabledLabel;
     }
     public void SetClickAction(UnityAction action)
     {
