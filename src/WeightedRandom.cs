@@ -31,7 +31,7 @@ public class WeightedRandom
 
         // For example, a curve output of 0.37 with maxValue 10 rounds to 4. The result is in
         // 0..maxValue inclusive.
-        var randomValue = Mathf.RoundToInt(maxValue * (GetFloat(curve)));
+        var randomValue = GetInt(curve, maxValue);
 
         // A retry records its own result.
         if (IsRepeated(randomValue, repeats))
