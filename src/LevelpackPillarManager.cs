@@ -321,8 +321,8 @@ public class LevelPackPillarManager : MonoBehaviour
 				currChapter++;
 			}
 		}
-		// Integer division happens before the cast, so this is already a whole number of 15-level
-		// chapters, e.g. levelCount 22 gives 1.
+		// Integer division already gives a whole number of 15-level chapters, e.g. levelCount 22
+		// gives 1.
 		int emptyChapterStart = Mathf.FloorToInt(levelCount / 15);
 		
 		for (int i = 0; i < chapterCount; i++)
